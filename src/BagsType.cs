@@ -1,0 +1,9 @@
+/// <summary>
+/// Values run implicitly from 0, so reordering members renumbers them.
+/// </summary>
+public enum BagsType
+{
+    HeroBag,
+    GreenBag,
+    SalesBag,
+}

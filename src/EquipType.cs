@@ -1,0 +1,9 @@
+/// <summary>
+/// Values run implicitly from 0, so inserting members renumbers later ones.
+/// </summary>
+public enum EquipType
+{
+    Weapon,
+    Wing,
+    Pet,
+}

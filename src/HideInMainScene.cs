@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HideInMainScene : MonoBehaviour {
+    void Update()
+    {
+        // This is checked every frame, so the object is removed whenever the mode is None.
+        if (Data.self.curChapterMode == ChapterMode.None)
+        {                
+            Pool.SetRecycleOrDestroy(gameObject);          
+        }
+    }
+}
