@@ -1,5 +1,5 @@
 using UnityEngine;
-using BRARIRA.EditorTool;
+using KV.EditorTool;
 
 public class EnemyWaveData : MonoBehaviour
 {

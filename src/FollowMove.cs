@@ -17,7 +17,7 @@ public class FollowMove : MonoBehaviour
 
 	void LateUpdate()
 	{
-		if (Player.self == null || Data.self.curChapterMode == ChapterMode.Normal) 
+		if (Player.self == null || Data.self.curChapterMode == ChapterMode.Main) 
 		{
 			return;
 		}

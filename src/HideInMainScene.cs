@@ -4,7 +4,7 @@ public class HideInMainScene : MonoBehaviour {
     void Update()
     {
         // This is checked every frame, so the object is removed whenever the mode is None.
-        if (Data.self.curChapterMode == ChapterMode.None)
+        if (Data.self.curChapterMode == ChapterMode.Main)
         {                
             Pool.SetRecycleOrDestroy(gameObject);          
         }

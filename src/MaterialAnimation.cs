@@ -23,16 +23,16 @@ public class MaterialAnimation : MonoBehaviour {
         {
             for (int j = 0; j < x; j++)
             {          
-                renderer.material.SetTextureScale(MAIN_TEX_STR, new Vector2(1.0f / x, 1.0f / y));
+                GetComponent<Renderer>().material.SetTextureScale(MAIN_TEX_STR, new Vector2(1.0f / x, 1.0f / y));
                 // For x=4 and y=2, the scale is (0.25, 0.5) and the first frame's offset is (0,
                 // 0.5).
-                renderer.material.SetTextureOffset(MAIN_TEX_STR, new Vector2(1.0f / x * j, 1.0f / y * i));
+                GetComponent<Renderer>().material.SetTextureOffset(MAIN_TEX_STR, new Vector2(1.0f / x * j, 1.0f / y * i));
                 yield return new WaitForSeconds(t);
             }
         }
      
-        renderer.material.SetTextureScale(MAIN_TEX_STR, Vector2.zero);
-        renderer.material.SetTextureOffset(MAIN_TEX_STR, Vector2.zero);
+        GetComponent<Renderer>().material.SetTextureScale(MAIN_TEX_STR, Vector2.zero);
+        GetComponent<Renderer>().material.SetTextureOffset(MAIN_TEX_STR, Vector2.zero);
 
         // After x*y*t seconds the texture settings are reset and the parent is hidden.
         transform.parent.gameObject.SetActive(false);

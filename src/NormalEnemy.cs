@@ -545,7 +545,7 @@ public class NormalEnemy : Enemy
                     SetSpawnRandomCoin(levels[curLevelI].coinNum);
                     // Diamonds drop only for a boss in normal challenge, or for any enemy with
                     // diamonds in infinite fight.
-                    if (isBoss && Data.self.curChapterMode == ChapterMode.NormalChallenge)
+                    if (isBoss && Data.self.curChapterMode == ChapterMode.Main)
                     {
                         SetSpawnRandomDiamond(levels[curLevelI].diamondNum);
                     }

@@ -100,7 +100,7 @@ public class PlayerRunProgress : MonoBehaviour {
 	void Update () {
 		if(Player.self==null)return;
 
-		if(Data.self.curGameMode==GameMode.BattleMemberPanel)isMove=true;
+		if(Data.self.curGameMode==GameMode.Run)isMove=true;
 		else isMove=false;
 		if(isMove&&!Data.self.isInVipCoin){
 			// Past the end distance the icon stays where it was instead of running off the bar.

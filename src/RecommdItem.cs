@@ -93,7 +93,7 @@ public class RecommdItem : MonoBehaviour {
 		Payment.self.SetBuy(SdkId,delegate(){
 			PageLog PL2=new PageLog();
 			PL2.type=1;
-			if(Data.self.curChapterMode==GameChapterMode.Story){
+			if(Data.self.curChapterMode==ChapterMode.Main){
 				PL2.OriPage="闯关模式";
 			}else{
 				PL2.OriPage="无尽模式";

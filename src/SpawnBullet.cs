@@ -1,11 +1,6 @@
 using UnityEngine;
 using KV.EditorTool;
 
-public enum AutoDestroyMode{
-	None,	//無
-	RecycleOrDestroy,	//循環或摧毀
-	Hide	//隱藏
-}
 public class SpawnBullet : MonoBehaviour {	//在指定步驟后生產
 	private Transform myTF;
 	

@@ -6,8 +6,6 @@ using System;
 
 using KV.EditorTool;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GoogleMobileAds.Api;
-using DorsaLor.CommonSDK;
 using PetPanel;
 using WeaponUpPanel;
 using WingUpPanel;
@@ -16,7 +14,6 @@ using RoleUpgrade;
 using SelectRolePanel;
 using CapterPanel;
 using VipCoinChapterPanel;
-using SchemeList;
 using Start;
 /// <summary>
 /// Long-lived screen hub kept across scene loads; other code reaches it through the static self set
@@ -56,7 +53,7 @@ public class UiMgr : MonoBehaviour {
     public PetPanel.PetPanel PetPanelTF;
     public GiftPanel giftPanel;
     public ShopPanel.ShopPanel shopPanel;
-    public Player2ShopPanel player2ShopPanel;
+    public Player2PackPanel player2ShopPanel;
 	public Start.StartPanel startPanel;
 	public LoadPanel loadPanel;
     public UpPanel upSuccessPanel;
@@ -328,7 +325,7 @@ public class UiMgr : MonoBehaviour {
     /// Writes number right-aligned into images, one digit per image; digits beyond images.Length
     /// are dropped. isCell toggles the parent object instead of the image itself.
     /// </summary>
-    public void SetImageNumber(int number, Image[] images, NumSpriteEnum numSpriteEnum, bool isCell, bool isShowZero)
+    public void SetImageNumber(int number, Image[] images, NumSpriteEnum numSpriteEnum, bool isCell = false, bool isShowZero = false)
     {
         int[] ns = new int[images.Length];
         // Zero forces isShowZero so that a single 0 can be shown instead of nothing.

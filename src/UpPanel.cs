@@ -71,7 +71,7 @@ public class UpPanel : MonoBehaviour {
     /// Sets the mode before activating, because activation runs OnEnable. When b is true, upIma is
     /// hidden and Update lights the stars.
     /// </summary>
-    public void showUp(bool b)
+    public void showUp(bool b = false)
     {
         isShowAdvance = b;
         if (!isShowAdvance)

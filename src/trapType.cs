@@ -7,4 +7,5 @@ public enum trapType
     elevlatorU,
     elevatorD,
     door,
+    destroy,
 }

@@ -171,7 +171,7 @@ namespace SelectRolePanel
 		}
 		
 		//Move Role
-		public void Move(bool IsLeft, float intervalTime, bool IsCloneWeapon = false, bool IsCloneWing = false)
+		public void Move(bool IsLeft, float intervalTime = 0.2f, bool IsCloneWeapon = false, bool IsCloneWing = false)
 		{
 			
 			int leftNum = (MidNum+1)%3;

@@ -435,7 +435,7 @@ namespace WeaponUpPanel
             UiMgr.self.setFightingPower();
             if (UiMgr.self.selectRolePanel.gameObject.activeSelf)
             {
-                UiMgr.self.selectRolePanel.roles.UIPlayer[Data.self.curPlayerI].GetChild(1).GetComponent<RoleWeaAndWing>().ShowBlack(false, true);
+                UiMgr.self.selectRolePanel.roles.UIPlayer[Data.self.curPlayerI].GetChild(1).GetComponent<RoleWeaAndWing>().ShowBlack(false, true, false);
             }
             Data.self.SetPlayEffectAC(UiMgr.self.upGradeAudioClip);
             // Deactivating first makes showUp's SetActive(true) run OnEnable again, which restarts

@@ -1,4 +1,3 @@
-using BRARIRA.Assets;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using BRARIRA.Assets;
 using UnityEngine;
 using UnityEngine.UI;
 using BRARIRA.UIDepth;

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using BRARIRA.Assets;
 using UnityEngine.UI;
-using BRARIRA.Logment;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 namespace WingUpPanel

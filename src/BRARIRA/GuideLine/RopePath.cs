@@ -42,7 +42,7 @@ public class RopePath : Path
 					SetPathMove (movePointTF, tempPathPointV3s).OnComplete (() => {
 						Player.self.myTF.SetParent (null);
 						Player.self.SetOnRopeState (false);
-						Player.self.rigidbody.useGravity = true;
+						Player.self.myRigidbody.useGravity = true;
 
 						Destroy (movePointTF.gameObject);
 						movePointTF = null;
@@ -61,12 +61,12 @@ public class RopePath : Path
 			// given one jump. Rising turns gravity back on.
 			if (Player.self.headV3.y <= movePointTF.position.y) {
 				if (Player.self.myRigidbody.velocity.y < 0) {
-					Player.self.rigidbody.useGravity = false;
-					Player.self.rigidbody.velocity = Vector3.zero;
+					Player.self.myRigidbody.useGravity = false;
+					Player.self.myRigidbody.velocity = Vector3.zero;
 					Player.self.SetJumpNum (1);
 				} else {
 					if (Player.self.myRigidbody.velocity.y > 0) {
-						Player.self.rigidbody.useGravity = true;
+						Player.self.myRigidbody.useGravity = true;
 					}
 				}
 			}
