@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Host
@@ -6,7 +7,14 @@ namespace Host
 	{
 		public static int Main(string[] args)
 		{
-			Engine.RunFrames(1);
+			Game.Start();
+			Console.WriteLine("Ready: tap PATH | call Type.Method ARGS | key KEY | frames N | show PATH | quit");
+			string line;
+			while (!Engine.quitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
+			{
+				Game.Command(line);
+			}
+			Game.Stop();
 			return 0;
 		}
 	}

@@ -61,19 +61,14 @@ namespace UnityEngine
 				building = false;
 			}
 			List<GameObject> made = allObjects.GetRange(first, allObjects.Count - first);
+			made.RemoveAll(go => go.transform.root.gameObject.isPrefab);
 			foreach (GameObject go in made)
 			{
-				if (!go.isPrefab)
-				{
-					go.isAsset = false;
-				}
+				go.isAsset = false;
 			}
 			foreach (GameObject go in made)
 			{
-				if (!go.isPrefab)
-				{
-					AwakenObject(go);
-				}
+				AwakenObject(go);
 			}
 		}
 
@@ -87,6 +82,17 @@ namespace UnityEngine
 				g.isPrefab = true;
 			}
 			return go;
+		}
+
+		public static IEnumerable<GameObject> SceneRoots()
+		{
+			foreach (GameObject go in allObjects.ToArray())
+			{
+				if (!go.isPrefab && !go.destroyed && go.transform.parent == null)
+				{
+					yield return go;
+				}
+			}
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects()
@@ -310,6 +316,21 @@ namespace UnityEngine
 			return co;
 		}
 
+		public static void SetLayerName(int layer, string name)
+		{
+			LayerMask.SetLayerName(layer, name);
+		}
+
+		public static void PressKey(KeyCode key)
+		{
+			Input.Press(key);
+		}
+
+		public static void SetInput(Vector3 mousePosition, params Touch[] touches)
+		{
+			Input.Set(mousePosition, touches);
+		}
+
 		public static void RunFrames(int count)
 		{
 			for (int i = 0; i < count; i++)
@@ -442,6 +463,7 @@ namespace UnityEngine
 			quitRequested = false;
 			Time.Reset();
 			Input.Reset();
+			PlayerPrefs.Reload();
 		}
 	}
 
