@@ -45,11 +45,26 @@ namespace UnityEngine
 		float anchorClock;
 		float speedValue = 1f;
 		AnimatorUpdateMode mode;
+		bool enabledBefore;
 
 		protected internal override void OnAttached()
 		{
 			stateSeconds = 0f;
 			anchorClock = Clock();
+		}
+
+		protected internal override void OnEnabled()
+		{
+			if (!enabledBefore)
+			{
+				enabledBefore = true;
+				return;
+			}
+			floats.Clear();
+			ints.Clear();
+			bools.Clear();
+			stateHash = 0;
+			Anchor(0f);
 		}
 
 		internal static int ShortHash(string name)

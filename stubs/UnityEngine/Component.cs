@@ -48,6 +48,10 @@ namespace UnityEngine
 		{
 		}
 
+		protected internal virtual void OnEnabled()
+		{
+		}
+
 		public bool CompareTag(string value)
 		{
 			return go.tag == value;

@@ -154,6 +154,7 @@ namespace UnityEngine
 			if (!c.live && !c.destroyed && c.go.activeInHierarchy && (!(c is Behaviour b) || b.enabled))
 			{
 				c.live = true;
+				c.OnEnabled();
 				Call(c, "OnEnable");
 			}
 		}

@@ -175,7 +175,7 @@ namespace UnityEngine
 		float elapsedBase;
 		float playClock;
 
-		protected internal override void OnAttached()
+		protected internal override void OnEnabled()
 		{
 			playing = false;
 			paused = false;
