@@ -19,8 +19,9 @@ namespace Host
 		public static void Start()
 		{
 			Engine.Reset();
+			Application.internetReachability = Environment.GetEnvironmentVariable("UNITY_NETWORK") == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 			Servers.StandInServers.Start();
-			SceneData.Load(Path.Combine(AppContext.BaseDirectory, "Scenes.json"));
+			SceneData.Load(Environment.GetEnvironmentVariable("UNITY_SCENES") ?? Path.Combine(AppContext.BaseDirectory, "Scenes.json"));
 			Engine.LoadScene(SceneData.firstScene);
 			Engine.RunFrames(FramesPerCommand);
 		}
@@ -49,6 +50,18 @@ namespace Host
 					case "call":
 						Call(arg);
 						break;
+					case "type":
+						TypeText(arg);
+						break;
+					case "pause":
+						Engine.SetApplicationPause(arg == "on");
+						break;
+					case "network":
+						Application.internetReachability = (NetworkReachability)Enum.Parse(typeof(NetworkReachability), arg);
+						break;
+					case "play":
+						Play(arg);
+						break;
 					case "key":
 						Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
 						break;
@@ -59,7 +72,7 @@ namespace Host
 						Console.Write(Show(arg));
 						return;
 					default:
-						Console.WriteLine("? unknown command: " + words[0] + " (tap PATH, call Type.Method ARGS, key KEY, frames N, show PATH, quit)");
+						Console.WriteLine("? unknown command: " + words[0] + " (tap PATH, call Type.Method ARGS, type PATH TEXT, play PATH STATE, key KEY, pause on|off, network STATE, frames N, show PATH, quit)");
 						return;
 				}
 			}
@@ -97,6 +110,30 @@ namespace Host
 				throw new ArgumentException(path + " is not tappable now");
 			}
 			button.onClick.Invoke();
+		}
+
+		static void TypeText(string text)
+		{
+			string[] words = text.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			GameObject go = Find(words[0]);
+			InputField input = go.GetComponent<InputField>();
+			if (input == null || !go.activeInHierarchy)
+			{
+				throw new ArgumentException(words[0] + " is no InputField on screen");
+			}
+			input.text = words.Length > 1 ? words[1] : "";
+		}
+
+		static void Play(string text)
+		{
+			// The animator controllers are art that is not here: this plays a state as its clip would reach it.
+			int space = text.LastIndexOf(' ');
+			Animator animator = Find(text.Substring(0, space)).GetComponentInChildren<Animator>();
+			if (animator == null)
+			{
+				throw new ArgumentException(text.Substring(0, space) + " has no Animator");
+			}
+			animator.Play(text.Substring(space + 1));
 		}
 
 		static void Call(string text)

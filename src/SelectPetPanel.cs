@@ -304,7 +304,7 @@ public class SelectPetPanel : MonoBehaviour {
     public void SetToDataUpdate()
     {
         downLoadPanel.gameObject.SetActive(false);
-        Data.self.updateGame.SetDataUpdate();
+        UiMgr.self.capterPanel.showProgress.DataUpdate();
     }
     //設置取消跳轉更新
     public void SetCancelDataUpdate()

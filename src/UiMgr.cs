@@ -283,12 +283,12 @@ public class UiMgr : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only stage 0 buffs are read, scaled by stage level. Unlike pets, stage level 0 still yields
-    /// the base values; only negative levels give zero.
+    /// Only stage 0 buffs are read, scaled by stage level. As for pets, a wing at stage level 0 or
+    /// below is not owned and gives zero.
     /// </summary>
     public float[] getWingProperty(int normalWingI,int wingStageLevel,bool isShowUI)
     {
-        if (wingStageLevel < 0)
+        if (wingStageLevel <= 0)
         {
             return new float[]{0,0,0,0};
         }

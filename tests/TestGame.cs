@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using Xunit;
 
@@ -23,6 +24,12 @@ namespace Tests
 			Environment.SetEnvironmentVariable("UNITY_STEPLOG_FILE", Path.Combine(folder, "steplog.txt"));
 			Environment.SetEnvironmentVariable("UNITY_CDKEYS_USED", Path.Combine(folder, "cdkeys-used.txt"));
 			Java.PaymentJoy.answerPaid = false;
+			Java.LogAPI.sent.Clear();
+			// Static state a new process would not have: the pause count and the double-gift singleton.
+			const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+			typeof(TimeScaleTool).GetField("pauseNum", statics).SetValue(null, 0);
+			typeof(TimeScaleTool).GetField("normalTimeScale", statics).SetValue(null, 1f);
+			typeof(DoubleGiftBoxManager).GetField("_instance", statics).SetValue(null, null);
 			Game.Start();
 		}
 

@@ -41,6 +41,10 @@ namespace Java
 		public static void setMobileNet(Activity act, bool on)
 		{
 			mobileNet = on;
+			if (on && Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+			}
 		}
 
 		public static bool IsHaveInternet(Activity act)

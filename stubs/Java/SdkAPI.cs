@@ -53,6 +53,7 @@ namespace Java
 			activity = act;
 			appId = id;
 			channel = channelId;
+			usedKeys = null;
 		}
 
 		public static string getChannelId()

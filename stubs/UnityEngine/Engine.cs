@@ -327,6 +327,14 @@ namespace UnityEngine
 			Input.Press(key);
 		}
 
+		public static void SetApplicationPause(bool paused)
+		{
+			foreach (Component c in LiveComponents())
+			{
+				CallMessage((MonoBehaviour)c, "OnApplicationPause", paused);
+			}
+		}
+
 		public static void SetInput(Vector3 mousePosition, params Touch[] touches)
 		{
 			Input.Set(mousePosition, touches);

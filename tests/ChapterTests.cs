@@ -1,0 +1,328 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Jobs 12-15: chapter select and a main chapter, win, death and revive, the in-game controls. The animator
+	/// controllers are art that is not here, so a test plays the state a clip would reach ("play PATH STATE").
+	/// </summary>
+	public class ChapterTests
+	{
+		const string Hero = "Player0(Clone)";
+
+		// Chapter panel -> chapter button -> pet select "go" -> the chapter scene, as the player goes; then the
+		// opening dialogue of a first run (time scale 0) and the GameStart clip.
+		static void EnterChapter(int chapterI)
+		{
+			Game.Command("call Capter.goSelectChapter");
+			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter" + (chapterI + 1) + "/Button");
+			Game.Command("call SelectPetPanel.gamePlay");
+			if (GameObject.Find("UiMgr").transform.Find("BeStrong").gameObject.activeSelf)
+			{
+				// Less power than the chapter asks: the player enters anyway.
+				Game.Command("call SelectPetPanel.SureCapterIn");
+			}
+			Assert.True(TestGame.FramesUntil(() => UiMgr.self.gamePanel.gameObject.activeSelf && !UiMgr.self.loadPanel.gameObject.activeSelf));
+			Assert.True(TestGame.FramesUntil(() => Time.timeScale == 1));
+			Game.Command("play " + Hero + " GameStart");
+			RunUntil(() => Player.self.curStateType == Player.StateType.Move);
+		}
+
+		// A save where the first chapter is passed and skill 0 is open (HP only drops from then on).
+		static void FirstChapterPassed()
+		{
+			Data.self.savePassChapterI = 0;
+			Data.self.saveIsSkills[0] = true;
+		}
+
+		// A new start of the app: statics of the game's code start over as well.
+		static void Fresh()
+		{
+			TestGame.StartFresh();
+			while (TimeScaleTool.GetCurIsPause())
+			{
+				TimeScaleTool.SetPause(false);
+			}
+			TimeScaleTool.SetNormalTimeScale(1);
+			DeadGiftBoxDataManager.showTimes = 0;
+		}
+
+		static void RunUntil(System.Func<bool> condition, int frames = 1500)
+		{
+			for (int i = 0; i < frames && !condition(); i++)
+			{
+				Engine.RunFrames(1);
+			}
+			Assert.True(condition());
+		}
+
+		static string ShowText(string path, string name)
+		{
+			string line = Game.Show(path).Split('\n').FirstOrDefault(l => l.Trim().StartsWith(name + ": "));
+			return line == null ? null : line.Trim().Substring(name.Length + 2);
+		}
+
+		static void ClearArena()
+		{
+			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
+			Game.Command("play " + Hero + " AttackStart");
+			RunUntil(() => Data.self.curAttackModeEnemyNum > 0);
+			Game.Command("call GamePanel.SetSkill0");
+			Game.Command("play " + Hero + " Skill0");
+			RunUntil(() => Data.self.curAttackModeEnemyNum == 0, 100);
+		}
+
+		[Fact]
+		public void Job12_ChapterSelectRunsTheChapter()
+		{
+			Fresh();
+			EnterChapter(0);
+			Assert.Equal(GameObject.Find("StartPoint").transform.position.z, Player.self.myTF.position.z, 1);
+			Assert.Equal(GameMode.Run, Data.self.curGameMode);
+			Assert.NotNull(CameraMove.self);
+			// The run picks up the three coins, then the shield prop.
+			RunUntil(() => Player.self.myTF.position.z > 13);
+			Assert.Equal(3, Data.self.curCoinGetNum);
+			Assert.Equal("3", ShowText("UiMgr/GamePanel/Top", "Gold"));
+			RunUntil(() => Player.self.myTF.position.z > 21);
+			Assert.True(Player.self.curShieldBuffTime > 0);
+			// The arena closes, the first wave comes and skill 0 clears it; the next wave follows.
+			ClearArena();
+			Assert.True(Data.self.curComboNum > 0);
+			RunUntil(() => Data.self.curAttackModeEnemyNum > 0);
+		}
+
+		[Fact]
+		public void Job13_WinPointOpensWinPanelAndUnlocksNextChapter()
+		{
+			Fresh();
+			int coins = Data.self.saveCoin;
+			EnterChapter(0);
+			Player.self.myTF.position = new Vector3(0, 0, 90);
+			RunUntil(() => UiMgr.self.winPanel.gameObject.activeSelf, 600);
+			Assert.True(Data.self.isGameWin);
+			Assert.Equal(0, (int)Data.self.savePassChapterI);
+			Assert.Equal(3, (int)Data.self.saveMissions[0]);
+			Assert.Equal(coins + 500, (int)Data.self.saveCoin);
+			Assert.Equal("0", PlayerPrefs.GetInt("PassChapterI", -1).ToString());
+			Game.Command("call WinPanel.goBackCapter");
+			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
+			Assert.Null(GameObject.Find("StartPoint"));
+			Game.Command("call Capter.goSelectChapter");
+			Assert.True(UiMgr.self.capterPanel.capter.capterRTF.GetChild(1).GetComponentInChildren<UnityEngine.UI.Button>().enabled);
+			Assert.False(UiMgr.self.capterPanel.capter.capterRTF.GetChild(2).GetComponentInChildren<UnityEngine.UI.Button>().enabled);
+		}
+
+		[Fact]
+		public void Job14_DeathOpensDeadPanelAndCloseGoesBackToHeroSelect()
+		{
+			Fresh();
+			FirstChapterPassed();
+			EnterChapter(1);
+			Player.self.SetReceiveAttack(10000, Vector3.zero);
+			Assert.Equal(Player.StateType.Dead, Player.self.curStateType);
+			Game.Command("play " + Hero + " Dead");
+			RunUntil(() => UiMgr.self.DeadPanelTF.gameObject.activeSelf, 100);
+			Assert.Equal(0f, Time.timeScale);
+			// The paid revive goes to billing, which answers unpaid: no revive.
+			Game.Command("call DeadPanel.Relive");
+			TestGame.FramesUntil(() => false);
+			Assert.Equal(Player.StateType.Dead, Player.self.curStateType);
+			int logs = Java.LogAPI.sent.Count;
+			Game.Command("call DeadPanel.close");
+			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
+			Assert.Contains(Java.LogAPI.sent.Skip(logs), l => l.Contains("\"type\":1"));
+			Assert.False(UiMgr.self.DeadPanelTF.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void Job15_InGameControls()
+		{
+			Fresh();
+			FirstChapterPassed();
+			// Skill 0's button is open in the second chapter once skill 1 is (GamePanel.skillBtnEnableLimit).
+			Data.self.saveIsSkills[1] = true;
+			EnterChapter(1);
+			Game.Command("call GamePanel.stopGame");
+			Assert.Equal(0f, Time.timeScale);
+			Game.Command("call GamePanel.continueGame");
+			Assert.Equal(1f, Time.timeScale);
+			// No shield left: the offer goes to billing (unpaid), nothing is used and the game runs on.
+			Data.self.saveShieldNum = 0;
+			Game.Command("call GamePanel.setDefense");
+			Assert.True(TestGame.FramesUntil(() => !TimeScaleTool.GetCurIsPause()));
+			Assert.Equal(0f, Player.self.curShieldBuffTime);
+			Data.self.saveShieldNum = 1;
+			Game.Command("call GamePanel.setDefense");
+			Assert.True(Player.self.curShieldBuffTime > 0);
+			Assert.Equal(0, PlayerPrefs.GetInt("ShieldNum", -1));
+			Game.Command("call GamePanel.setBtnLeft");
+			Assert.Equal(1, PlayerPrefs.GetInt("IsLeftHand", 0));
+			// A skill starts and its cooldown runs; a second tap during it does nothing.
+			Game.Command("call GamePanel.SetSkill0");
+			Assert.Equal(Player.StateType.Skill, Player.self.curStateType);
+			float cover = UiMgr.self.gamePanel.skillCDTmImage[0].fillAmount;
+			Assert.True(cover > 0 && cover < 1);
+			Game.Command("play " + Hero + " Skill0");
+			RunUntil(() => Player.self.curStateType == Player.StateType.Move, 200);
+			Game.Command("call GamePanel.SetSkill0");
+			Assert.Equal(Player.StateType.Move, Player.self.curStateType);
+			Assert.True(UiMgr.self.gamePanel.skillCDTmImage[0].fillAmount < cover);
+			// Restart reloads the chapter with a new player; exit goes back to hero select.
+			Player first = Player.self;
+			Game.Command("call GamePanel.reStartGame");
+			Assert.True(TestGame.FramesUntil(() => Player.self != null && Player.self != first && UiMgr.self.gamePanel.gameObject.activeSelf));
+			Game.Command("call GamePanel.exitGame");
+			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
+			Assert.Null(GameObject.Find("StartPoint"));
+		}
+
+		[Fact]
+		public void BossKillWinsAndOpensTheBox()
+		{
+			Fresh();
+			Data.self.savePassChapterI = 3;
+			EnterChapter(4);
+			int food = Data.self.savePetFood;
+			Player.self.myTF.position = new Vector3(0, 0, 39);
+			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
+			Game.Command("play " + Hero + " AttackStart");
+			RunUntil(() => Data.self.curAttackModeEnemyBionts.Any(b => ((NormalEnemy)b).isBoss), 300);
+			NormalEnemy boss = (NormalEnemy)Data.self.curAttackModeEnemyBionts.First(b => ((NormalEnemy)b).isBoss);
+			boss.SetReceiveAttack(100000, Vector3.zero);
+			Assert.True(Data.self.isGameWin);
+			boss.myAnimator.Play("Dead");
+			RunUntil(() => UiMgr.self.winPanel.box.gameObject.activeSelf, 600);
+			Engine.RunFrames(5);
+			Assert.True(Data.self.savePetFood > food);
+			Assert.Equal(4, (int)Data.self.savePassChapterI);
+		}
+
+		[Fact]
+		public void StarsFollowTheHpLeft()
+		{
+			Fresh();
+			FirstChapterPassed();
+			Data.self.saveMissions[1] = 1;
+			EnterChapter(1);
+			Player.self.curHp = Player.self.maxHp * 55 / 100;
+			Player.self.myTF.position = new Vector3(0, 0, 90);
+			RunUntil(() => UiMgr.self.winPanel.gameObject.activeSelf, 600);
+			Assert.Equal(2, (int)Data.self.saveMissions[1]);
+			Assert.Equal(1, (int)Data.self.savePassChapterI);
+		}
+
+		[Fact]
+		public void HpDropsOnlyAfterAChapterIsPassedAndNotUnderShield()
+		{
+			Fresh();
+			EnterChapter(0);
+			int hp = Player.self.curHp;
+			Player.self.SetReceiveAttack(10, Vector3.zero);
+			Assert.Equal(hp, Player.self.curHp);
+			Data.self.savePassChapterI = 0;
+			Player.self.SetReceiveAttack(10, Vector3.zero);
+			Assert.Equal(hp - 10, Player.self.curHp);
+			Player.self.SetShieldBuff();
+			Player.self.SetReceiveAttack(10, Vector3.zero);
+			Assert.Equal(hp - 10, Player.self.curHp);
+		}
+
+		[Fact]
+		public void EnemyHitsThePlayerAndCritMultipliesTheDamage()
+		{
+			Fresh();
+			FirstChapterPassed();
+			EnterChapter(1);
+			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
+			Game.Command("play " + Hero + " AttackStart");
+			RunUntil(() => Data.self.curAttackModeEnemyNum > 0);
+			NormalEnemy enemy = Data.self.objectPool.SetSpawn(GameObject.Find("AttackModes").GetComponentInChildren<AttackModeBegin>().waves[0].Enemys[0].Obj,
+				Player.self.myTF.position + Vector3.forward, Quaternion.Euler(0, 180, 0)).GetComponent<NormalEnemy>();
+			enemy.myTF.eulerAngles = new Vector3(0, 180, 0);
+			int hp = Player.self.curHp;
+			enemy.myAnimator.Play("Move");
+			RunUntil(() => enemy.curStateType == NormalEnemy.StateType.Attack, 50);
+			enemy.myAnimator.Play("Attack0");
+			RunUntil(() => Player.self.curHp < hp, 100);
+			// The player's own run attack, at crit rate 1: the crit multiple (1.5) applies.
+			Player.self.curCritRate = 1;
+			int before = enemy.curHp;
+			Player.self.SetControlRunAttack();
+			Game.Command("play " + Hero + " RunAttack0");
+			RunUntil(() => enemy.curHp < before, 100);
+			int crit = (int)(Player.self.curWeaponAttack * Player.self.runAttacks[0].attackMultiple * 1.5f);
+			Assert.InRange(before - enemy.curHp, crit, crit + crit / 10);
+		}
+
+		[Fact]
+		public void DeathOutcomesInOrderVipThenGiftBoxThenDeadPanel()
+		{
+			Fresh();
+			FirstChapterPassed();
+			EnterChapter(1);
+			Data.self.curVipReviveNum = 1;
+			DeadGiftBoxDataManager.showTimes = 1;
+			for (int outcome = 0; outcome < 3; outcome++)
+			{
+				Player.self.SetReceiveAttack(10000, Vector3.zero);
+				Game.Command("play " + Hero + " Dead");
+				Engine.RunFrames(60);
+				if (outcome == 0)
+				{
+					Assert.Equal(0, Data.self.curVipReviveNum);
+					Assert.Equal(Player.self.maxHp, Player.self.curHp);
+					Player.self.curShieldBuffTime = 0;
+				}
+				else if (outcome == 1)
+				{
+					Assert.True(DeadGiftBoxDataManager.Instances.deadGiftBoxUI.activeSelf);
+					Game.Command("call DeadGiftBoxUI.BtnExit");
+					Assert.True(UiMgr.self.DeadPanelTF.gameObject.activeSelf);
+					Game.Command("call DeadPanel.close");
+					return;
+				}
+			}
+		}
+
+		[Fact]
+		public void PauseRequestsArePaired()
+		{
+			Fresh();
+			TimeScaleTool.SetNormalTimeScale(1);
+			TimeScaleTool.SetPause(true);
+			TimeScaleTool.SetPause(true);
+			TimeScaleTool.SetPause(false);
+			Assert.Equal(0f, Time.timeScale);
+			TimeScaleTool.SetNormalTimeScale(0.5f);
+			Assert.Equal(0f, Time.timeScale);
+			TimeScaleTool.SetPause(false);
+			Assert.Equal(0.5f, Time.timeScale);
+			TimeScaleTool.SetPause(false);
+			Assert.False(TimeScaleTool.GetCurIsPause());
+			TimeScaleTool.SetNormalTimeScale(1);
+		}
+
+		[Fact]
+		public void PoolReusesRecycledInstancesAndDestroysOthers()
+		{
+			Fresh();
+			GameObject prefab = Data.self.silverCoinObj;
+			GameObject a = Data.self.objectPool.SetSpawn(prefab, Vector3.one, Quaternion.identity);
+			GameObject b = Data.self.objectPool.SetSpawn(prefab, Vector3.zero, Quaternion.identity);
+			Assert.NotSame(a, b);
+			Pool.SetRecycleOrDestroy(a);
+			Assert.False(a.activeSelf);
+			Assert.Same(a, Data.self.objectPool.SetSpawn(prefab, new Vector3(0, 0, 5), Quaternion.identity));
+			Assert.Equal(5f, a.transform.position.z);
+			GameObject loose = new GameObject("Loose");
+			Pool.SetRecycleOrDestroy(loose);
+			Engine.RunFrames(1);
+			Assert.True(loose == null);
+		}
+	}
+}

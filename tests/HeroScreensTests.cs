@@ -1,0 +1,237 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class HeroScreensTests
+	{
+		// A save past the first chapters (no tutorial), then the hero select screen as the start button opens it.
+		static void OpenHeroSelect(int coin, int diamond = 0)
+		{
+			TestGame.StartFresh();
+			Data.self.savePassChapterI = 1;
+			Data.self.saveCoin = coin;
+			Data.self.saveDiamond = diamond;
+			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
+		}
+
+		static bool Active(string path)
+		{
+			return Game.Show(path).Contains("(active)");
+		}
+
+		[Fact]
+		public void HeroSelectMovesBetweenHeroesAndTheUpgradeSpendsCoinsSavesAndShowsThePower()
+		{
+			OpenHeroSelect(200);
+			Assert.True(Active("UiMgr/SelectRolePanel"));
+			Assert.Equal(0, Data.self.curPlayerI);
+			Game.Command("call LRBtn.RBtn");
+			Assert.Equal(2, Data.self.curPlayerI);
+			Game.Command("call LRBtn.LBtn");
+			Assert.Equal(0, Data.self.curPlayerI);
+
+			int power = UiMgr.self.uselessData[0].FightingPower;
+			Game.Command("call AdvanceBtn.RoleAdvanceBtn");
+			Game.Command("call BtnCtl.Upgrade");
+			Assert.Equal(75, (int)Data.self.saveCoin);
+			Assert.Equal(2, PlayerPrefs.GetInt("Player0Level"));
+			Assert.True(UiMgr.self.uselessData[0].FightingPower > power);
+			Assert.True(Active("UiMgr/UpPanel"));
+			Game.Command("frames 150");
+			Assert.False(Active("UiMgr/UpPanel"));
+
+			Game.Command("call BtnCtl.Upgrade");
+			Assert.Contains("购买 4000", Game.Show("UiMgr/SecondSurePanel"));
+			Game.Command("call SecondSure.OnSure");
+			Game.Command("call BtnCtl.OneKeyAdvanceJudge");
+			Assert.Equal(75, (int)Data.self.saveCoin);
+			Assert.Equal(2, (int)Data.self.savePlayers[0].level);
+			Assert.Equal(0, (int)Data.self.savePayNum);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void FromTheSwitchLevelTheHeroUpgradePaysDiamondsAndOffersTheSmallestPackThatCovers()
+		{
+			OpenHeroSelect(100000, 60);
+			Data.self.savePlayers[0].level = 20;
+			Game.Command("call AdvanceBtn.RoleAdvanceBtn");
+			Game.Command("call BtnCtl.Upgrade");
+			Assert.Equal(21, PlayerPrefs.GetInt("Player0Level"));
+			Assert.Equal(10, (int)Data.self.saveDiamond);
+			Assert.Equal(100000, (int)Data.self.saveCoin);
+
+			// 60 diamonds are needed at level 21, 50 are missing: the 60-diamond pack (6 yuan) covers it.
+			Game.Command("call BtnCtl.Upgrade");
+			string offer = Game.Show("UiMgr/SecondSurePanel");
+			Assert.Contains("钻石不足", offer);
+			Assert.Contains("购买 60", offer);
+			Assert.Contains("payNum: 6", offer);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void WeaponIntensifyAdvanceAndOneKeyAdvanceMoveLevelAndIndexAndSave()
+		{
+			OpenHeroSelect(1000, 70);
+			Data.self.savePlayers[0].weaponsLevel = 4;
+			Game.Command("call WeaponBtn.GoWeapon");
+			Assert.True(Active("UiMgr/WeaponUpPanel"));
+
+			Game.Command("call IntensifyAndAdvance.Intensify");
+			Assert.Equal(5, PlayerPrefs.GetInt("Player0WeaponsLevel"));
+			Assert.Equal(750, (int)Data.self.saveCoin);
+			Game.Command("call IntensifyAndAdvance.Advance");
+			Assert.Equal(6, PlayerPrefs.GetInt("Player0WeaponsLevel"));
+			Assert.Equal(1, PlayerPrefs.GetInt("Player0WeaponI"));
+			Assert.Equal(60, (int)Data.self.saveDiamond);
+			Game.Command("call IntensifyAndAdvance.oneKeyAdvance");
+			Assert.Equal(11, PlayerPrefs.GetInt("Player0WeaponsLevel"));
+			Assert.Equal(2, PlayerPrefs.GetInt("Player0WeaponI"));
+			Assert.Equal(0, (int)Data.self.saveDiamond);
+			Assert.Equal(UiMgr.self.uselessData[0].FightingPower, (int)((UiMgr.self.uselessData[0].curHp * .5f + 30 + 12 + 15) * 2));
+
+			Game.Command("call IntensifyAndAdvance.oneKeyAdvance");
+			Assert.Contains("钻石不足", Game.Show("UiMgr/SecondSurePanel"));
+			Assert.Equal(11, (int)Data.self.savePlayers[0].weaponsLevel);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void WingSelectEquipsAndSavesTheUpgradeSpendsCoinsAndFeathersAndALockedWingGoesToBilling()
+		{
+			OpenHeroSelect(1000);
+			Data.self.saveNormalWings[1].stageLevel = 1;
+			Data.self.saveOrderWingDebs[0] = 3;
+			Game.Command("call SelectRolePanel.showWingPanel");
+			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing2");
+			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing1");
+			Assert.Equal(1, PlayerPrefs.GetInt("Player0NormalWingI"));
+
+			Game.Command("call BtnAndNeed.Intensify");
+			Assert.True(Active("UiMgr/WingUpgrade"));
+			Game.Command("call UpgradeNeed.Upgrade");
+			Assert.Equal(2, PlayerPrefs.GetInt("NormalWing1StageLevel"));
+			Assert.Equal(700, (int)Data.self.saveCoin);
+			Assert.Equal(0, (int)Data.self.saveOrderWingDebs[0]);
+
+			Game.Command("call WingUpgrade.close");
+			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing3");
+			Game.Command("call BtnAndNeed.Intensify");
+			Assert.Equal(0, (int)Data.self.saveNormalWings[3].stageLevel);
+			Assert.Equal(0, (int)Data.self.savePayNum);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void PetCarouselAdvanceSpendsFoodAndCoinsGotoFightDeploysAndSummonGoesToBilling()
+		{
+			OpenHeroSelect(1000);
+			Data.self.savePetLevels[1] = 1;
+			Data.self.savePetFood = 3;
+			Game.Command("call SelectRolePanel.GoPet");
+			Game.Command("call MidPetCtl.selectRight");
+			Assert.Equal(1, UiMgr.self.petSelect);
+
+			Game.Command("call SummonOrUpgrade.Advance");
+			Assert.Equal(2, PlayerPrefs.GetInt("PetLevels1"));
+			Assert.Equal(300, (int)Data.self.saveCoin);
+			Assert.Equal(1, (int)Data.self.savePetFood);
+			Game.Command("call Fight.GotoFight");
+			Assert.Equal(1, (int)Data.self.savePetI);
+
+			Game.Command("call MidPetCtl.selectRight");
+			Game.Command("call SummonOrUpgrade.summon");
+			Assert.Equal(0, (int)Data.self.savePetLevels[2]);
+			Assert.Equal(0, (int)Data.self.savePayNum);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void BeforeAChapterTooLittlePowerShowsBeStrongElseTheChapterLoadStarts()
+		{
+			OpenHeroSelect(0);
+			Game.Command("call Capter.SelectChapter 10");
+			Game.Command("call SelectPetPanel.gamePlay");
+			Assert.True(Active("UiMgr/BeStrong"));
+			Assert.False(Data.self.isInMainAttack);
+
+			Game.Command("call BeStrong.closeStrongTF");
+			Game.Command("call Capter.SelectChapter 1");
+			Game.Command("call SelectPetPanel.gamePlay");
+			Assert.True(Data.self.isInMainAttack);
+			Assert.Equal(1, Data.self.curChapterI);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void ShortOfFoodFeathersOrCoinsTheScreensOfferWhatTheResultCodeSays()
+		{
+			OpenHeroSelect(1000);
+			Data.self.savePetLevels[0] = 1;
+			Game.Command("call SelectRolePanel.GoPet");
+			Game.Command("call SummonOrUpgrade.Advance");
+			Assert.Contains("口粮不足", Game.Show("UiMgr/TipMessage"));
+			Game.Command("call TipMessage.OnBack");
+			Data.self.savePetFood = 10;
+			Data.self.saveCoin = 0;
+			Game.Command("call SummonOrUpgrade.Advance");
+			Assert.Contains("金币不足", Game.Show("UiMgr/SecondSurePanel"));
+			Game.Command("call SecondSure.OnBack");
+			Game.Command("call PetPanel.Back");
+
+			Data.self.saveNormalWings[1].stageLevel = 1;
+			Data.self.savePlayers[0].normalWingI = 1;
+			Game.Command("call SelectRolePanel.showWingPanel");
+			UiMgr.self.wingUpgrade.OpenPanel();
+			UiMgr.self.wingUpgrade.curWingI = 1;
+			Game.Command("call UpgradeNeed.Upgrade");
+			Assert.Contains("金币不足", Game.Show("UiMgr/SecondSurePanel"));
+			Game.Command("call SecondSure.OnBack");
+			Data.self.saveCoin = 1000;
+			Game.Command("call UpgradeNeed.Upgrade");
+			Assert.Contains("羽毛不足", Game.Show("UiMgr/TipMessage"));
+			Assert.Equal(1, (int)Data.self.saveNormalWings[1].stageLevel);
+			Assert.Equal(10, (int)Data.self.savePetFood);
+			Assert.Equal(1000, (int)Data.self.saveCoin);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void APaidCoinPackIsGrantedOnceAndTheUpgradeItWasBoughtForIsSaved()
+		{
+			OpenHeroSelect(0);
+			Game.Command("call AdvanceBtn.RoleAdvanceBtn");
+			Game.Command("call BtnCtl.Upgrade");
+			Java.PaymentJoy.answerPaid = true;
+			Game.Command("call SecondSure.OnSure");
+			Assert.Equal(1, (int)Data.self.savePayNum);
+			TestGame.Restart();
+			Assert.Equal(4000 - 125, (int)Data.self.saveCoin);
+			Assert.Equal(2, (int)Data.self.savePlayers[0].level);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void PowerAddsWeaponLevelOwnedWingsAndOwnedPetsOnly()
+		{
+			TestGame.StartFresh();
+			UiMgr ui = UiMgr.self;
+			ui.setFightingPower();
+			// hp 120 / 2 + attack 10 + defense 12 + arp 5, times 2; wings and pets at level 0 are not owned
+			Assert.Equal(174, ui.uselessData[0].FightingPower);
+			Data.self.savePlayers[0].weaponsLevel = 3;
+			Data.self.saveNormalWings[1].stageLevel = 1;
+			Data.self.savePetLevels[0] = 1;
+			Data.self.savePetLevels[1] = 2;
+			ui.setFightingPower();
+			// + weapon (attack 4, arp 2), wing 1 attack 13, pet 0 attack 15, pet 1 hp 90
+			Assert.Equal(174 + 2 * (4 + 2 + 13 + 15 + 45), ui.uselessData[0].FightingPower);
+			Assert.Equal(2 * (105 + 38 + 12 + 5), ui.uselessData[1].FightingPower);
+			Game.Stop();
+		}
+	}
+}
