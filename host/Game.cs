@@ -62,6 +62,14 @@ namespace Host
 					case "play":
 						Play(arg);
 						break;
+					case "touch":
+						Touch(arg);
+						break;
+					case "active":
+						// A button's wired GameObject.SetActive call.
+						string[] pathAndState = arg.Split(' ');
+						Find(pathAndState[0]).SetActive(pathAndState[1] == "on");
+						break;
 					case "key":
 						Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
 						break;
@@ -72,7 +80,7 @@ namespace Host
 						Console.Write(Show(arg));
 						return;
 					default:
-						Console.WriteLine("? unknown command: " + words[0] + " (tap PATH, call Type.Method ARGS, type PATH TEXT, play PATH STATE, key KEY, pause on|off, network STATE, frames N, show PATH, quit)");
+						Console.WriteLine("? unknown command: " + words[0] + " (tap PATH, call Type.Method ARGS, type PATH TEXT, play PATH STATE, touch X Y|off, active PATH on|off, key KEY, pause on|off, network STATE, frames N, show PATH, quit)");
 						return;
 				}
 			}
@@ -134,6 +142,19 @@ namespace Host
 				throw new ArgumentException(text.Substring(0, space) + " has no Animator");
 			}
 			animator.Play(text.Substring(space + 1));
+		}
+
+		static void Touch(string text)
+		{
+			// A finger rests on the screen at X Y (pixels) until "touch off".
+			string[] xy = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (xy[0] == "off")
+			{
+				Engine.SetInput(Input.mousePosition);
+				return;
+			}
+			Vector3 point = new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0);
+			Engine.SetInput(point, new UnityEngine.Touch { position = point });
 		}
 
 		static void Call(string text)

@@ -10,14 +10,13 @@ public class AdsorbSkill : MonoBehaviour
 
 	void Update()
 	{
-		// Every entry must be a NormalEnemy, or the cast throws.
 		foreach (var item in Data.self.curAttackModeEnemyBionts)
 		{
-			NormalEnemy enemy = (NormalEnemy)item;
-			// Any enemy within 0.5 on z stops the pull for all remaining enemies this frame.
-			if (Mathf.Abs(enemy.transform.position.z - gameObject.transform.position.z) < 0.5f)
+			// Bosses and boss parts are not pulled; an enemy within 0.5 on z is left where it is.
+			NormalEnemy enemy = item as NormalEnemy;
+			if (enemy == null || Mathf.Abs(enemy.transform.position.z - gameObject.transform.position.z) < 0.5f)
 			{
-				return;
+				continue;
 			}
 			// Enemies 3 to 20 ahead and 0.5 to 20 behind are pushed 0.3 per frame toward the
 			// skill. Enemies 0.5 to 3 ahead are not pushed.

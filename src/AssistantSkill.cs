@@ -26,7 +26,7 @@ public class AssistantSkill : PlayerSkill
 		{
 			// Heal scales with pet level. For example, base 10 plus 2 per level at level 3 gives
 			// 16. totalNum is set only for Pet.
-			totalNum = baseNum + addNumWithLevel * (int)Data.self.savePetLevels[(int)Data.self.savePetI];
+			totalNum = baseNum + addNumWithLevel * (int)Data.self.savePetLevels[Data.self.curPetI];
 		}
 		SetSkill(skillType, totalNum);
 		// Each activation applies the skill once, then the object turns itself off.

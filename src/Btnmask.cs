@@ -143,7 +143,7 @@ public class Btnmask : MonoBehaviour
        }
        else
        {
-          tempLightMoveTime += TimeMgr.unscaledTime;
+          tempLightMoveTime += TimeMgr.unscaledDeltaTime;
        }
        
       }

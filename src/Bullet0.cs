@@ -218,8 +218,7 @@ public class Bullet0 : Bullet {
 					int bearClassLevel = (int)Data.self.savePlayers[Data.self.curPlayerI].level;
 						
 					// In InfiniteFight with the flag set, each 10 levels cut 0.1s from the
-					// cooldown; at level 50 or above no branch matches, so the window stays as it
-					// was.
+					// cooldown, up to 0.4s from level 40.
 					if(bearClassLevel<10){
 						curAttackCdTime = attackCd + TimeMgr.time;
 					    curIsPauseAttack = false;
@@ -236,7 +235,7 @@ public class Bullet0 : Bullet {
 						curAttackCdTime = attackCd-0.3f + TimeMgr.time;
 					    curIsPauseAttack = false;
 					}
-					else if(bearClassLevel>=40 && bearClassLevel<=49){
+					else if(bearClassLevel>=40){
 						curAttackCdTime = attackCd-0.4f + TimeMgr.time;
 					    curIsPauseAttack = false;
 					}

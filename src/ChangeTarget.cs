@@ -150,16 +150,14 @@ public class ChangeTarget : MonoBehaviour {
 		}
 	}
 	
-	/// <summary>
-	/// The done flags isMoved and isRotated are not cleared here, so a sequence that finished does
-	/// not run again after re-enable.
-	/// </summary>
 	private void OnEnable(){
 		CurMoveInterval = 0;
 		CurMoveI = 0;
+		isMoved = false;
 		
 		CurRotateInterval = 0;
 		CurRotateI = 0;
+		isRotated = false;
 		
 		for(int i=0; i<_Active.Length; i++){
 			_Active[i].CurActiveI = 0;

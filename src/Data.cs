@@ -371,19 +371,19 @@ public class Data : MonoBehaviour
 
         SetCorrectDataWithChapterPass();
 
-        // A VIP level grants its wing: wing 0, 1 or 2 moves from stage level -1 to level 1, but
-        // only while still at stage 0 and level -1, so upgrades already made stay.
-        if(saveIsVip1 && saveNormalWings[0].stageI == 0 && saveNormalWings[0].stageLevel == -1)
+        // A VIP level grants its wing: wing 0, 1 or 2 moves to level 1 while still at stage 0 and
+        // not owned (level 0 or less), so upgrades already made stay.
+        if(saveIsVip1 && saveNormalWings[0].stageI == 0 && saveNormalWings[0].stageLevel <= 0)
         {
             saveNormalWings[0].stageLevel = 1;
         }
 
-        if(saveIsVip2 && saveNormalWings[1].stageI == 0 && saveNormalWings[1].stageLevel == -1)
+        if(saveIsVip2 && saveNormalWings[1].stageI == 0 && saveNormalWings[1].stageLevel <= 0)
         {
             saveNormalWings[1].stageLevel = 1;
         }
 
-        if(saveIsVip3 && saveNormalWings[2].stageI == 0 && saveNormalWings[2].stageLevel == -1)
+        if(saveIsVip3 && saveNormalWings[2].stageI == 0 && saveNormalWings[2].stageLevel <= 0)
         {
             saveNormalWings[2].stageLevel = 1;
         }
@@ -413,7 +413,7 @@ public class Data : MonoBehaviour
     {
         for (int i = 0; i < saveIsSkills.Length; i++)
         {
-            if (savePassChapterI > i)
+            if (savePassChapterI >= i)
             {
                 saveIsSkills[i] = true;
             }

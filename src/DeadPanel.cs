@@ -85,6 +85,7 @@ public class DeadPanel : MonoBehaviour {
 
         vipParentObj.SetActive(false);
         awardParentObj.SetActive(false);
+        infiniteTitleObj.SetActive(false);
         TimeScaleTool.SetPause(false);
         // Count guards keep removal from throwing when the lists were cleared elsewhere.
         if (UiMgr.self.UiPos.Count >= 1)

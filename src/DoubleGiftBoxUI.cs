@@ -147,8 +147,8 @@ public class DoubleGiftBoxUI : MonoBehaviour
         UiMgr.self.setFightingPower();
         // Saved after the currency is added so the grant persists.
         Data.self.SetSaveData();
-        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Diamond, 20);
-        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Coin, 200 * 10);
+        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Diamond, 3);
+        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Coin, 200);
         UiMgr.self.achievePanel.SetHideAchieve();
         this.gameObject.SetActive(false);
     }
@@ -164,7 +164,7 @@ public class DoubleGiftBoxUI : MonoBehaviour
         }
         UiMgr.self.setFightingPower();
         Data.self.SetSaveData();
-        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Diamond, 20);
+        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Diamond, 10);
         UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Coin, 200 * 10);
         UiMgr.self.achievePanel.SetHideAchieve();
         this.gameObject.SetActive(false);

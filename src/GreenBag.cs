@@ -102,7 +102,7 @@ public class GreenBag : MonoBehaviour
         });
     }
     /// <summary>
-    /// Fixed rewards: 10 diamonds and 500 coins.
+    /// Fixed rewards: 10 diamonds and 2000 coins.
     /// </summary>
     private void greenBagCallBack()
     {
@@ -117,7 +117,7 @@ public class GreenBag : MonoBehaviour
         Data.self.SetSaveData();
 
         UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Diamond, 10, 0);
-        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Coin, 500, 0);
+        UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Coin, 2000, 0);
         UiMgr.self.achievePanel.SetHideAchieve();
 
         this.gameObject.SetActive(false);

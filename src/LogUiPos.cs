@@ -3,11 +3,8 @@ public enum LogUiPos
     Start = 1,
     SelectRole = 2,
     WeaponUp = 3,
-    /// <summary>
-    /// Numbers are explicit, so listing order does not change any value.
-    /// </summary>
-    SelectCapter = 5,
-    WingUp = 4,
+    SelectCapter = 4,
+    WingUp = 5,
     gamePause = 6,
     Dead = 7,
     GamePanel = 8,

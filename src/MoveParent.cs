@@ -22,7 +22,7 @@ public class MoveParent : MonoBehaviour
     void OnEnable()
     {
         curMoveStepI = 0;
-        if (curMoveStepI < moveSteps.Length && !moveSteps[curMoveStepI].isShowWithDelayTime)
+        if (curMoveStepI < moveSteps.Length && moveSteps[curMoveStepI].isShowWithDelayTime)
         {
             curShowDelayTime = moveSteps[curMoveStepI].showDelayTime + TimeMgr.time;
         }

@@ -567,9 +567,7 @@ public class Player : Biont
 						break;
 				case StateType.AttackOnRope:
 						if (isAttackFire) {
-								// The fire timing uses runAttacks[0] while the hit uses
-								// onRopeAttacks, so both arrays must be non-empty.
-								if (curAnimatorStateInfo.normalizedTime >= runAttacks [0].FireWithAima && curAnimatorStateInfo.IsName ("AttackOnRope")) {
+								if (curAnimatorStateInfo.normalizedTime >= onRopeAttacks [curAttackI].FireWithAima && curAnimatorStateInfo.IsName ("AttackOnRope")) {
 										isAttackFire = false;
 										SetAttackToEnemy (onRopeAttacks);
 								}
@@ -1142,8 +1140,7 @@ public class Player : Biont
 
 		public void SetAddCoin (int num)
 		{
-				Data.self.saveCoin += num;
-				// Session count gets the pet coin bonus on top; the saved total does not.
+				Data.self.saveCoin += num + curCoinAttach;
 				Data.self.curCoinGetNum += num + curCoinAttach;
 				Data.self.objectPool.SetSpawn (CoinEffectObj, bodyCenterV3, Quaternion.identity, spawnParentTF, true);
 		}
@@ -1181,7 +1178,7 @@ public class Player : Biont
 								Biont biont = curEnemiesColliders [i].GetComponent<Biont> ();
 								if (Vector3.Angle (biont.myTF.position - myTF.position, myTF.forward) < 90) {
 										float forceZ = biont.myTF.position.z - myTF.position.z;
-										Vector3 force = new Vector3 (0, attacks [curAttackI].ForceY, Mathf.Sign (forceZ) * Mathf.Lerp (attacks [curAttackI].maxForceZ, attacks [curAttackI].minForceZ, forceZ / attacks [curAttackI].Distance));
+										Vector3 force = new Vector3 (0, attacks [curAttackI].ForceY, Mathf.Sign (forceZ) * Mathf.Lerp (attacks [curAttackI].maxForceZ, attacks [curAttackI].minForceZ, Mathf.Abs (forceZ) / attacks [curAttackI].Distance));
 										if (Data.self.curGameMode == GameMode.RunAttack || Data.self.isCoinGain) {
 												bool isCrit = GetIsCrit ();
 												// Damage is (weapon plus attach) times attack

@@ -3,8 +3,7 @@ using UnityEngine;
 public class Player2Skill4ReleaseFlag : MonoBehaviour {
 
 	/// <summary>
-	/// Enable runs before Start and sets the flag false; Update then sets it true each frame while
-	/// this object is active.
+	/// The flag is true while this object is active and cleared when it is disabled.
 	/// </summary>
 	void Awake () {
 		Data.self.isPlayer2Skill4Release = true;
@@ -18,7 +17,7 @@ public class Player2Skill4ReleaseFlag : MonoBehaviour {
 		Data.self.isPlayer2Skill4Release = true;
 	}
 	
-	void OnEnable(){
+	void OnDisable(){
 		Data.self.isPlayer2Skill4Release = false;
 	}
 }

@@ -238,11 +238,11 @@ public class RunEnemy : Enemy
          attacks [curAttackI].attackParent.gameObject.SetActive (true);
          break;
       case StateType.Skill:
+         SetSelectSkill ();
          if (!skills [curSkillI].skillParent.curIsControlMove) {
             moveParentObj.SetActive (false);
          }
          curSkillCdTime = skillCd + TimeMgr.time;
-         SetSelectSkill ();
          myAnimator.SetInteger ("SkillI", curSkillI);
          skills [curSkillI].skillParent.gameObject.SetActive (true);
          break;

@@ -212,7 +212,7 @@ public class SelectPetPanel : MonoBehaviour {
 	{
 		float[] weapons = UiMgr.self.getWeaponProperty (Data.self.curPlayerI, Data.self.savePlayers[Data.self.curPlayerI].weaponI, Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel, true);
 		float[] wings = UiMgr.self.getAllWingProperty(false);
-        float[] pets = UiMgr.self.getPetProperty(Data.self.curPlayerI, Data.self.savePetLevels[Data.self.curPlayerI] + 1, true); 
+        float[] pets = UiMgr.self.getPetProperty(selectPetNum, Data.self.savePetLevels[selectPetNum] + 1, true); 
 		// Example: maxHpBase 100 plus level 3 times maxHpAddWithLevel 20 gives 160.
 		int roleHpBase = Data.self.players [Data.self.curPlayerI].maxHpBase + Data.self.savePlayers [Data.self.curPlayerI].level * Data.self.players [Data.self.curPlayerI].maxHpAddWithLevel;
 		//玩家

@@ -61,9 +61,7 @@ public class SpawnBullet : MonoBehaviour {	//在指定步驟后生產
 			if(curStepI<steps.Length){	//剛開始判斷不會為0成立
 				Quaternion steerToRotation=Quaternion.Euler(steps[curStepI].rotationV3);
 				if(steps[curStepI].rotationSpace==Space.Self){
-					// Composing as Euler first then self rotation applies the offset about world
-					// axes, before the object's own rotation.
-					steerToRotation *= myTF.rotation;	//以自身的世界旋轉軸為相對基準進行轉向
+					steerToRotation = myTF.rotation * steerToRotation;	//以自身的世界旋轉軸為相對基準進行轉向
 				}
 				
 				Vector3 steerToPosition=myTF.position;

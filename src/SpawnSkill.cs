@@ -113,7 +113,7 @@ public class SpawnSkill : PlayerSkill {
 					// tweened positions are not pulled down in between.
 					if (curMoveI == 0)
 						playerRigidbody.useGravity = false;
-					else if (curMoveI == moves.Length - 1)
+					if (curMoveI == moves.Length - 1)
 						playerRigidbody.useGravity = true;
 				}
 				

@@ -464,6 +464,10 @@ public class UiMgr : MonoBehaviour {
         Data.self.saveDiamond += 10;
         Data.self.saveShieldNum += 3;
         Data.self.savePetFood += 10;
+        if (Data.self.savePlayers[2].level < 1)
+        {
+            Data.self.savePlayers[2].level = 1;
+        }
     }
 
     public void achiveGreenBag()

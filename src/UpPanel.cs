@@ -315,7 +315,7 @@ public class UpPanel : MonoBehaviour {
     {
         for (int i = 0; i < bigPowerIma.Length; i++)
         {
-            bigPowerIma[i].DOColor(new Color(255, 255, 255, 0), 0.2f).OnComplete(()=>
+            bigPowerIma[i].DOColor(new Color(255, 255, 255, 0), 0.2f).SetUpdate(true).OnComplete(()=>
             {
                 bigPower.gameObject.SetActive(false);
             });
@@ -324,7 +324,7 @@ public class UpPanel : MonoBehaviour {
         {
             for (int j = 0; j < powerNumIma[i].childCount; j++)
             {
-                powerNumIma[i].GetChild(j).GetComponent<Image>().DOColor(new Color(255, 255, 255, 0), 0.2f);
+                powerNumIma[i].GetChild(j).GetComponent<Image>().DOColor(new Color(255, 255, 255, 0), 0.2f).SetUpdate(true);
             }
         }
     }

@@ -15,10 +15,14 @@ namespace Tests
 
 		// Chapter panel -> chapter button -> pet select "go" -> the chapter scene, as the player goes; then the
 		// opening dialogue of a first run (time scale 0) and the GameStart clip.
-		static void EnterChapter(int chapterI)
+		static void EnterChapter(int chapterI, int petI = -1)
 		{
 			Game.Command("call Capter.goSelectChapter");
 			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter" + (chapterI + 1) + "/Button");
+			if (petI >= 0)
+			{
+				Game.Command("tap UiMgr/SelectPetPanel/SelectBtn/Pet" + petI);
+			}
 			Game.Command("call SelectPetPanel.gamePlay");
 			if (GameObject.Find("UiMgr").transform.Find("BeStrong").gameObject.activeSelf)
 			{
@@ -182,6 +186,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AtTheDeadPanelTheUpgradeResultStillSwapsThePowerForTheRanking()
+		{
+			Fresh();
+			FirstChapterPassed();
+			EnterChapter(1);
+			Player.self.SetReceiveAttack(10000, Vector3.zero);
+			Game.Command("play " + Hero + " Dead");
+			RunUntil(() => UiMgr.self.DeadPanelTF.gameObject.activeSelf, 100);
+			// Time stands still behind the dead panel; its "be strong" upgrade lifts the power past the first ranking (500).
+			Data.self.saveCoin = 100000;
+			Data.self.savePlayers[0].level = 20;
+			Game.Command("call DeadPanel.BecomeStrong");
+			Game.Command("call IntensifyAndAdvance.Intensify");
+			// Four power digits 0.2 s apart, 1 s, then the ranking replaces the power within 0.5 s; the panel stays 2 s more.
+			UpPanel up = UiMgr.self.upSuccessPanel;
+			Engine.RunFrames(150);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(up.gameObject.activeSelf);
+			Assert.False(up.bigPower.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void BossKillWinsAndOpensTheBox()
 		{
 			Fresh();
@@ -232,8 +258,8 @@ namespace Tests
 			Assert.Equal(hp - 10, Player.self.curHp);
 		}
 
-		[Fact]
-		public void EnemyHitsThePlayerAndCritMultipliesTheDamage()
+		// Chapter 1's arena started, and one more of its enemies spawned at that offset from the player.
+		static NormalEnemy EnemyInTheArena(Vector3 offset, Quaternion rotation)
 		{
 			Fresh();
 			FirstChapterPassed();
@@ -241,8 +267,14 @@ namespace Tests
 			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
 			Game.Command("play " + Hero + " AttackStart");
 			RunUntil(() => Data.self.curAttackModeEnemyNum > 0);
-			NormalEnemy enemy = Data.self.objectPool.SetSpawn(GameObject.Find("AttackModes").GetComponentInChildren<AttackModeBegin>().waves[0].Enemys[0].Obj,
-				Player.self.myTF.position + Vector3.forward, Quaternion.Euler(0, 180, 0)).GetComponent<NormalEnemy>();
+			GameObject prefab = GameObject.Find("AttackModes").GetComponentInChildren<AttackModeBegin>().waves[0].Enemys[0].Obj;
+			return Data.self.objectPool.SetSpawn(prefab, Player.self.myTF.position + offset, rotation).GetComponent<NormalEnemy>();
+		}
+
+		[Fact]
+		public void EnemyHitsThePlayerAndCritMultipliesTheDamage()
+		{
+			NormalEnemy enemy = EnemyInTheArena(Vector3.forward, Quaternion.Euler(0, 180, 0));
 			enemy.myTF.eulerAngles = new Vector3(0, 180, 0);
 			int hp = Player.self.curHp;
 			enemy.myAnimator.Play("Move");
@@ -257,6 +289,19 @@ namespace Tests
 			RunUntil(() => enemy.curHp < before, 100);
 			int crit = (int)(Player.self.curWeaponAttack * Player.self.runAttacks[0].attackMultiple * 1.5f);
 			Assert.InRange(before - enemy.curHp, crit, crit + crit / 10);
+		}
+
+		[Fact]
+		public void KnockbackFallsOffWithDistanceBehindThePlayerToo()
+		{
+			// An enemy 1.2 behind, reach 1.5: the attack turns to it and pushes it lerp(3, 1, 0.8) = 1.4 away.
+			NormalEnemy enemy = EnemyInTheArena(-Vector3.forward * 1.2f, Quaternion.identity);
+			int before = enemy.curHp;
+			Game.Command("call GamePanel.SetAttack");
+			Game.Command("play " + Hero + " Attack0");
+			RunUntil(() => enemy.curHp < before, 100);
+			Engine.RunFrames(1);
+			Assert.Equal(-1.4f, enemy.myRigidbody.velocity.z, 1);
 		}
 
 		[Fact]
@@ -287,6 +332,45 @@ namespace Tests
 					return;
 				}
 			}
+		}
+
+		[Fact]
+		public void TheInfiniteTitleShowsOnlyOnTheDeathPanelOfAnInfiniteFight()
+		{
+			Fresh();
+			GameObject title = UiMgr.self.DeadPanelTF.GetComponent<DeadPanel>().infiniteTitleObj;
+			Data.self.curChapterMode = ChapterMode.InfiniteFight;
+			UiMgr.self.DeadPanelTF.gameObject.SetActive(true);
+			Assert.True(title.activeSelf);
+			UiMgr.self.DeadPanelTF.gameObject.SetActive(false);
+			Data.self.curChapterMode = ChapterMode.Main;
+			UiMgr.self.DeadPanelTF.gameObject.SetActive(true);
+			Assert.False(title.activeSelf);
+		}
+
+		[Fact]
+		public void TheCoinPetAddsItsBonusToEveryCoinPickedUp()
+		{
+			Fresh();
+			FirstChapterPassed();
+			Data.self.savePetLevels[2] = 1;
+			Data.self.pets[2].passiveSkill.baseNum = 2;
+			EnterChapter(1, 2);
+			int coins = Data.self.saveCoin;
+			Player.self.SetAddCoin(3);
+			Assert.Equal(coins + 5, (int)Data.self.saveCoin);
+		}
+
+		[Fact]
+		public void TheSkill4ReleaseFlagHoldsOnlyWhileItsObjectIsActive()
+		{
+			Fresh();
+			GameObject skill = new GameObject("Skill4");
+			skill.AddComponent<Player2Skill4ReleaseFlag>();
+			Engine.RunFrames(1);
+			Assert.True(Data.self.isPlayer2Skill4Release);
+			skill.SetActive(false);
+			Assert.False(Data.self.isPlayer2Skill4Release);
 		}
 
 		[Fact]

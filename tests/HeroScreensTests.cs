@@ -38,6 +38,7 @@ namespace Tests
 			Game.Command("call BtnCtl.Upgrade");
 			Assert.Equal(75, (int)Data.self.saveCoin);
 			Assert.Equal(2, PlayerPrefs.GetInt("Player0Level"));
+			Assert.Contains(Java.LogAPI.sent, l => l.Contains("\"ConsumeHeroId\":\"4_" + UiMgr.self.selectRolePanel.PlayerItemId[0] + "_"));
 			Assert.True(UiMgr.self.uselessData[0].FightingPower > power);
 			Assert.True(Active("UiMgr/UpPanel"));
 			Game.Command("frames 150");
@@ -50,6 +51,17 @@ namespace Tests
 			Assert.Equal(75, (int)Data.self.saveCoin);
 			Assert.Equal(2, (int)Data.self.savePlayers[0].level);
 			Assert.Equal(0, (int)Data.self.savePayNum);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void HeroSelectTurnsMultiTouchOffEachTimeItOpens()
+		{
+			OpenHeroSelect(0);
+			Game.Command("call SelectRolePanel.Back");
+			Assert.True(Input.multiTouchEnabled);
+			Game.Command("call StartPanel.StartGame");
+			Assert.False(Input.multiTouchEnabled);
 			Game.Stop();
 		}
 
@@ -164,6 +176,17 @@ namespace Tests
 			Game.Command("call SelectPetPanel.gamePlay");
 			Assert.True(Data.self.isInMainAttack);
 			Assert.Equal(1, Data.self.curChapterI);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void PetSelectBeforeAChapterShowsTheHpWithThePickedPet()
+		{
+			OpenHeroSelect(0);
+			Game.Command("call Capter.SelectChapter 1");
+			Game.Command("tap UiMgr/SelectPetPanel/SelectBtn/Pet1");
+			// hero 0 hp 120, plus pet 1 (hp 50 + 20 a level) at its next level, 1
+			Assert.Equal("190", SelectPetPanel.self.nhpText.text);
 			Game.Stop();
 		}
 

@@ -45,9 +45,8 @@ namespace Tests
 			Assert.True(Data.self.saveIsMusic);
 			Assert.Equal(Data.self.attackEndlessRank.aiDatas.Select(a => a.initConvetWaveNum), Data.self.saveAIAttackEndlessConvertWaveNums.Select(n => (int)n));
 
-			PlayerPrefs.SetInt("PassChapterI", 2);
+			PlayerPrefs.SetInt("PassChapterI", 1);
 			PlayerPrefs.SetInt("IsVip2", 1);
-			PlayerPrefs.SetInt("NormalWing1StageLevel", -1);
 			TestGame.Restart();
 
 			Assert.True(Data.self.saveIsSkills[0] && Data.self.saveIsSkills[1] && !Data.self.saveIsSkills[2]);

@@ -190,6 +190,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheDoubleGiftAndTheBagsGrantWhatTheirRewardPopupsShow()
+		{
+			TestGame.StartFresh();
+			Java.PaymentJoy.answerPaid = true;
+			UiMgr.self.DoubleGiftStr = "2_2_100_1";
+			AchievePanel.AchiveItems shown = UiMgr.self.achievePanel.achiveItems;
+			DoubleGiftBoxManager.Instance.TryShow(GiftPushPageId.RoleSelect);
+			Run("call DoubleGiftBoxUI.OnClickBuy");
+			Assert.Equal("x3", shown.Diamond.numText.text);
+			Run("frames 80");
+			Assert.Equal("x200", shown.Coin.numText.text);
+			Run("frames 80", "call DoubleGiftBoxUI.OnClickBuy");
+			Assert.Equal("x10", shown.Diamond.numText.text);
+			Run("frames 160");
+
+			UiMgr.self.greenBag.showGreenBag(true);
+			Run("call GreenBag.buyGreenBag", "frames 80");
+			Assert.Equal("x2000", shown.Coin.numText.text);
+			UiMgr.self.heroBag.showHeroBag(true);
+			Run("call HeroBag.buyHeroBag");
+			Assert.Equal(1, PlayerPrefs.GetInt("Player2Level"));
+			Game.Stop();
+		}
+
+		[Fact]
 		public void CoinDiamondPicksTheSmallestDiamondPackThatCoversTheLack()
 		{
 			TestGame.StartFresh();

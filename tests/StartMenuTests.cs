@@ -180,6 +180,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void WhileTheStartScreenWaitsForAServerGiftItHoldsOnePageEntry()
+		{
+			TestGame.StartFresh();
+			Assert.True(TestGame.FramesUntil(() => AldeniaSDKCallback.self.showGifts.Count > 0));
+			Game.Command("frames 20");
+			Assert.Equal(new[] { LogUiPos.Start }, UiMgr.self.UiPos);
+			Game.Command("call StartPanel.StartGame");
+			Assert.Equal(new[] { LogUiPos.SelectRole }, UiMgr.self.UiPos);
+			Game.Stop();
+		}
+
+		[Fact]
 		public void ThePacksListSetsTheOfferSettingsAndServerGrantsChangeTheSave()
 		{
 			TestGame.StartFresh();

@@ -127,6 +127,68 @@ namespace Tests
 			Game.Command("call WeaponBtn.GoWeapon");
 			Assert.Equal((int)LogUiPos.WeaponUp, new ChargeLog(16).uiPos);
 			Assert.Equal((int)UiMgr.self.UiPos.Last(), new ChargeLog(29).uiPos);
+			Game.Command("call ShopPanel.SetShowShop");
+			Assert.Equal((int)LogUiPos.Player1Shop, new ChargeLog(12).uiPos);
+			Game.Stop();
+		}
+
+		[Fact]
+		public void FromTheWingScreenTheChargeLogGivesTheWingPageWhetherByFlagOrByTheStack()
+		{
+			TestGame.StartFresh();
+			Data.self.savePassChapterI = 1;
+			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
+			Game.Command("call SelectRolePanel.showWingPanel");
+			Assert.Equal((int)LogUiPos.WingUp, new ChargeLog(29).uiPos);
+			Assert.Equal((int)LogUiPos.WingUp, new ChargeLog(12).uiPos);
+			Game.Stop();
+		}
+
+		static string LastRemark(string pageTo)
+		{
+			return (string)Logs(8).Last(n => (string)n["fields"]["PageTo"] == pageTo)["fields"]["PageRemark"];
+		}
+
+		[Fact]
+		public void PaidSuperAwakeLogsItsPageWithAnEmptyRemark()
+		{
+			TestGame.StartFresh();
+			Game.Command("call StartPanel.StartGame");
+			Java.PaymentJoy.answerPaid = true;
+			Game.Command("call AdvanceBtn.OneKeyAdvance");
+			Assert.Equal("", LastRemark("超级觉醒"));
+			Game.Stop();
+		}
+
+		[Fact]
+		public void PetUpgradeLogsNameThePetWhenACoinPackIsBoughtForIt()
+		{
+			TestGame.StartFresh();
+			Data.self.savePassChapterI = 1;
+			Data.self.savePetLevels[0] = 1;
+			Data.self.savePetFood = 10;
+			Game.Command("call StartPanel.StartGame");
+			Game.Command("call SelectRolePanel.GoPet");
+			Game.Command("call SummonOrUpgrade.Advance");
+			Game.Command("call SecondSure.OnSure");
+			Assert.Equal("熔焰麟", LastRemark("钻石升级"));
+			Game.Stop();
+		}
+
+		[Fact]
+		public void OpeningTheWingUpgradeLogsTheWingOfTheCurrentHero()
+		{
+			TestGame.StartFresh();
+			Data.self.savePassChapterI = 1;
+			Game.Command("call StartPanel.StartGame");
+			Data.self.curPlayerI = 1;
+			Data.self.savePlayers[1].level = 1;
+			Data.self.saveNormalWings[2].stageLevel = 1;
+			Game.Command("call SelectRolePanel.showWingPanel");
+			Game.Command("call wingSelect.ShowAll 2 false");
+			Game.Command("call BtnAndNeed.Intensify");
+			Assert.Equal("2", LastRemark("翅膀升级"));
 			Game.Stop();
 		}
 

@@ -200,7 +200,7 @@ namespace PetPanel
       pageLog.type = 1;
       pageLog.OriPage = "宠物界面";
       pageLog.GoalPage = "钻石升级";
-      switch (sdkId)
+      switch (UiMgr.self.PetPanelTF.petSdk[tempSelectNum].sdkId)
       {
         case 24: pageLog.remark = "熔焰麟"; break;
         case 25: pageLog.remark = "绝峭蝎"; break;
@@ -224,7 +224,7 @@ namespace PetPanel
           pageLog1.OriPage = "宠物界面";
         }
         pageLog1.GoalPage = "升级";
-        switch (sdkId)
+        switch (UiMgr.self.PetPanelTF.petSdk[tempSelectNum].sdkId)
         {
           case 24: pageLog1.remark = "熔焰麟"; break;
           case 25: pageLog1.remark = "绝峭蝎"; break;
@@ -296,7 +296,7 @@ namespace PetPanel
             pageLog.type = 1;
             pageLog.OriPage = "宠物界面";
             pageLog.GoalPage = "钻石升级";
-            switch (sdkId)
+            switch (UiMgr.self.PetPanelTF.petSdk[tempSelectNum].sdkId)
             {
               case 24: pageLog.remark = "熔焰麟"; break;
               case 25: pageLog.remark = "绝峭蝎"; break;
@@ -318,7 +318,7 @@ namespace PetPanel
                 pageLog1.OriPage = "宠物界面";
               }
               pageLog1.GoalPage = "钻石升级";
-              switch (sdkId)
+              switch (UiMgr.self.PetPanelTF.petSdk[tempSelectNum].sdkId)
               {
                 case 24: pageLog1.remark = "熔焰麟"; break;
                 case 25: pageLog1.remark = "绝峭蝎"; break;

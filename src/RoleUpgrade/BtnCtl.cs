@@ -242,7 +242,7 @@ namespace RoleUpgrade{
 				int amount=upCostCoin;
 				int level=4;
 				
-				int roleId=2;
+				int roleId=UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
 				int roleLevel=Data.self.savePlayers[Data.self.curPlayerI].level;
 				ConsumeLog CL=new ConsumeLog(consumeType,amount,level,roleId,roleLevel);
 				Logment.self.setConsumeLog(CL);

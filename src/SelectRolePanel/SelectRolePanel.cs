@@ -325,7 +325,7 @@ namespace SelectRolePanel
                 pageGotoLog.type = 1;
                 pageGotoLog.OriPage = "选人界面";
                 pageGotoLog.GoalPage = "超级觉醒";
-                pageGoto.remark = "";
+                pageGotoLog.remark = "";
                 Logment.self.setPageGoto(pageGotoLog);
                 OneKeyAdvanceCallBack();
                 ChargeLog log = new ChargeLog(sdkId);
@@ -394,19 +394,19 @@ public class SelectRolePanel : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Multi-touch is turned off here and turned back on in OnDisable. The drag code in Roles reads
-	/// only one touch.
+	/// Multi-touch is turned off in OnEnable and turned back on in OnDisable. The drag code in Roles
+	/// reads only one touch.
 	/// </summary>
 	void Awake()
 	{
 		thisRTF = GetComponent<RectTransform>();
-		//关闭多点触控
-		Input.multiTouchEnabled = false;
 		Data.self.isInVipCoin = false;
 	}
 	
 	void OnEnable()
 	{
+		//关闭多点触控
+		Input.multiTouchEnabled = false;
 		//买永久vip
 		UiMgr.self.isSpecialUser = PaymentSDK.getInstance.GetBwc();
 		Data.self.isInVipCoin = false;

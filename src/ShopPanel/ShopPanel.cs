@@ -67,9 +67,9 @@ namespace ShopPanel
 
         public void SetShowShop()
         {
-            this.gameObject.SetActive(true);
             PetItem.gameObject.SetActive(false);
             UiMgr.self.shopPanel.pack.gameObject.SetActive(true);
+            this.gameObject.SetActive(true);
             UiMgr.self.shopPanel.coinDiamond.gameObject.SetActive(false);
             StartBag.self.gameObject.SetActive(false);
         }

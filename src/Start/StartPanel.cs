@@ -61,14 +61,12 @@ namespace Start
 
 
         /// <summary>
-        /// Polled every frame; it stops once the gift flag is set, otherwise it pushes a UiPos
-        /// entry each frame.
+        /// Polled every frame; it stops once the gift flag is set.
         /// </summary>
         void Update()
         {
             if (AldeniaSDKCallback.self.showGifts.Count > 0 && !UiMgr.self.isShowedGiftServerControl)
             {
-                UiMgr.self.UiPos.Add(LogUiPos.Start);
                 UiMgr.self.ShowGift(true);
             }
         }

@@ -64,45 +64,58 @@ namespace WinPanel
             // 0..100: 37/50 gives 74.
             float fHp_curHp = (float)Player.self.curHp / Player.self.maxHp;
             int hpRate = (int)(fHp_curHp * 100);
-            // Thresholds are checked from easiest to hardest, each overwriting the last. Index 2
-            // gives one star, 1 gives two, 0 gives three. With {80,50,20} and 60% HP the result is
-            // 2; below index 2 it is 0.
-            if (hpRate >= ChapterMgr.self.mainChapters[curChapterI].missionWithHpMultiples[2]) {
-                starsNum = 1;
-            }
-            if (hpRate >= ChapterMgr.self.mainChapters[curChapterI].missionWithHpMultiples[1]) {
-                starsNum = 2;
-            }
-            if (hpRate >= ChapterMgr.self.mainChapters[curChapterI].missionWithHpMultiples[0]) {
-                starsNum = 3;
-            }
+            // An infinite fight has no chapter entry (its chapter index is -2): its win scores no stars and saves
+            // nothing here.
+            if (Data.self.curChapterMode != ChapterMode.InfiniteFight) {
+                // Thresholds are checked from easiest to hardest, each overwriting the last. Index 2
+                // gives one star, 1 gives two, 0 gives three. With {80,50,20} and 60% HP the result is
+                // 2; below index 2 it is 0.
+                if (hpRate >= ChapterMgr.self.mainChapters[curChapterI].missionWithHpMultiples[2]) {
+                    starsNum = 1;
+                }
+                if (hpRate >= ChapterMgr.self.mainChapters[curChapterI].missionWithHpMultiples[1]) {
+                    starsNum = 2;
+                }
+                if (hpRate >= ChapterMgr.self.mainChapters[curChapterI].missionWithHpMultiples[0]) {
+                    starsNum = 3;
+                }
 
-            // While isInVipCoin is set, nothing on this win is saved.
-            if (!Data.self.isInVipCoin) {
-                // Runs only on the first clear of a new furthest chapter: it records progress and
-                // flags the new chapter.
-                if (Data.self.savePassChapterI < curChapterI) {
-                    Data.self.saveIsShowNewChapter = true;
-                    Data.self.savePassChapterI = curChapterI;
-                    // First-clear bonus for chapter 0. StartGoBackCapter shows the same amounts as
-                    // achievements.
-                    if (curChapterI == 0) {
-                        Data.self.saveCoin += firstAwardCoin;
-                        Data.self.saveDiamond += firstAwardDiamond;
-                        Data.self.saveShieldNum += 2;
+                // While isInVipCoin is set, the win is saved to the coin chapter's own progress and stars.
+                if (!Data.self.isInVipCoin) {
+                    // Runs only on the first clear of a new furthest chapter: it records progress and
+                    // flags the new chapter.
+                    if (Data.self.savePassChapterI < curChapterI) {
+                        Data.self.saveIsShowNewChapter = true;
+                        Data.self.savePassChapterI = curChapterI;
+                        // First-clear bonus for chapter 0. StartGoBackCapter shows the same amounts as
+                        // achievements.
+                        if (curChapterI == 0) {
+                            Data.self.saveCoin += firstAwardCoin;
+                            Data.self.saveDiamond += firstAwardDiamond;
+                            Data.self.saveShieldNum += 2;
+                        }
+                        for (int i = 0; i < Data.self.saveAIAttackEndlessConvertWaveNums.Length; i++)
+                        {
+                            // Each entry grows by 0..3, since the int max is exclusive.
+                            Data.self.saveAIAttackEndlessConvertWaveNums[i] += Random.Range(0, 4);
+                        }
                     }
-                    for (int i = 0; i < Data.self.saveAIAttackEndlessConvertWaveNums.Length; i++)
-                    {
-                        // Each entry grows by 0..3, since the int max is exclusive.
-                        Data.self.saveAIAttackEndlessConvertWaveNums[i] += Random.Range(0, 4);
+                    // Only a better star count is kept.
+                    if (Data.self.saveMissions[curChapterI] < starsNum) {
+                        Data.self.saveMissions[curChapterI] = starsNum;
                     }
+                    Data.self.SetDeathLog();
+                    Data.self.SetSaveData();
+                } else {
+                    // Coin chapter i is main chapter i + 30.
+                    if (Data.self.saveCoinPassChapterI < curChapterI - 30) {
+                        Data.self.saveCoinPassChapterI = curChapterI - 30;
+                    }
+                    if (Data.self.saveCoinMissions[curChapterI - 30] < starsNum) {
+                        Data.self.saveCoinMissions[curChapterI - 30] = starsNum;
+                    }
+                    Data.self.SetSaveData();
                 }
-                // Only a better star count is kept.
-                if (Data.self.saveMissions[curChapterI] < starsNum) {
-                    Data.self.saveMissions[curChapterI] = starsNum;
-                }
-                Data.self.SetDeathLog();
-                Data.self.SetSaveData();
             }
 
             // 0% is displayed as 1.
@@ -143,7 +156,7 @@ namespace WinPanel
                 } else {
                     showStars = false;
                     // Boss chapters go to the chest, which later calls SetShowPackPenel itself.
-                    if (ChapterMgr.self.mainChapters[Data.self.curChapterI].isBoss)
+                    if (Data.self.curChapterMode != ChapterMode.InfiniteFight && ChapterMgr.self.mainChapters[Data.self.curChapterI].isBoss)
                     {
                         ShowBoxAward();
                     }else {

@@ -93,7 +93,7 @@ namespace WingUpgrade
                 page.OriPage = "翅膀选择界面";
                 page.GoalPage = "翅膀升级";
                 // Logs the saved index, which stays -1 when a random wing is shown.
-                page.remark = Data.self.savePlayers[curPlayerI].normalWingI.ToString();
+                page.remark = Data.self.savePlayers[Data.self.curPlayerI].normalWingI.ToString();
                 Logment.self.setPageGoto(page);
             }
 

@@ -74,7 +74,6 @@ namespace UnityEngine
 			heldKeys.AddRange(pendingKeys);
 			pendingKeys.Clear();
 			touches = pendingTouches;
-			pendingTouches = new Touch[0];
 			mousePosition = pendingMouse;
 		}
 

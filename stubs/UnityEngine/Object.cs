@@ -115,7 +115,11 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
-			foreach (GameObject go in Engine.SceneObjects())
+			// The newest objects first, as Unity's finder answers: the game takes the first "StartPoint" as that of
+			// the scene it has just made.
+			List<GameObject> objects = new List<GameObject>(Engine.SceneObjects());
+			objects.Reverse();
+			foreach (GameObject go in objects)
 			{
 				if (!go.activeInHierarchy)
 				{

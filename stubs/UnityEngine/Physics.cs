@@ -186,6 +186,13 @@ namespace UnityEngine
 			{
 				velocity -= normal * into;
 			}
+			if (normal.y > 0f)
+			{
+				// Resting on something: the default material's friction (0.6) slows the sliding.
+				Vector3 slide = new Vector3(velocity.x, 0f, velocity.z);
+				float slowed = Math.Max(slide.magnitude - 0.6f * -Physics.gravity.y * Time.fixedDeltaTime, 0f);
+				velocity = slide.normalized * slowed + new Vector3(0f, velocity.y, 0f);
+			}
 		}
 	}
 
