@@ -94,15 +94,48 @@ namespace Host
 
 		static GameObject Find(string path)
 		{
+			List<Transform> roots = new List<Transform>();
 			foreach (GameObject root in Engine.SceneRoots())
 			{
-				Transform found = root.name == path ? root.transform : path.StartsWith(root.name + "/") ? root.transform.Find(path.Substring(root.name.Length + 1)) : null;
+				roots.Add(root.transform);
+			}
+			Transform found = Find(roots, path.Split('/'), 0);
+			if (found == null)
+			{
+				throw new ArgumentException("no object " + path);
+			}
+			return found.gameObject;
+		}
+
+		static Transform Find(IEnumerable<Transform> level, string[] names, int i)
+		{
+			// A name "NAME#N" is the N-th object of that name among its siblings (pooled clones share a name).
+			string name = names[i];
+			int hash = name.LastIndexOf('#');
+			int n = 0;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+			{
+				name = name.Substring(0, hash);
+			}
+			int seen = 0;
+			foreach (Transform t in level)
+			{
+				if (t.name != name || n > 0 && ++seen != n)
+				{
+					continue;
+				}
+				List<Transform> children = new List<Transform>();
+				for (int c = 0; c < t.childCount; c++)
+				{
+					children.Add(t.GetChild(c));
+				}
+				Transform found = i == names.Length - 1 ? t : Find(children, names, i + 1);
 				if (found != null)
 				{
-					return found.gameObject;
+					return found;
 				}
 			}
-			throw new ArgumentException("no object " + path);
+			return null;
 		}
 
 		static void Tap(string path)
