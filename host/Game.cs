@@ -202,7 +202,7 @@ namespace Host
 			{
 				foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
 				{
-					if ((mb.GetType().Name == typeName || mb.GetType().FullName == typeName) && (target == null || mb.isActiveAndEnabled && !((MonoBehaviour)target).isActiveAndEnabled))
+					if ((mb.GetType().Name == typeName || mb.GetType().FullName == typeName) && mb.isActiveAndEnabled && target == null)
 					{
 						target = mb;
 					}
@@ -210,9 +210,9 @@ namespace Host
 			}
 			if (target == null)
 			{
-				throw new ArgumentException("no " + typeName + " in the scene");
+				throw new ArgumentException("no enabled " + typeName + " on an active object");
 			}
-			foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (m.Name == method && ps.Length == args.Length)
@@ -231,7 +231,7 @@ namespace Host
 					return;
 				}
 			}
-			throw new ArgumentException(typeName + " has no method " + method + " with " + args.Length + " arguments");
+			throw new ArgumentException(typeName + " has no public method " + method + " with " + args.Length + " arguments");
 		}
 
 		public static string Show(string path)

@@ -17,17 +17,17 @@ namespace Tests
 		// opening dialogue of a first run (time scale 0) and the GameStart clip.
 		static void EnterChapter(int chapterI, int petI = -1)
 		{
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter" + (chapterI + 1) + "/Button");
 			if (petI >= 0)
 			{
 				Game.Command("tap UiMgr/SelectPetPanel/SelectBtn/Pet" + petI);
 			}
-			Game.Command("call SelectPetPanel.gamePlay");
-			if (GameObject.Find("UiMgr").transform.Find("BeStrong").gameObject.activeSelf)
+			Game.Command("tap UiMgr/SelectPetPanel/GoPlay");
+			if (UiMgr.self.capterPanel.capter.selectPetPanel.beStrongTF.gameObject.activeSelf)
 			{
 				// Less power than the chapter asks: the player enters anyway.
-				Game.Command("call SelectPetPanel.SureCapterIn");
+				Game.Command("tap UiMgr/SelectPetPanel/BeStrong/GoIn");
 			}
 			Assert.True(TestGame.FramesUntil(() => UiMgr.self.gamePanel.gameObject.activeSelf && !UiMgr.self.loadPanel.gameObject.activeSelf));
 			Assert.True(TestGame.FramesUntil(() => Time.timeScale == 1));

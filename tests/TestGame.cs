@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Host;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,6 +45,55 @@ namespace Tests
 				System.Threading.Thread.Sleep(5);
 			}
 			return condition();
+		}
+
+		public static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		/// <summary>
+		/// Closes the offers that open at random on the way (the server sets their rates) with their close buttons.
+		/// </summary>
+		public static void CloseOffers()
+		{
+			foreach (string offer in new[] { "DoubleGiftBoxUI", "GiftPanel", "GreenBag", "HeroBag", "SaleBag", "OneVipPanel", "Player1PackPanel", "Player2PackPanel", "PetPackPanel" })
+			{
+				if (UiMgr.self.transform.Find(offer).gameObject.activeSelf)
+				{
+					Game.Command("tap UiMgr/" + offer + "/Close");
+				}
+			}
+		}
+
+		/// <summary>
+		/// From the start screen or hero select to chapter select with the first hero, as a player taps: Start, the
+		/// hero, hero select's Next (held by the lesson's panel in the tutorial), the wing screen's Next (going on
+		/// without a preselected wing that is not owned).
+		/// </summary>
+		public static void ToChapterSelect()
+		{
+			if (UiMgr.self.startPanel.gameObject.activeSelf)
+			{
+				Game.Command("tap UiMgr/StartPanel/Start");
+			}
+			CloseOffers();
+			if (Data.self.curPlayerI != 0)
+			{
+				// The first hero, whom every save has (the lesson opens Next for him only).
+				Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
+			}
+			Game.Command("tap " + PathOf(UiMgr.self.selectRolePanel.nextBtnTF));
+			CloseOffers();
+			if (UiMgr.self.wingUpPanel.gameObject.activeSelf)
+			{
+				Game.Command("tap UiMgr/WingUpPanel/Next");
+				if (UiMgr.self.tipMessage.gameObject.activeSelf)
+				{
+					Game.Command("tap UiMgr/TipMessage/Sure");
+				}
+			}
+			CloseOffers();
 		}
 
 		public static void Restart()

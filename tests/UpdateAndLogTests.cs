@@ -7,11 +7,6 @@ namespace Tests
 {
 	public class UpdateAndLogTests
 	{
-		static string PathOf(Transform t)
-		{
-			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-		}
-
 		// Hero select -> chapter 6 (index 5, the first one needing the data update) -> pet select -> start.
 		static void StartChapterNeedingUpdate()
 		{
@@ -19,7 +14,7 @@ namespace Tests
 			PlayerPrefs.SetInt("PassChapterI", 4);
 			TestGame.Restart();
 			Game.Command("call Capter.goSelectChapter");
-			Game.Command("tap " + PathOf(UiMgr.self.capterPanel.capter.capterRTF.GetChild(5).GetComponentInChildren<UnityEngine.UI.Button>().transform));
+			Game.Command("tap " + TestGame.PathOf(UiMgr.self.capterPanel.capter.capterRTF.GetChild(5).GetComponentInChildren<UnityEngine.UI.Button>().transform));
 			Game.Command("call SelectPetPanel.gamePlay");
 			if (SelectPetPanel.self.beStrongTF.gameObject.activeSelf)
 			{
