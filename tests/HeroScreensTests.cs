@@ -13,7 +13,7 @@ namespace Tests
 			Data.self.savePassChapterI = 1;
 			Data.self.saveCoin = coin;
 			Data.self.saveDiamond = diamond;
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
 		}
 
@@ -60,7 +60,7 @@ namespace Tests
 			OpenHeroSelect(0);
 			Game.Command("call SelectRolePanel.Back");
 			Assert.True(Input.multiTouchEnabled);
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Assert.False(Input.multiTouchEnabled);
 			Game.Stop();
 		}

@@ -259,7 +259,7 @@ namespace Tests
 		{
 			Fresh(-1);
 			TeachPanel teach = UiMgr.self.teachPanel;
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
 			Engine.RunFrames(2);
 			// Hero select starts the first lesson; chapter select, the chapter and the pet screen's go advance it.

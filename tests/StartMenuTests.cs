@@ -186,7 +186,7 @@ namespace Tests
 			Assert.True(TestGame.FramesUntil(() => AldeniaSDKCallback.self.showGifts.Count > 0));
 			Game.Command("frames 20");
 			Assert.Equal(new[] { LogUiPos.Start }, UiMgr.self.UiPos);
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Assert.Equal(new[] { LogUiPos.SelectRole }, UiMgr.self.UiPos);
 			Game.Stop();
 		}

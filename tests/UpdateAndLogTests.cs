@@ -88,7 +88,7 @@ namespace Tests
 			Java.LogAPI.sent.Clear();
 			Servers.StepLogRoute.posts.Clear();
 			TestGame.StartFresh();
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Game.Command("call SelectRolePanel.goGift");
 			Java.PaymentJoy.answerPaid = true;
 			Game.Command("tap UiMgr/GiftPanel/Super/Buy");
@@ -113,7 +113,7 @@ namespace Tests
 		public void ChargeLogTakesThePriceAndThePageItWasBoughtFrom()
 		{
 			TestGame.StartFresh();
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			ChargeLog diamonds = new ChargeLog(12);
 			Assert.Equal(ReadData.self.DicData[12].Price, diamonds.chargeCnt);
 			Assert.Equal((int)LogUiPos.SelectRole, diamonds.uiPos);
@@ -132,7 +132,7 @@ namespace Tests
 		{
 			TestGame.StartFresh();
 			Data.self.savePassChapterI = 1;
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
 			Game.Command("call SelectRolePanel.showWingPanel");
 			Assert.Equal((int)LogUiPos.WingUp, new ChargeLog(29).uiPos);
@@ -149,7 +149,7 @@ namespace Tests
 		public void PaidSuperAwakeLogsItsPageWithAnEmptyRemark()
 		{
 			TestGame.StartFresh();
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Java.PaymentJoy.answerPaid = true;
 			Game.Command("call AdvanceBtn.OneKeyAdvance");
 			Assert.Equal("", LastRemark("超级觉醒"));
@@ -163,7 +163,7 @@ namespace Tests
 			Data.self.savePassChapterI = 1;
 			Data.self.savePetLevels[0] = 1;
 			Data.self.savePetFood = 10;
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Game.Command("call SelectRolePanel.GoPet");
 			Game.Command("call SummonOrUpgrade.Advance");
 			Game.Command("call SecondSure.OnSure");
@@ -176,7 +176,7 @@ namespace Tests
 		{
 			TestGame.StartFresh();
 			Data.self.savePassChapterI = 1;
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Data.self.curPlayerI = 1;
 			Data.self.savePlayers[1].level = 1;
 			Data.self.saveNormalWings[2].stageLevel = 1;
@@ -194,7 +194,7 @@ namespace Tests
 			PlayerPrefs.SetInt("PassChapterI", 2);
 			TestGame.Restart();
 			Java.LogAPI.sent.Clear();
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Assert.Equal(2, LogPageManager.Instance.TopPageId);
 			Game.Command("call SelectRolePanel.Back");
 			Assert.Equal(1, LogPageManager.Instance.TopPageId);
@@ -214,7 +214,7 @@ namespace Tests
 			Servers.StepLogRoute.posts.Clear();
 			TestGame.StartFresh();
 			Assert.True(TestGame.FramesUntil(() => Servers.StepLogRoute.posts.Count(p => p["type"] == "1") == 1));
-			Game.Command("call StartPanel.StartGame");
+			Game.Command("tap UiMgr/StartPanel/Start");
 			Game.Command("call SelectRolePanel.Back");
 			TestGame.Restart();
 			Game.Command("frames 20");
