@@ -1613,10 +1613,10 @@ public class GamePanel : MonoBehaviour
         }
         else if (Data.self.curChapterMode == ChapterMode.InfiniteFight)
         {
-            // The saved progress picks one of three scenes in turn; for example, progress 7 loads
-            // scene 1. The HP read before the reload is passed along so the fight continues with
-            // the same health.
-            yield return ChapterMgr.self.SetLoadPureAttackScene(Data.self.savePureAttackProgress % 3, true, Data.self.savePureAttackProgress, leftHp);
+            // The saved progress picks the scene being played, over the 8 scenes as the portal does;
+            // for example, progress 9 loads scene 1. The HP read before the reload is passed along so
+            // the fight continues with the same health.
+            yield return ChapterMgr.self.SetLoadPureAttackScene(Data.self.savePureAttackProgress % 8, true, Data.self.savePureAttackProgress, leftHp);
             Data.self.curGameMode = GameMode.Run;
         }
         this.gameObject.SetActive(true);

@@ -543,7 +543,7 @@ public class NormalEnemy : Enemy
                     //等掉落金币
                     isWaitDead = false;
                     SetSpawnRandomCoin(levels[curLevelI].coinNum);
-                    // Diamonds drop only for a boss in normal challenge, or for any enemy with
+                    // Diamonds drop only for a boss in a main chapter, or for any enemy with
                     // diamonds in infinite fight.
                     if (isBoss && Data.self.curChapterMode == ChapterMode.Main)
                     {

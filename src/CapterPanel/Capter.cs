@@ -16,8 +16,6 @@ namespace CapterPanel
 		public Sprite[] capterSprite;
 		public SelectPetPanel selectPetPanel;
 		private Button[] capter;
-		[System.NonSerialized]
-		public int selectLevel;
 
 		void Awake ()
 		{
@@ -106,7 +104,6 @@ namespace CapterPanel
 
 		void SelectChapter (int level)
 		{
-			selectLevel = level;
 			UiMgr.self.capterPanel.selectLevel = level;
 			Data.self.SetPlayEffectAC (UiMgr.self.uiBtnAudioClip [0]);
 			UiMgr.self.teachPanel.SetCheckAndNextTeach (TeachPanel.TeachEnum.Start);
