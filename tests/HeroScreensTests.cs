@@ -14,6 +14,7 @@ namespace Tests
 			Data.self.saveCoin = coin;
 			Data.self.saveDiamond = diamond;
 			Game.Command("tap UiMgr/StartPanel/Start");
+			TestGame.CloseOffers();
 			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
 		}
 
@@ -28,26 +29,30 @@ namespace Tests
 			OpenHeroSelect(200);
 			Assert.True(Active("UiMgr/SelectRolePanel"));
 			Assert.Equal(0, Data.self.curPlayerI);
-			Game.Command("call LRBtn.RBtn");
+			Game.Command("tap UiMgr/SelectRolePanel/LRBtn/Right");
 			Assert.Equal(2, Data.self.curPlayerI);
-			Game.Command("call LRBtn.LBtn");
+			Game.Command("tap UiMgr/SelectRolePanel/LRBtn/Left");
 			Assert.Equal(0, Data.self.curPlayerI);
 
 			int power = UiMgr.self.uselessData[0].FightingPower;
-			Game.Command("call AdvanceBtn.RoleAdvanceBtn");
-			Game.Command("call BtnCtl.Upgrade");
+			Game.Command("tap UiMgr/SelectRolePanel/AdvanceBtn");
+			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/Upgrade");
 			Assert.Equal(75, (int)Data.self.saveCoin);
 			Assert.Equal(2, PlayerPrefs.GetInt("Player0Level"));
 			Assert.Contains(Java.LogAPI.sent, l => l.Contains("\"ConsumeHeroId\":\"4_" + UiMgr.self.selectRolePanel.PlayerItemId[0] + "_"));
 			Assert.True(UiMgr.self.uselessData[0].FightingPower > power);
+			// The screen shows the new level and power.
+			string screen = Game.Show("UiMgr/RoleUpgrade");
+			Assert.Contains("Level: 等级：2", screen);
+			Assert.Contains("Power: 战斗力：" + UiMgr.self.uselessData[0].FightingPower, screen);
 			Assert.True(Active("UiMgr/UpPanel"));
 			Game.Command("frames 150");
 			Assert.False(Active("UiMgr/UpPanel"));
 
-			Game.Command("call BtnCtl.Upgrade");
+			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/Upgrade");
 			Assert.Contains("购买 4000", Game.Show("UiMgr/SecondSurePanel"));
-			Game.Command("call SecondSure.OnSure");
-			Game.Command("call BtnCtl.OneKeyAdvanceJudge");
+			Game.Command("tap UiMgr/SecondSurePanel/Sure");
+			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/OneKey");
 			Assert.Equal(75, (int)Data.self.saveCoin);
 			Assert.Equal(2, (int)Data.self.savePlayers[0].level);
 			Assert.Equal(0, (int)Data.self.savePayNum);
@@ -58,7 +63,7 @@ namespace Tests
 		public void HeroSelectTurnsMultiTouchOffEachTimeItOpens()
 		{
 			OpenHeroSelect(0);
-			Game.Command("call SelectRolePanel.Back");
+			Game.Command("tap UiMgr/SelectRolePanel/Back");
 			Assert.True(Input.multiTouchEnabled);
 			Game.Command("tap UiMgr/StartPanel/Start");
 			Assert.False(Input.multiTouchEnabled);
@@ -70,14 +75,16 @@ namespace Tests
 		{
 			OpenHeroSelect(100000, 60);
 			Data.self.savePlayers[0].level = 20;
-			Game.Command("call AdvanceBtn.RoleAdvanceBtn");
-			Game.Command("call BtnCtl.Upgrade");
+			Game.Command("tap UiMgr/SelectRolePanel/AdvanceBtn");
+			Assert.Contains("Cost: 50", Game.Show("UiMgr/RoleUpgrade"));
+			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/Upgrade");
 			Assert.Equal(21, PlayerPrefs.GetInt("Player0Level"));
 			Assert.Equal(10, (int)Data.self.saveDiamond);
 			Assert.Equal(100000, (int)Data.self.saveCoin);
+			Assert.Contains("Cost: 60", Game.Show("UiMgr/RoleUpgrade"));
 
 			// 60 diamonds are needed at level 21, 50 are missing: the 60-diamond pack (6 yuan) covers it.
-			Game.Command("call BtnCtl.Upgrade");
+			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/Upgrade");
 			string offer = Game.Show("UiMgr/SecondSurePanel");
 			Assert.Contains("钻石不足", offer);
 			Assert.Contains("购买 60", offer);
@@ -90,23 +97,27 @@ namespace Tests
 		{
 			OpenHeroSelect(1000, 70);
 			Data.self.savePlayers[0].weaponsLevel = 4;
-			Game.Command("call WeaponBtn.GoWeapon");
+			Game.Command("tap UiMgr/SelectRolePanel/Weapon/New0");
 			Assert.True(Active("UiMgr/WeaponUpPanel"));
 
-			Game.Command("call IntensifyAndAdvance.Intensify");
+			Game.Command("tap UiMgr/WeaponUpPanel/IntensifyAndAdvance/Intensify");
 			Assert.Equal(5, PlayerPrefs.GetInt("Player0WeaponsLevel"));
 			Assert.Equal(750, (int)Data.self.saveCoin);
-			Game.Command("call IntensifyAndAdvance.Advance");
+			// The last level of the band is advanced with diamonds: the screen shows that cost instead.
+			string screen = Game.Show("UiMgr/WeaponUpPanel");
+			Assert.Contains("AdvanceCost: 10", screen);
+			Assert.DoesNotContain("IntensifyCost", screen);
+			Game.Command("tap UiMgr/WeaponUpPanel/IntensifyAndAdvance/Advance");
 			Assert.Equal(6, PlayerPrefs.GetInt("Player0WeaponsLevel"));
 			Assert.Equal(1, PlayerPrefs.GetInt("Player0WeaponI"));
 			Assert.Equal(60, (int)Data.self.saveDiamond);
-			Game.Command("call IntensifyAndAdvance.oneKeyAdvance");
+			Game.Command("tap UiMgr/WeaponUpPanel/IntensifyAndAdvance/OneKey");
 			Assert.Equal(11, PlayerPrefs.GetInt("Player0WeaponsLevel"));
 			Assert.Equal(2, PlayerPrefs.GetInt("Player0WeaponI"));
 			Assert.Equal(0, (int)Data.self.saveDiamond);
 			Assert.Equal(UiMgr.self.uselessData[0].FightingPower, (int)((UiMgr.self.uselessData[0].curHp * .5f + 30 + 12 + 15) * 2));
 
-			Game.Command("call IntensifyAndAdvance.oneKeyAdvance");
+			Game.Command("tap UiMgr/WeaponUpPanel/IntensifyAndAdvance/OneKey");
 			Assert.Contains("钻石不足", Game.Show("UiMgr/SecondSurePanel"));
 			Assert.Equal(11, (int)Data.self.savePlayers[0].weaponsLevel);
 			Game.Stop();
@@ -166,14 +177,20 @@ namespace Tests
 		public void BeforeAChapterTooLittlePowerShowsBeStrongElseTheChapterLoadStarts()
 		{
 			OpenHeroSelect(0);
-			Game.Command("call Capter.SelectChapter 10");
-			Game.Command("call SelectPetPanel.gamePlay");
-			Assert.True(Active("UiMgr/BeStrong"));
+			TestGame.ToChapterSelect();
+			// Chapter 11 is locked: its button refuses the tap.
+			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter11/Button");
+			Assert.False(Active("UiMgr/SelectPetPanel"));
+			// Chapter 3, the next one, needs 220 power; the hero has 174.
+			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter3/Button");
+			Game.Command("tap UiMgr/SelectPetPanel/GoPlay");
+			Assert.True(Active("UiMgr/SelectPetPanel/BeStrong"));
 			Assert.False(Data.self.isInMainAttack);
 
-			Game.Command("call BeStrong.closeStrongTF");
-			Game.Command("call Capter.SelectChapter 1");
-			Game.Command("call SelectPetPanel.gamePlay");
+			Game.Command("tap UiMgr/SelectPetPanel/BeStrong/Close");
+			Game.Command("tap UiMgr/SelectPetPanel/Back");
+			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter2/Button");
+			Game.Command("tap UiMgr/SelectPetPanel/GoPlay");
 			Assert.True(Data.self.isInMainAttack);
 			Assert.Equal(1, Data.self.curChapterI);
 			Game.Stop();
@@ -183,7 +200,8 @@ namespace Tests
 		public void PetSelectBeforeAChapterShowsTheHpWithThePickedPet()
 		{
 			OpenHeroSelect(0);
-			Game.Command("call Capter.SelectChapter 1");
+			TestGame.ToChapterSelect();
+			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter2/Button");
 			Game.Command("tap UiMgr/SelectPetPanel/SelectBtn/Pet1");
 			// hero 0 hp 120, plus pet 1 (hp 50 + 20 a level) at its next level, 1
 			Assert.Equal("190", SelectPetPanel.self.nhpText.text);
@@ -227,10 +245,10 @@ namespace Tests
 		public void APaidCoinPackIsGrantedOnceAndTheUpgradeItWasBoughtForIsSaved()
 		{
 			OpenHeroSelect(0);
-			Game.Command("call AdvanceBtn.RoleAdvanceBtn");
-			Game.Command("call BtnCtl.Upgrade");
+			Game.Command("tap UiMgr/SelectRolePanel/AdvanceBtn");
+			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/Upgrade");
 			Java.PaymentJoy.answerPaid = true;
-			Game.Command("call SecondSure.OnSure");
+			Game.Command("tap UiMgr/SecondSurePanel/Sure");
 			Assert.Equal(1, (int)Data.self.savePayNum);
 			TestGame.Restart();
 			Assert.Equal(4000 - 125, (int)Data.self.saveCoin);
