@@ -74,7 +74,8 @@ namespace Tests
 			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
 			Game.Command("play " + Hero + " AttackStart");
 			RunUntil(() => Data.self.curAttackModeEnemyNum > 0);
-			Game.Command("call GamePanel.SetSkill0");
+			// (In the first chapter the skill's lesson may hold its button.)
+			Game.Command("tap " + TestGame.PathOf(UiMgr.self.gamePanel.skillBtn[0].transform));
 			Game.Command("play " + Hero + " Skill0");
 			RunUntil(() => Data.self.curAttackModeEnemyNum == 0, 100);
 		}
@@ -112,10 +113,12 @@ namespace Tests
 			Assert.Equal(3, (int)Data.self.saveMissions[0]);
 			Assert.Equal(coins + 500, (int)Data.self.saveCoin);
 			Assert.Equal("0", PlayerPrefs.GetInt("PassChapterI", -1).ToString());
-			Game.Command("call WinPanel.goBackCapter");
+			// The win screen's next goes back to hero select, and on to chapter select.
+			RunUntil(() => UiMgr.self.winPanel.goNextBtn.gameObject.activeInHierarchy, 300);
+			Game.Command("tap UiMgr/WinPanel/GoNext");
 			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
 			Assert.Null(GameObject.Find("StartPoint"));
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Assert.True(UiMgr.self.capterPanel.capter.capterRTF.GetChild(1).GetComponentInChildren<UnityEngine.UI.Button>().enabled);
 			Assert.False(UiMgr.self.capterPanel.capter.capterRTF.GetChild(2).GetComponentInChildren<UnityEngine.UI.Button>().enabled);
 		}
@@ -132,11 +135,12 @@ namespace Tests
 			RunUntil(() => UiMgr.self.DeadPanelTF.gameObject.activeSelf, 100);
 			Assert.Equal(0f, Time.timeScale);
 			// The paid revive goes to billing, which answers unpaid: no revive.
-			Game.Command("call DeadPanel.Relive");
+			Game.Command("tap UiMgr/DeadPanel/Relive");
 			TestGame.FramesUntil(() => false);
 			Assert.Equal(Player.StateType.Dead, Player.self.curStateType);
+			Assert.False(UiMgr.self.DeadPanelTF.GetComponent<DeadPanel>().infiniteTitleObj.activeSelf);
 			int logs = Java.LogAPI.sent.Count;
-			Game.Command("call DeadPanel.close");
+			Game.Command("tap UiMgr/DeadPanel/Close");
 			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
 			Assert.Contains(Java.LogAPI.sent.Skip(logs), l => l.Contains("\"type\":1"));
 			Assert.False(UiMgr.self.DeadPanelTF.gameObject.activeSelf);
@@ -148,39 +152,61 @@ namespace Tests
 		{
 			Fresh();
 			FirstChapterPassed();
+			// The second chapter passed too: its replay has no dialogue and shows the pet button in its arena.
+			Data.self.savePassChapterI = 1;
 			// Skill 0's button is open in the second chapter once skill 1 is (GamePanel.skillBtnEnableLimit).
 			Data.self.saveIsSkills[1] = true;
 			EnterChapter(1);
-			Game.Command("call GamePanel.stopGame");
+			Game.Command("tap UiMgr/GamePanel/Top/Stop");
 			Assert.Equal(0f, Time.timeScale);
-			Game.Command("call GamePanel.continueGame");
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Continue");
 			Assert.Equal(1f, Time.timeScale);
 			// No shield left: the offer goes to billing (unpaid), nothing is used and the game runs on.
 			Data.self.saveShieldNum = 0;
-			Game.Command("call GamePanel.setDefense");
+			Game.Command("tap UiMgr/GamePanel/CtrlBtn/Defense");
 			Assert.True(TestGame.FramesUntil(() => !TimeScaleTool.GetCurIsPause()));
 			Assert.Equal(0f, Player.self.curShieldBuffTime);
 			Data.self.saveShieldNum = 1;
-			Game.Command("call GamePanel.setDefense");
+			Game.Command("tap UiMgr/GamePanel/CtrlBtn/Defense");
 			Assert.True(Player.self.curShieldBuffTime > 0);
 			Assert.Equal(0, PlayerPrefs.GetInt("ShieldNum", -1));
-			Game.Command("call GamePanel.setBtnLeft");
+			// The pause panel's hand switch.
+			Game.Command("tap UiMgr/GamePanel/Top/Stop");
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Hand");
 			Assert.Equal(1, PlayerPrefs.GetInt("IsLeftHand", 0));
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Continue");
 			// A skill starts and its cooldown runs; a second tap during it does nothing.
-			Game.Command("call GamePanel.SetSkill0");
+			Game.Command("tap UiMgr/GamePanel/CtrlBtn/Skills/Skill0");
 			Assert.Equal(Player.StateType.Skill, Player.self.curStateType);
 			float cover = UiMgr.self.gamePanel.skillCDTmImage[0].fillAmount;
 			Assert.True(cover > 0 && cover < 1);
 			Game.Command("play " + Hero + " Skill0");
 			RunUntil(() => Player.self.curStateType == Player.StateType.Move, 200);
-			Game.Command("call GamePanel.SetSkill0");
+			Game.Command("tap UiMgr/GamePanel/CtrlBtn/Skills/Skill0");
 			Assert.Equal(Player.StateType.Move, Player.self.curStateType);
 			Assert.True(UiMgr.self.gamePanel.skillCDTmImage[0].fillAmount < cover);
-			// Restart reloads the chapter with a new player; exit goes back to hero select.
+			// In the arena the pet button opens once ready; with no pet deployed it offers the last pet, and the game
+			// waits behind the offer.
+			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
+			Game.Command("play " + Hero + " AttackStart");
+			UnityEngine.UI.Button pet = UiMgr.self.gamePanel.petSkillBtn;
+			RunUntil(() => pet.enabled && pet.gameObject.activeInHierarchy, 600);
+			Game.Command("tap UiMgr/GamePanel/CtrlBtn/PetSkill");
+			Assert.True(UiMgr.self.recommdItemPanel.gameObject.activeSelf);
+			string offer = Game.Show("UiMgr/RecommdItem");
+			Assert.Contains("漩海蛸：复活", offer);
+			Assert.Contains("仅需10元", offer);
+			Assert.Equal(0f, Time.timeScale);
+			Game.Command("tap UiMgr/RecommdItem/Close");
+			Assert.False(UiMgr.self.recommdItemPanel.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+			// Restart reloads the chapter with a new player; exit goes back to hero select (both from the pause panel).
 			Player first = Player.self;
-			Game.Command("call GamePanel.reStartGame");
+			Game.Command("tap UiMgr/GamePanel/Top/Stop");
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Restart");
 			Assert.True(TestGame.FramesUntil(() => Player.self != null && Player.self != first && UiMgr.self.gamePanel.gameObject.activeSelf));
-			Game.Command("call GamePanel.exitGame");
+			Game.Command("tap UiMgr/GamePanel/Top/Stop");
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Exit");
 			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
 			Assert.Null(GameObject.Find("StartPoint"));
 		}
@@ -197,8 +223,8 @@ namespace Tests
 			// Time stands still behind the dead panel; its "be strong" upgrade lifts the power past the first ranking (500).
 			Data.self.saveCoin = 100000;
 			Data.self.savePlayers[0].level = 20;
-			Game.Command("call DeadPanel.BecomeStrong");
-			Game.Command("call IntensifyAndAdvance.Intensify");
+			Game.Command("tap UiMgr/DeadPanel/BeStrong");
+			Game.Command("tap UiMgr/WeaponUpPanel/IntensifyAndAdvance/Intensify");
 			// Four power digits 0.2 s apart, 1 s, then the ranking replaces the power within 0.5 s; the panel stays 2 s more.
 			UpPanel up = UiMgr.self.upSuccessPanel;
 			Engine.RunFrames(150);
@@ -297,7 +323,7 @@ namespace Tests
 			// An enemy 1.2 behind, reach 1.5: the attack turns to it and pushes it lerp(3, 1, 0.8) = 1.4 away.
 			NormalEnemy enemy = EnemyInTheArena(-Vector3.forward * 1.2f, Quaternion.identity);
 			int before = enemy.curHp;
-			Game.Command("call GamePanel.SetAttack");
+			Game.Command("tap UiMgr/GamePanel/CtrlBtn/Attack");
 			Game.Command("play " + Hero + " Attack0");
 			RunUntil(() => enemy.curHp < before, 100);
 			Engine.RunFrames(1);
@@ -326,26 +352,28 @@ namespace Tests
 				else if (outcome == 1)
 				{
 					Assert.True(DeadGiftBoxDataManager.Instances.deadGiftBoxUI.activeSelf);
-					Game.Command("call DeadGiftBoxUI.BtnExit");
+					Game.Command("tap UiMgr/DeadGiftBoxUI/Close");
 					Assert.True(UiMgr.self.DeadPanelTF.gameObject.activeSelf);
-					Game.Command("call DeadPanel.close");
+					Game.Command("tap UiMgr/DeadPanel/Close");
 					return;
 				}
 			}
 		}
 
 		[Fact]
-		public void TheInfiniteTitleShowsOnlyOnTheDeathPanelOfAnInfiniteFight()
+		public void TheInfiniteTitleShowsOnTheDeathPanelOfAnInfiniteFight()
 		{
+			// (A main chapter's death panel leaves it hidden: Job14.)
 			Fresh();
-			GameObject title = UiMgr.self.DeadPanelTF.GetComponent<DeadPanel>().infiniteTitleObj;
-			Data.self.curChapterMode = ChapterMode.InfiniteFight;
-			UiMgr.self.DeadPanelTF.gameObject.SetActive(true);
-			Assert.True(title.activeSelf);
-			UiMgr.self.DeadPanelTF.gameObject.SetActive(false);
-			Data.self.curChapterMode = ChapterMode.Main;
-			UiMgr.self.DeadPanelTF.gameObject.SetActive(true);
-			Assert.False(title.activeSelf);
+			Data.self.savePassChapterI = 2;
+			TestGame.ToChapterSelect();
+			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
+			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+			Game.Command("play " + Hero + " GameStart");
+			Player.self.SetReceiveAttack(100000, Vector3.zero);
+			Game.Command("play " + Hero + " Dead");
+			RunUntil(() => UiMgr.self.DeadPanelTF.gameObject.activeSelf, 100);
+			Assert.True(UiMgr.self.DeadPanelTF.GetComponent<DeadPanel>().infiniteTitleObj.activeSelf);
 		}
 
 		[Fact]

@@ -47,14 +47,13 @@ namespace Tests
 		// switches).
 		static AttackEndless StartEndless()
 		{
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/AtkEndless");
 			Assert.True(UiMgr.self.attackEndlessPanelObj.activeSelf);
-			Game.Command("call ChapterMgr.SetLoadAttackEndlessChapter");
-			Game.Command("active UiMgr/AttackEndlessPanel off");
-			Game.Command("active UiMgr/CapterPanel off");
+			Game.Command("tap UiMgr/AttackEndlessPanel/Start");
+			Assert.False(UiMgr.self.attackEndlessPanelObj.activeSelf || UiMgr.self.capterPanel.gameObject.activeSelf);
 			RunUntil(() => !UiMgr.self.loadPanel.gameObject.activeSelf && Data.self.curAttackEndless != null, 300);
-			Game.Command("active UiMgr/GamePanel on");
+			Assert.True(UiMgr.self.gamePanel.gameObject.activeSelf);
 			Game.Command("play " + Hero + " AttackStart");
 			return Data.self.curAttackEndless;
 		}
@@ -126,7 +125,7 @@ namespace Tests
 		{
 			// Progress 8 -> 9 loads scene 9 % 8 = 1, placed by progress, with enemies of the second round (level 3).
 			Fresh(2);
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
 			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
 			Game.Command("play " + Hero + " GameStart");
@@ -157,7 +156,7 @@ namespace Tests
 		public void Job17_InfiniteFightArenaAndPortal()
 		{
 			Fresh(2);
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
 			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
 			Assert.Equal(ChapterMode.InfiniteFight, Data.self.curChapterMode);
@@ -195,14 +194,14 @@ namespace Tests
 		{
 			Fresh(2);
 			// Without VIP2/VIP3 the mode menu's coin chapter button offers the VIP gift page (billing set to pay).
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/VipCoinChapter");
 			Assert.False(UiMgr.self.vipCoinChapterPanel.gameObject.activeSelf);
-			Game.Command("call TipMessage.diamondBuyBtn");
+			Game.Command("tap UiMgr/TipMessage/BuyByDiamond");
 			Java.PaymentJoy.answerPaid = true;
 			Game.Command("tap UiMgr/GiftPanel/Super/Buy");
 			RunUntil(() => Data.self.saveIsVip2, 100);
-			Game.Command("call GiftPanel.close");
+			Game.Command("tap UiMgr/GiftPanel/Close");
 			// Coin chapter 0 is main chapter 30: a bonus flight 1000 up sends its waves and brings the hero back.
 			StartCoinChapter("Chapter1");
 			Assert.Equal(30, Data.self.curChapterI);
@@ -235,6 +234,7 @@ namespace Tests
 			Assert.True(Player.self.myTF.position.y > 900);
 			// (Its waves wait while the hero stands: a finger holds him to the right.)
 			Game.Command("touch 1100 150");
+			// (The held button's EventTrigger: no button carries it.)
 			Game.Command("call GamePanel.RightDown");
 			RunUntil(() => lane.curEnemyWaveI == 6, 1000);
 			RunUntil(() => Player.self.myTF.position.y < 1, 1500);
@@ -246,7 +246,10 @@ namespace Tests
 
 		static void StartCoinChapter(string chapter)
 		{
-			Game.Command("call Capter.goSelectChapter");
+			if (!UiMgr.self.capterPanel.gameObject.activeSelf)
+			{
+				TestGame.ToChapterSelect();
+			}
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/VipCoinChapter");
 			Game.Command("tap UiMgr/VipCoinChapterPanel/Capter/Chapters/" + chapter + "/capBtn");
 			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf && !UiMgr.self.loadPanel.gameObject.activeSelf, 300);
@@ -266,12 +269,17 @@ namespace Tests
 			Assert.True(teach.isTeaching && teach.gameObject.activeSelf);
 			Assert.Equal(TeachPanel.TeachEnum.Start, teach.curTeachEnum);
 			Assert.Equal(teach.transform, UiMgr.self.selectRolePanel.nextBtnTF.parent);
-			Game.Command("call Capter.goSelectChapter");
+			// Hero select shows the second hero; the lesson opens Next for the first one only.
+			Assert.Equal(1, Data.self.curPlayerI);
+			Assert.False(UiMgr.self.selectRolePanel.nextBtnTF.GetComponent<UnityEngine.UI.Button>().enabled);
+			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
+			Game.Command("tap " + TestGame.PathOf(UiMgr.self.selectRolePanel.nextBtnTF));
+			Assert.True(UiMgr.self.capterPanel.gameObject.activeSelf);
 			Assert.Equal(1, teach.curStageI);
 			Assert.Equal(UiMgr.self.selectRolePanel.transform, UiMgr.self.selectRolePanel.nextBtnTF.parent);
 			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter1/Button");
 			Assert.Equal(2, teach.curStageI);
-			Game.Command("call SelectPetPanel.gamePlay");
+			Game.Command("tap " + TestGame.PathOf(UiMgr.self.capterPanel.capter.selectPetPanel.goPlay.transform));
 			RunUntil(() => UiMgr.self.gamePanel.gameObject.activeSelf && !UiMgr.self.loadPanel.gameObject.activeSelf, 300);
 			Assert.False(teach.isTeaching);
 			Assert.True(TestGame.FramesUntil(() => Time.timeScale == 1));
@@ -282,12 +290,12 @@ namespace Tests
 			RunUntil(() => Data.self.saveGameTeachI == 0, 600);
 			Assert.Equal(TeachPanel.TeachEnum.Game, teach.curTeachEnum);
 			Assert.Equal("Tap to strike while running.", teach.explainText.text);
-			Game.Command("call GamePanel.SetRunAttack");
+			Game.Command("tap " + TestGame.PathOf(UiMgr.self.gamePanel.CtrlBtn.GetComponent<RunAttackMove>().btnRTF));
 			Assert.Equal(-1, (int)Data.self.saveGameTeachI);
 			Assert.False(teach.gameObject.activeSelf);
 			RunUntil(() => Data.self.saveGameTeachI == 1, 600);
 			Assert.Equal("Tap to jump.", teach.explainText.text);
-			Game.Command("call GamePanel.SetRunJump");
+			Game.Command("tap " + TestGame.PathOf(UiMgr.self.gamePanel.Run.transform));
 			Assert.False(teach.isTeaching);
 			Assert.Equal(1, (int)Data.self.saveGameTeachI);
 		}
