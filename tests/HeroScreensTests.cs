@@ -118,23 +118,58 @@ namespace Tests
 			OpenHeroSelect(1000);
 			Data.self.saveNormalWings[1].stageLevel = 1;
 			Data.self.saveOrderWingDebs[0] = 3;
-			Game.Command("call SelectRolePanel.showWingPanel");
+			string[] wings = { "铁羽", "恶魔之影", "红莲业火", "断罪血翼", "神圣天使" };
+			// Past the first chapter the wing screen opens with a wing from 1 to 4 preselected
+			Game.Command("tap UiMgr/SelectRolePanel/Next");
+			TestGame.CloseOffers();
+			int preselected = Data.self.savePlayers[0].normalWingI;
+			Assert.InRange(preselected, 1, 4);
+			Assert.Contains("Name: " + wings[preselected], Game.Show("UiMgr/WingUpPanel"));
 			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing2");
 			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing1");
 			Assert.Equal(1, PlayerPrefs.GetInt("Player0NormalWingI"));
+			// The owned wing shows its upgrade costs and nothing of a locked wing's price
+			string screen = Game.Show("UiMgr/WingUpPanel");
+			Assert.Contains("Name: 恶魔之影", screen);
+			Assert.Contains("Coins: 300", screen);
+			Assert.Contains("Feathers: 升级所需:3", screen);
+			Assert.DoesNotContain("Price:", screen);
 
-			Game.Command("call BtnAndNeed.Intensify");
-			Assert.True(Active("UiMgr/WingUpgrade"));
-			Game.Command("call UpgradeNeed.Upgrade");
+			// The upgrade screen shows level, power and costs; the upgrade spends coins and feathers
+			Game.Command("tap UiMgr/WingUpPanel/BtnAndNeed/Intensify");
+			string upgrade = Game.Show("UiMgr/WingUpgrade");
+			Assert.Contains("等级：1", upgrade);
+			Assert.Contains("战斗力：" + UiMgr.self.uselessData[0].FightingPower, upgrade);
+			Assert.Contains("Coins: 300", upgrade);
+			Assert.Contains("Feathers: 3", upgrade);
+			Game.Command("tap UiMgr/WingUpgrade/UpgradeNeed/Upgrade");
 			Assert.Equal(2, PlayerPrefs.GetInt("NormalWing1StageLevel"));
 			Assert.Equal(700, (int)Data.self.saveCoin);
 			Assert.Equal(0, (int)Data.self.saveOrderWingDebs[0]);
+			upgrade = Game.Show("UiMgr/WingUpgrade");
+			Assert.Contains("等级：2", upgrade);
+			// 174 plus twice wing 1's attack at level 2 (16)
+			Assert.Contains("战斗力：206", upgrade);
+			Assert.Contains("Coins: 400", upgrade);
+			Assert.Contains("Feathers: 4", upgrade);
 
-			Game.Command("call WingUpgrade.close");
+			Game.Command("tap UiMgr/WingUpgrade/Close");
+			Assert.Contains("Coins: 400", Game.Show("UiMgr/WingUpPanel"));
+			// A locked wing shows its price only, and its button goes to billing
 			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing3");
-			Game.Command("call BtnAndNeed.Intensify");
+			screen = Game.Show("UiMgr/WingUpPanel");
+			Assert.Contains("Price: 12", screen);
+			Assert.DoesNotContain("Coins:", screen);
+			Game.Command("tap UiMgr/WingUpPanel/BtnAndNeed/Intensify");
 			Assert.Equal(0, (int)Data.self.saveNormalWings[3].stageLevel);
 			Assert.Equal(0, (int)Data.self.savePayNum);
+
+			// Next with the locked wing offers it; Sure goes on to chapter select without it
+			Game.Command("tap UiMgr/WingUpPanel/Next");
+			Assert.Contains("购买翅膀 断罪血翼", Game.Show("UiMgr/TipMessage"));
+			Game.Command("tap UiMgr/TipMessage/Sure");
+			Assert.True(Active("UiMgr/CapterPanel"));
+			Assert.Equal(-1, (int)Data.self.savePlayers[0].normalWingI);
 			Game.Stop();
 		}
 
@@ -144,19 +179,35 @@ namespace Tests
 			OpenHeroSelect(1000);
 			Data.self.savePetLevels[1] = 1;
 			Data.self.savePetFood = 3;
-			Game.Command("call SelectRolePanel.GoPet");
-			Game.Command("call MidPetCtl.selectRight");
+			// The wing screen's pet opens the pets
+			Game.Command("tap UiMgr/SelectRolePanel/Next");
+			TestGame.CloseOffers();
+			Game.Command("tap UiMgr/WingUpPanel/Pet");
+			TestGame.CloseOffers();
+			Game.Command("tap UiMgr/PetPanel/MidPetCtl/Right");
 			Assert.Equal(1, UiMgr.self.petSelect);
+			// hero 0 hp 120, plus pet 1 (hp 50 + 20 a level) at level 1
+			string pets = Game.Show("UiMgr/PetPanel");
+			Assert.Contains("Food: 升级所需:2", pets);
+			Assert.Contains("Cost: 700", pets);
+			Assert.Contains("Hp: 190", pets);
 
-			Game.Command("call SummonOrUpgrade.Advance");
+			Game.Command("tap UiMgr/PetPanel/SummonOrUpgrade/Upgrade");
 			Assert.Equal(2, PlayerPrefs.GetInt("PetLevels1"));
 			Assert.Equal(300, (int)Data.self.saveCoin);
 			Assert.Equal(1, (int)Data.self.savePetFood);
-			Game.Command("call Fight.GotoFight");
+			pets = Game.Show("UiMgr/PetPanel");
+			Assert.Contains("Cost: 900", pets);
+			Assert.Contains("Hp: 210", pets);
+			Transform shownPet = UiMgr.self.transform.Find("WingUpPanel/Pet/PetPos").GetChild(0);
+			Game.Command("tap UiMgr/PetPanel/Fight/GoToFight");
 			Assert.Equal(1, (int)Data.self.savePetI);
+			// The wing screen below shows the deployed pet in place of the one it showed
+			Assert.True(shownPet == null);
 
-			Game.Command("call MidPetCtl.selectRight");
-			Game.Command("call SummonOrUpgrade.summon");
+			Game.Command("tap UiMgr/PetPanel/MidPetCtl/Right");
+			Assert.Contains("Amount: 10", Game.Show("UiMgr/PetPanel"));
+			Game.Command("tap UiMgr/PetPanel/SummonOrUpgrade/Summon");
 			Assert.Equal(0, (int)Data.self.savePetLevels[2]);
 			Assert.Equal(0, (int)Data.self.savePayNum);
 			Game.Stop();
@@ -195,27 +246,30 @@ namespace Tests
 		{
 			OpenHeroSelect(1000);
 			Data.self.savePetLevels[0] = 1;
-			Game.Command("call SelectRolePanel.GoPet");
-			Game.Command("call SummonOrUpgrade.Advance");
+			Data.self.saveNormalWings[1].stageLevel = 1;
+			Game.Command("tap UiMgr/SelectRolePanel/Next");
+			TestGame.CloseOffers();
+			Game.Command("tap UiMgr/WingUpPanel/Pet");
+			TestGame.CloseOffers();
+			Game.Command("tap UiMgr/PetPanel/SummonOrUpgrade/Upgrade");
 			Assert.Contains("口粮不足", Game.Show("UiMgr/TipMessage"));
-			Game.Command("call TipMessage.OnBack");
+			Game.Command("tap UiMgr/TipMessage/Close");
 			Data.self.savePetFood = 10;
 			Data.self.saveCoin = 0;
-			Game.Command("call SummonOrUpgrade.Advance");
+			Game.Command("tap UiMgr/PetPanel/SummonOrUpgrade/Upgrade");
 			Assert.Contains("金币不足", Game.Show("UiMgr/SecondSurePanel"));
-			Game.Command("call SecondSure.OnBack");
-			Game.Command("call PetPanel.Back");
+			Game.Command("tap UiMgr/SecondSurePanel/Close");
+			Game.Command("tap UiMgr/PetPanel/Back");
 
-			Data.self.saveNormalWings[1].stageLevel = 1;
-			Data.self.savePlayers[0].normalWingI = 1;
-			Game.Command("call SelectRolePanel.showWingPanel");
-			UiMgr.self.wingUpgrade.OpenPanel();
-			UiMgr.self.wingUpgrade.curWingI = 1;
-			Game.Command("call UpgradeNeed.Upgrade");
+			// Back on the wing screen: wing 1 and its upgrade
+			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing2");
+			Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing1");
+			Game.Command("tap UiMgr/WingUpPanel/BtnAndNeed/Intensify");
+			Game.Command("tap UiMgr/WingUpgrade/UpgradeNeed/Upgrade");
 			Assert.Contains("金币不足", Game.Show("UiMgr/SecondSurePanel"));
-			Game.Command("call SecondSure.OnBack");
+			Game.Command("tap UiMgr/SecondSurePanel/Close");
 			Data.self.saveCoin = 1000;
-			Game.Command("call UpgradeNeed.Upgrade");
+			Game.Command("tap UiMgr/WingUpgrade/UpgradeNeed/Upgrade");
 			Assert.Contains("羽毛不足", Game.Show("UiMgr/TipMessage"));
 			Assert.Equal(1, (int)Data.self.saveNormalWings[1].stageLevel);
 			Assert.Equal(10, (int)Data.self.savePetFood);
