@@ -53,10 +53,15 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Closes the offers that open at random on the way (the server sets their rates) with their close buttons.
+		/// Closes the offers that open at random on the way (the server sets their rates) with their close buttons;
+		/// the double gift's free page has no close: it is taken.
 		/// </summary>
 		public static void CloseOffers()
 		{
+			for (int i = 0; i < 2 && UiMgr.self.doubleGiftBoxUI.gameObject.activeSelf && !UiMgr.self.doubleGiftBoxUI.btnClose.activeSelf; i++)
+			{
+				Game.Command("tap UiMgr/DoubleGiftBoxUI/Btn");
+			}
 			foreach (string offer in new[] { "DoubleGiftBoxUI", "GiftPanel", "GreenBag", "HeroBag", "SaleBag", "OneVipPanel", "Player1PackPanel", "Player2PackPanel", "PetPackPanel" })
 			{
 				if (UiMgr.self.transform.Find(offer).gameObject.activeSelf)
