@@ -23,8 +23,9 @@ namespace Tests
 			{
 				Game.Command("tap UiMgr/SelectPetPanel/SelectBtn/Pet" + petI);
 			}
-			Game.Command("tap UiMgr/SelectPetPanel/GoPlay");
-			if (UiMgr.self.capterPanel.capter.selectPetPanel.beStrongTF.gameObject.activeSelf)
+			// (The tutorial's lesson holds Go on its panel.)
+			Game.Command("tap " + TestGame.PathOf(SelectPetPanel.self.goPlay.transform));
+			if (SelectPetPanel.self.beStrongTF.gameObject.activeSelf)
 			{
 				// Less power than the chapter asks: the player enters anyway.
 				Game.Command("tap UiMgr/SelectPetPanel/BeStrong/GoIn");

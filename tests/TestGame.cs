@@ -53,18 +53,15 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Closes the offers that open at random on the way (the server sets their rates) with their close buttons;
-		/// the double gift's free page has no close: it is taken.
+		/// Closes the offers that open at random on the way (the server sets their rates) with their close buttons.
+		/// The double gift's free page has none and stays (it holds up no other button here), so that no test's
+		/// coins depend on the roll.
 		/// </summary>
 		public static void CloseOffers()
 		{
-			for (int i = 0; i < 2 && UiMgr.self.doubleGiftBoxUI.gameObject.activeSelf && !UiMgr.self.doubleGiftBoxUI.btnClose.activeSelf; i++)
-			{
-				Game.Command("tap UiMgr/DoubleGiftBoxUI/Btn");
-			}
 			foreach (string offer in new[] { "DoubleGiftBoxUI", "GiftPanel", "GreenBag", "HeroBag", "SaleBag", "OneVipPanel", "Player1PackPanel", "Player2PackPanel", "PetPackPanel" })
 			{
-				if (UiMgr.self.transform.Find(offer).gameObject.activeSelf)
+				if (UiMgr.self.transform.Find(offer + "/Close").gameObject.activeInHierarchy)
 				{
 					Game.Command("tap UiMgr/" + offer + "/Close");
 				}
@@ -73,7 +70,7 @@ namespace Tests
 
 		/// <summary>
 		/// From the start screen or hero select to chapter select with the first hero, as a player taps: Start, the
-		/// hero, hero select's Next (held by the lesson's panel in the tutorial), the wing screen's Next (going on
+		/// hero, hero select's Next (both held by the lesson's panel in the tutorial), the wing screen's Next (going on
 		/// without a preselected wing that is not owned).
 		/// </summary>
 		public static void ToChapterSelect()
@@ -85,8 +82,8 @@ namespace Tests
 			CloseOffers();
 			if (Data.self.curPlayerI != 0)
 			{
-				// The first hero, whom every save has (the lesson opens Next for him only).
-				Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
+				// The first hero, whom every save has (the lesson opens Next for him only, and holds him on its panel).
+				Game.Command("tap " + PathOf(UiMgr.self.teachPanel.transform.Find("Role0") ?? UiMgr.self.selectRolePanel.roles.transform.Find("Role0")));
 			}
 			Game.Command("tap " + PathOf(UiMgr.self.selectRolePanel.nextBtnTF));
 			CloseOffers();
