@@ -34,16 +34,29 @@ namespace Tests
 			return Java.LogAPI.sent.Any(l => l.Contains("\"ChargeId\":" + sdkId + ","));
 		}
 
+		// The game server's packs list, as AldeniaSDKCallback.getPacksListBack gets it after the stand-in's own
+		// (stubs/Java/packs.json): the banners of the player-1, player-2, pet and VIP0 packs (e.g. "1001"), the server
+		// gifts (type_panel_percent_maxShows), the double gift (giftType_pageId_showRate_showTime) and the special gifts
+		// (giftId_panelId_maxShowTimes_probability). What is not given is off, the stand-in's special gifts too.
+		static void ServerSends(string banners, string gifts = "0_0_0_0", string doubleGift = "1_0_0_0", string specialGifts = null)
+		{
+			Assert.True(TestGame.FramesUntil(() => AldeniaSDKCallback.self.showGifts.Count > 0));
+			string special = "0_0_0_0,1_1_0_0,2_3_0_0" + (specialGifts == null ? "" : "," + specialGifts);
+			AldeniaSDKCallback.self.getPacksListBack("{\"param\":{\"ShowBannerPlayer1\":\"" + banners[0] + "\",\"ShowBannerPlayer2\":\"" + banners[1]
+				+ "\",\"ShowBannerPet\":\"" + banners[2] + "\",\"ShowBannerVIP0\":\"" + banners[3] + "\",\"ShowGiftsbox\":\"" + gifts
+				+ "\",\"DoubleGiftBox\":\"" + doubleGift + "\",\"SpecialGiftBox\":\"" + special + "\"}}");
+		}
+
 		[Fact]
 		public void ShopOpensPausedAndSendsEachPackToBillingUnpaid()
 		{
 			TestGame.StartFresh();
-			Run("call TopShow.goShop");
+			Run("tap UiMgr/TopShow/Shop");
 			Assert.True(UiMgr.self.shopPanel.coinDiamond.gameObject.activeInHierarchy);
 			Assert.False(UiMgr.self.shopPanel.pack.gameObject.activeSelf);
 			Assert.Equal(0, Time.timeScale);
 
-			string log = Run("call CoinDiamond.CoinDiamondBuy 2", "call Recommend.SetBuyRecommendGoodsItem 1", "call StartBag.ShowStartBagPanel");
+			string log = Run("tap UiMgr/ShopPanel/CoinDiamond/Goods2", "tap UiMgr/ShopPanel/Recommend/1/Buy", "tap UiMgr/ShopPanel/StartBag");
 			Assert.Contains("charge 13 not paid", log);
 			Assert.Contains("charge 18 not paid", log);
 			Assert.Contains("charge 40 not paid", log);
@@ -55,10 +68,15 @@ namespace Tests
 			Assert.False(UiMgr.self.shopPanel.gameObject.activeSelf);
 			Assert.Equal(1, Time.timeScale);
 
-			Run("call ShopPanel.SetShowShop");
+			// Hero 1 is not owned: Next on hero select opens his pack in the shop.
+			PlayerPrefs.SetInt("PassChapterI", 1);
+			TestGame.Restart();
+			Run("tap UiMgr/StartPanel/Start");
+			TestGame.CloseOffers();
+			Run("tap UiMgr/SelectRolePanel/Roles/Role1", "tap UiMgr/SelectRolePanel/Next");
 			Assert.True(UiMgr.self.shopPanel.pack.gameObject.activeInHierarchy);
 			Assert.False(ShopPanel.StartBag.self.gameObject.activeSelf);
-			Run("call ShopPanel.Close");
+			Run("tap UiMgr/ShopPanel/Close");
 			Assert.True(ShopPanel.StartBag.self.gameObject.activeSelf);
 			Assert.Equal(1, Time.timeScale);
 			Game.Stop();
@@ -69,7 +87,7 @@ namespace Tests
 		{
 			TestGame.StartFresh();
 			Java.PaymentJoy.answerPaid = true;
-			Run("call TopShow.goShop", "call CoinDiamond.CoinDiamondBuy 1", "call StartBag.ShowStartBagPanel", "call Recommend.SetBuyRecommendGoodsItem 1");
+			Run("tap UiMgr/TopShow/Shop", "tap UiMgr/ShopPanel/CoinDiamond/Goods1", "tap UiMgr/ShopPanel/StartBag", "tap UiMgr/ShopPanel/Recommend/1/Buy");
 
 			Assert.Equal(4000, PlayerPrefs.GetInt("Coin"));
 			Assert.Equal(10, PlayerPrefs.GetInt("Diamond"));
@@ -88,35 +106,35 @@ namespace Tests
 		public void OffersOpenShowTheirPriceAndGoToBillingWithTheirProduct()
 		{
 			TestGame.StartFresh();
-			Run("call SelectRolePanel.goGift");
+			PlayerPrefs.SetInt("PassChapterI", 2);
+			TestGame.Restart();
+			// The server offers the player-1 pack and the VIP0 offer, the pet pack on the start screen, the one-VIP offer and
+			// the green, sale and hero bags on hero select.
+			ServerSends("1001", "1_1_99_1,0_2_99_1", specialGifts: "0_0_1_99,1_0_1_99,2_0_1_99");
+			string log = Run("frames 5", "tap UiMgr/PetPackPanel/Btns/Buy", "tap UiMgr/PetPackPanel/Close",
+				"tap UiMgr/StartPanel/Start", "tap UiMgr/Player1PackPanel/Btns/Buy", "tap UiMgr/Player1PackPanel/Close",
+				"tap UiMgr/OneVipPanel/Btns/Buy", "tap UiMgr/OneVipPanel/Close",
+				"tap UiMgr/GreenBag/Btns/Buy", "tap UiMgr/GreenBag/Close", "tap UiMgr/SaleBag/Btns/Buy", "tap UiMgr/SaleBag/Close",
+				"tap UiMgr/HeroBag/Btns/Buy", "tap UiMgr/HeroBag/Close");
+			Assert.Equal(1, Data.self.heroBagShowTimesRole);
+
+			// The VIP gift from chapter select's coin chapters, the player-2 pack from the infinite fight.
+			TestGame.ToChapterSelect();
+			log += Run("tap UiMgr/CapterPanel/ModeSelect/Buttons/VipCoinChapter", "tap UiMgr/TipMessage/BuyByDiamond");
 			Assert.Contains("Price: 20", Game.Show("UiMgr/GiftPanel"));
-			string log = Run("tap UiMgr/GiftPanel/Super/Buy", "tap UiMgr/GiftPanel/Honour/Buy", "key Escape",
-				"call SelectRolePanel.showOneVipPanel", "call OneVipPanel.buyOneVip", "key Escape",
-				"call CapterPanel.OpenLavaBag", "call Player1PackPanel.Sure", "key Escape",
-				"call GamePanel.SetBuyPlayer2", "tap UiMgr/Player2PackPanel/Btns/Buy", "tap UiMgr/Player2PackPanel/Close",
-				"call PetPanel.showBuyAllPet", "call PetPackPanel.Sure", "key Escape");
-			foreach (int id in new[] { 37, 38, 16, 34, 35, 39 })
+			log += Run("tap UiMgr/GiftPanel/Super/Buy", "tap UiMgr/GiftPanel/Honour/Buy", "tap UiMgr/GiftPanel/Close",
+				"tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight", "tap UiMgr/GamePanel/BuyPlayer2", "tap UiMgr/Player2PackPanel/Btns/Buy", "tap UiMgr/Player2PackPanel/Close");
+			foreach (int id in new[] { 39, 34, 16, 17, 35, 37, 38 })
 			{
 				Assert.Contains("charge " + id + " not paid", log);
 			}
 			Assert.DoesNotContain("Exception", log);
+			Assert.DoesNotContain("not tappable", log);
 			Assert.False(UiMgr.self.giftPanel.gameObject.activeSelf || UiMgr.self.oneVipPanel.gameObject.activeSelf || UiMgr.self.player1PackPanel.gameObject.activeSelf
-				|| UiMgr.self.player2PackPanel.gameObject.activeSelf || UiMgr.self.petPackPanel.gameObject.activeSelf);
+				|| UiMgr.self.player2PackPanel.gameObject.activeSelf || UiMgr.self.petPackPanel.gameObject.activeSelf
+				|| UiMgr.self.greenBag.gameObject.activeSelf || UiMgr.self.heroBag.gameObject.activeSelf || UiMgr.self.saleBag.gameObject.activeSelf);
 			Assert.Equal(1, Time.timeScale);
 			Assert.False(Data.self.saveIsVip2 || Data.self.saveIsVip1 || Data.self.savePlayers[2].level > 0);
-
-			UiMgr.self.isShowSaleBagRole = UiMgr.self.isShowHeroBagRole = true;
-			Data.self.saleBagRoleProbability = Data.self.heroBagRoleProbability = 99;
-			Data.self.saleBagShowMaxTimesRole = Data.self.heroBagShowMaxTimesRole = 1;
-			UiMgr.self.greenBag.showGreenBag(true);
-			log = Run("call GreenBag.buyGreenBag", "key Escape", "call SaleBag.buySaleBag", "key Escape", "call HeroBag.buyHeroBag", "key Escape");
-			Assert.Contains("charge 17 not paid", log);
-			Assert.Contains("charge 16 not paid", log);
-			Assert.Contains("charge 35 not paid", log);
-			Assert.Equal(1, Data.self.heroBagShowTimesRole);
-			UiMgr.self.greenBag.showGreenBag(true);
-			Run("key Escape");
-			Assert.False(UiMgr.self.greenBag.gameObject.activeSelf || UiMgr.self.heroBag.gameObject.activeSelf || UiMgr.self.saleBag.gameObject.activeSelf);
 			Assert.Equal(0, (int)Data.self.saveCoin);
 			Game.Stop();
 		}
@@ -124,25 +142,26 @@ namespace Tests
 		[Fact]
 		public void SpecialUserBagsShowTheirTextsAndChargeTheirProducts()
 		{
-			// The stand-in channel answers getBwc false; these bags open as the code's special-user branches open them.
+			// The stand-in channel answers getBwc false, and a test cannot give it other channel data (stubs/Java/channel.json is
+			// read once, from a fixed path): these bags open as the code's special-user branches open them.
 			TestGame.StartFresh();
 			Data.self.curPlayerI = 1;
 			Data.self.savePlayers[1].normalWingI = 4;
 			UiMgr.self.petSelect = 4;
 			UiMgr.self.treasureBuyBag.showTreasureBag(3);
 			Assert.Contains("Price: 10", Game.Show("UiMgr/TreasureBuyBag"));
-			string log = Run("call TreasureBuyBag.buyWingBag");
+			string log = Run("tap UiMgr/TreasureBuyBag/Btns/Buy");
 			UiMgr.self.wingBuyBag.gameObject.SetActive(true);
 			Assert.Contains("Title: 神圣天使", Game.Show("UiMgr/WingBuyBag"));
-			log += Run("call WingBuyBag.buyWingBag", "key Escape");
+			log += Run("tap UiMgr/WingBuyBag/Btns/Buy", "tap UiMgr/WingBuyBag/Close");
 			UiMgr.self.playerBuyBag.gameObject.SetActive(true);
 			Assert.Contains("Title: 焰之拿瓦", Game.Show("UiMgr/PlayerBuyBag"));
-			log += Run("call PlayerBuyBag.buyWingBag", "key Escape");
+			log += Run("tap UiMgr/PlayerBuyBag/Btns/Buy", "tap UiMgr/PlayerBuyBag/Close");
 			UiMgr.self.petsBuyBag.gameObject.SetActive(true);
 			Assert.Contains("Price: 10", Game.Show("UiMgr/PetsBuyBag"));
-			log += Run("call PetsBuyBag.buyWingBag", "key Escape");
+			log += Run("tap UiMgr/PetsBuyBag/Btns/Buy", "tap UiMgr/PetsBuyBag/Close");
 			UiMgr.self.awakeSkillBuyBag.gameObject.SetActive(true);
-			log += Run("call AwakeSkillBuyBag.buyBag");
+			log += Run("tap UiMgr/AwakeSkillBuyBag/Btns/Buy");
 			foreach (int id in new[] { 14, 23, 18, 28, 36 })
 			{
 				Assert.Contains("charge " + id + " not paid", log);
@@ -156,33 +175,38 @@ namespace Tests
 		public void PaidOffersGrantWhatTheirCallbacksGrantAndTheAchievePanelShowsIt()
 		{
 			TestGame.StartFresh();
+			PlayerPrefs.SetInt("PassChapterI", 2);
+			TestGame.Restart();
 			Java.PaymentJoy.answerPaid = true;
-			string log = "";
-			log += Run("call SelectRolePanel.goGift", "tap UiMgr/GiftPanel/Super/Buy");
+			// The server offers the player-1 pack, the pet pack on the start screen and the sale bag on hero select.
+			ServerSends("1000", "1_1_99_1", specialGifts: "1_0_1_99");
+			string log = Run("frames 5", "tap UiMgr/PetPackPanel/Btns/Buy");
+			Assert.Equal(1, PlayerPrefs.GetInt("PetLevels0"));
+			log += Run("tap UiMgr/StartPanel/Start", "tap UiMgr/Player1PackPanel/Btns/Buy", "tap UiMgr/SaleBag/Btns/Buy");
+			Assert.True(Data.self.savePlayers[1].level == 1 && Data.self.saveNormalWings[2].stageLevel == 1);
+			Assert.Equal(3, PlayerPrefs.GetInt("ShieldNum"));
+			Assert.True(Data.self.saveIsVip1 && Data.self.isSaleBagBuyed);
+
+			// When the reward popups of these packs have run out, the VIP gift from chapter select's coin chapters.
+			TestGame.ToChapterSelect();
+			log += Run("frames 900", "tap UiMgr/CapterPanel/ModeSelect/Buttons/VipCoinChapter", "tap UiMgr/TipMessage/BuyByDiamond", "tap UiMgr/GiftPanel/Super/Buy");
 			Assert.Contains("x10000", Game.Show("UiMgr/AchievePanel"));
 			Assert.Equal(1, PlayerPrefs.GetInt("IsVip2"));
 			Assert.Equal(1, (int)Data.self.savePlayers[0].normalWingI);
 			Assert.Equal(1, (int)Data.self.saveNormalWings[1].stageLevel);
 
-			log += Run("key Escape", "call GamePanel.SetBuyPlayer2", "tap UiMgr/Player2PackPanel/Btns/Buy");
+			// In the infinite fight: the player-2 pack, and the fourth skill's offer.
+			log += Run("tap UiMgr/GiftPanel/Close", "tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight", "tap UiMgr/GamePanel/BuyPlayer2", "tap UiMgr/Player2PackPanel/Btns/Buy");
 			Assert.Equal(1, PlayerPrefs.GetInt("PetLevels3"));
 			Assert.True(Data.self.isHeroBagBuyed && Data.self.savePlayers[2].level == 1 && Data.self.saveNormalWings[3].stageLevel == 1);
-			Assert.False(UiMgr.self.player2PackPanel.gameObject.activeSelf);
-
-			Data.self.curPlayerI = 2;
-			log += Run("call Skill4BuyItem.showSkill4RecommdItem");
+			Assert.False(UiMgr.self.player2PackPanel.gameObject.activeSelf || UiMgr.self.gamePanel.buyPlayer2Btn.gameObject.activeSelf);
+			log += Run("frames 100", "tap UiMgr/GamePanel/CtrlBtn/Skills/Skill3");
 			Assert.Contains("仅需12元", Game.Show("UiMgr/Skill4BuyItem"));
-			log += Run("call Skill4BuyItem.OnSure");
-			Assert.True(Data.self.isPlayer2Skill4Buyed);
+			log += Run("tap UiMgr/Skill4BuyItem/Buy");
+			Assert.True(Data.self.isPlayer0Skill4Buyed);
 
-			UiMgr.self.saleBag.showSaleBag(true);
-			log += Run("call SaleBag.buySaleBag");
-			Assert.Equal(3, PlayerPrefs.GetInt("ShieldNum"));
-			Assert.True(Data.self.saveIsVip1 && Data.self.isSaleBagBuyed);
-			log += Run("call CapterPanel.OpenLavaBag", "call Player1PackPanel.Sure", "call PetPanel.showBuyAllPet", "call PetPackPanel.Sure");
-			Assert.True(Data.self.savePlayers[1].level == 1 && Data.self.saveNormalWings[2].stageLevel == 1);
-			Assert.Equal(1, PlayerPrefs.GetInt("PetLevels0"));
 			Assert.DoesNotContain("Exception", log);
+			Assert.DoesNotContain("not tappable", log);
 			Assert.Equal(1, Time.timeScale);
 			Assert.True(Charged(34) && Charged(39) && Charged(37) && Charged(35) && Charged(36) && Charged(16));
 			Assert.Equal(new[] { 37, 35, 36, 16, 34, 39 }.Sum(id => (int)ReadData.self.DicData[id].Price), (int)Data.self.saveDayPayRmbNum);
@@ -193,23 +217,24 @@ namespace Tests
 		public void TheDoubleGiftAndTheBagsGrantWhatTheirRewardPopupsShow()
 		{
 			TestGame.StartFresh();
+			PlayerPrefs.SetInt("PassChapterI", 1);
+			TestGame.Restart();
 			Java.PaymentJoy.answerPaid = true;
-			UiMgr.self.DoubleGiftStr = "2_2_100_1";
+			// The server offers the double gift (free, then paid) and the green and hero bags on hero select.
+			ServerSends("0000", doubleGift: "2_2_100_1", specialGifts: "0_0_1_99,2_0_1_99");
 			AchievePanel.AchiveItems shown = UiMgr.self.achievePanel.achiveItems;
-			DoubleGiftBoxManager.Instance.TryShow(GiftPushPageId.RoleSelect);
-			Run("call DoubleGiftBoxUI.OnClickBuy");
+			Run("tap UiMgr/StartPanel/Start", "tap UiMgr/GreenBag/Btns/Buy", "frames 80");
+			Assert.Equal("x2000", shown.Coin.numText.text);
+			Run("frames 80", "tap UiMgr/DoubleGiftBoxUI/Btn");
 			Assert.Equal("x3", shown.Diamond.numText.text);
 			Run("frames 80");
 			Assert.Equal("x200", shown.Coin.numText.text);
-			Run("frames 80", "call DoubleGiftBoxUI.OnClickBuy");
+			Run("frames 80", "tap UiMgr/DoubleGiftBoxUI/Btn");
 			Assert.Equal("x10", shown.Diamond.numText.text);
 			Run("frames 160");
 
-			UiMgr.self.greenBag.showGreenBag(true);
-			Run("call GreenBag.buyGreenBag", "frames 80");
-			Assert.Equal("x2000", shown.Coin.numText.text);
-			UiMgr.self.heroBag.showHeroBag(true);
-			Run("call HeroBag.buyHeroBag");
+			// The green bag bought, hero select offers the hero bag the next time.
+			Run("key Escape", "frames 80", "tap UiMgr/StartPanel/Start", "tap UiMgr/HeroBag/Btns/Buy");
 			Assert.Equal(1, PlayerPrefs.GetInt("Player2Level"));
 			Game.Stop();
 		}
@@ -252,17 +277,17 @@ namespace Tests
 		public void DoubleGiftShowsOnItsPageByRateUpToItsTimesAndNotAfterAPurchase()
 		{
 			TestGame.StartFresh();
-			UiMgr.self.DoubleGiftStr = "2_2_100_1,1_3_0_5,1_5_100_9";
+			ServerSends("0000", doubleGift: "2_2_100_1,1_3_0_5,1_5_100_9");
 			DoubleGiftBoxManager.Instance.TryShow(GiftPushPageId.ChapterSelect);
 			DoubleGiftBoxManager.Instance.TryShow(GiftPushPageId.Main);
 			Assert.False(UiMgr.self.doubleGiftBoxUI.gameObject.activeSelf);
 
 			DoubleGiftBoxManager.Instance.TryShow(GiftPushPageId.RoleSelect);
 			Assert.True(UiMgr.self.doubleGiftBoxUI.rlFreeReward.activeSelf);
-			Run("call DoubleGiftBoxUI.OnClickBuy");
+			Run("tap UiMgr/DoubleGiftBoxUI/Btn");
 			Assert.Equal(200, PlayerPrefs.GetInt("Coin"));
 			Assert.True(UiMgr.self.doubleGiftBoxUI.rlGiftReward.activeSelf);
-			Assert.Contains("charge 32 not paid", Run("call DoubleGiftBoxUI.OnClickBuy", "call DoubleGiftBoxUI.OnClose"));
+			Assert.Contains("charge 32 not paid", Run("tap UiMgr/DoubleGiftBoxUI/Btn", "tap UiMgr/DoubleGiftBoxUI/Close"));
 			Assert.False(UiMgr.self.doubleGiftBoxUI.gameObject.activeSelf);
 
 			DoubleGiftBoxManager.Instance.TryShow(GiftPushPageId.Discount);

@@ -57,7 +57,7 @@ namespace Tests
 
 			Game.Command("tap UiMgr/StartPanel/ButtonClick/Buttons/About");
 			Assert.Contains(Java.PaymentJoy.getaboutstr(), Game.Show("UiMgr/StartPanel/AboutPanel"));
-			Game.Command("key Escape");
+			Game.Command("tap UiMgr/StartPanel/AboutPanel/Close");
 			Assert.False(UiMgr.self.startPanel.AboutPanel.gameObject.activeSelf);
 			Game.Command("tap UiMgr/StartPanel/ButtonClick/Buttons/Help");
 			Assert.Contains(Java.PaymentJoy.gethelpstr(), Game.Show("UiMgr/StartPanel/HelpPanel"));
@@ -76,7 +76,7 @@ namespace Tests
 			TestGame.StartFresh();
 			Game.Command("tap UiMgr/StartPanel/ButtonClick/Buttons/Cdkey");
 			Game.Command("type UiMgr/StartPanel/CdKeyPanel/Input WELCOME2024");
-			Game.Command("call CdkeyPanel.getCdKeyBack");
+			Game.Command("tap UiMgr/StartPanel/CdKeyPanel/Sure");
 			Assert.Contains("兑换成功", Game.Show("UiMgr/TipPanel"));
 			Assert.Equal(1000, (int)Data.self.saveCoin);
 			Assert.Equal(20, PlayerPrefs.GetInt("Diamond"));
@@ -87,7 +87,7 @@ namespace Tests
 				Game.Command("key Escape");
 				Game.Command("tap UiMgr/StartPanel/ButtonClick/Buttons/Cdkey");
 				Game.Command("type UiMgr/StartPanel/CdKeyPanel/Input " + key);
-				Game.Command("call CdkeyPanel.getCdKeyBack");
+				Game.Command("tap UiMgr/StartPanel/CdKeyPanel/Sure");
 				Assert.Contains("兑换失败", Game.Show("UiMgr/TipPanel"));
 			}
 			Assert.Equal(1000, (int)Data.self.saveCoin);
@@ -155,22 +155,24 @@ namespace Tests
 		{
 			TestGame.StartFresh();
 			RestartWithSave("PassChapterI", 2);
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/AtkEndless");
 			Assert.True(UiMgr.self.attackEndlessPanelObj.activeSelf);
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/VipCoinChapter");
 			Assert.Contains("是否购买VIP特权解锁金币关卡?", Game.Show("UiMgr/TipMessage"));
 			Assert.False(UiMgr.self.vipCoinChapterPanel.gameObject.activeSelf);
-			Game.Command("call TipMessage.diamondBuyBtn");
+			Game.Command("tap UiMgr/TipMessage/BuyByDiamond");
 			Assert.True(UiMgr.self.giftPanel.gameObject.activeSelf);
 
 			RestartWithSave("IsVip3", 1);
-			Game.Command("call Capter.goSelectChapter");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/VipCoinChapter");
 			Assert.True(UiMgr.self.vipCoinChapterPanel.gameObject.activeSelf);
 			Assert.False(UiMgr.self.capterPanel.gameObject.activeSelf);
 
-			Game.Command("call Capter.goSelectChapter");
+			// Back leads to hero select; from there to chapter select again and into the infinite fight.
+			Game.Command("key Escape");
+			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
 			Assert.Equal(ChapterMode.InfiniteFight, Data.self.curChapterMode);
 			Assert.Equal(-2, Data.self.curChapterI);
@@ -183,10 +185,21 @@ namespace Tests
 		public void WhileTheStartScreenWaitsForAServerGiftItHoldsOnePageEntry()
 		{
 			TestGame.StartFresh();
+			RestartWithSave("PassChapterI", 1);
 			Assert.True(TestGame.FramesUntil(() => AldeniaSDKCallback.self.showGifts.Count > 0));
 			Game.Command("frames 20");
 			Assert.Equal(new[] { LogUiPos.Start }, UiMgr.self.UiPos);
 			Game.Command("tap UiMgr/StartPanel/Start");
+			TestGame.CloseOffers();
+			Assert.Equal(new[] { LogUiPos.SelectRole }, UiMgr.self.UiPos);
+
+			// Back on the start screen, the heroes' intro plays again and only then shows the start button.
+			Game.Command("key Escape");
+			Game.Command("tap UiMgr/StartPanel/Start");
+			Assert.Equal(new[] { LogUiPos.Start }, UiMgr.self.UiPos);
+			Game.Command("frames 80");
+			Game.Command("tap UiMgr/StartPanel/Start");
+			TestGame.CloseOffers();
 			Assert.Equal(new[] { LogUiPos.SelectRole }, UiMgr.self.UiPos);
 			Game.Stop();
 		}
