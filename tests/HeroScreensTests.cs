@@ -65,6 +65,9 @@ namespace Tests
 			OpenHeroSelect(0);
 			Game.Command("tap UiMgr/SelectRolePanel/Back");
 			Assert.True(Input.multiTouchEnabled);
+			// The start screen's intro shows Start again.
+			TestGame.CloseOffers();
+			Assert.True(TestGame.FramesUntil(() => UiMgr.self.startPanel.transform.Find("Start").gameObject.activeSelf));
 			Game.Command("tap UiMgr/StartPanel/Start");
 			Assert.False(Input.multiTouchEnabled);
 			Game.Stop();

@@ -265,21 +265,22 @@ namespace Tests
 			Game.Command("tap UiMgr/StartPanel/Start");
 			RunUntil(() => UiMgr.self.selectRolePanel.gameObject.activeSelf, 300);
 			Engine.RunFrames(2);
-			// Hero select starts the first lesson; chapter select, the chapter and the pet screen's go advance it.
+			// Hero select starts the first lesson; each step asks for what the screen on view needs and holds it on the
+			// lesson's panel. Hero select shows the second hero, and the lesson opens Next for the first one only.
 			Assert.True(teach.isTeaching && teach.gameObject.activeSelf);
 			Assert.Equal(TeachPanel.TeachEnum.Start, teach.curTeachEnum);
-			Assert.Equal(teach.transform, UiMgr.self.selectRolePanel.nextBtnTF.parent);
-			// Hero select shows the second hero; the lesson opens Next for the first one only.
+			Assert.Equal("Tap the first hero.", teach.explainText.text);
 			Assert.Equal(1, Data.self.curPlayerI);
 			Assert.False(UiMgr.self.selectRolePanel.nextBtnTF.GetComponent<UnityEngine.UI.Button>().enabled);
-			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
-			Game.Command("tap " + TestGame.PathOf(UiMgr.self.selectRolePanel.nextBtnTF));
+			Game.Command("tap UiMgr/TeachPanel/Role0");
+			Assert.Equal("Tap Next to choose a chapter.", teach.explainText.text);
+			Game.Command("tap UiMgr/TeachPanel/Next");
 			Assert.True(UiMgr.self.capterPanel.gameObject.activeSelf);
-			Assert.Equal(1, teach.curStageI);
+			Assert.Equal("Tap the first chapter.", teach.explainText.text);
 			Assert.Equal(UiMgr.self.selectRolePanel.transform, UiMgr.self.selectRolePanel.nextBtnTF.parent);
 			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter1/Button");
-			Assert.Equal(2, teach.curStageI);
-			Game.Command("tap " + TestGame.PathOf(UiMgr.self.capterPanel.capter.selectPetPanel.goPlay.transform));
+			Assert.Equal("Tap Go to start.", teach.explainText.text);
+			Game.Command("tap UiMgr/TeachPanel/GoPlay");
 			RunUntil(() => UiMgr.self.gamePanel.gameObject.activeSelf && !UiMgr.self.loadPanel.gameObject.activeSelf, 300);
 			Assert.False(teach.isTeaching);
 			Assert.True(TestGame.FramesUntil(() => Time.timeScale == 1));
