@@ -13,12 +13,18 @@ namespace Tests
 			TestGame.StartFresh();
 			PlayerPrefs.SetInt("PassChapterI", 4);
 			TestGame.Restart();
-			Game.Command("call Capter.goSelectChapter");
-			Game.Command("tap " + TestGame.PathOf(UiMgr.self.capterPanel.capter.capterRTF.GetChild(5).GetComponentInChildren<UnityEngine.UI.Button>().transform));
-			Game.Command("call SelectPetPanel.gamePlay");
+			TestGame.ToChapterSelect();
+			Game.Command("tap UiMgr/CapterPanel/Capter/Chapters/Chapter6/Button");
+			GoToTheDownload();
+		}
+
+		// Pet select's go (and entering with less power than the chapter asks) opens the download.
+		static void GoToTheDownload()
+		{
+			Game.Command("tap UiMgr/SelectPetPanel/GoPlay");
 			if (SelectPetPanel.self.beStrongTF.gameObject.activeSelf)
 			{
-				Game.Command("call SelectPetPanel.SureCapterIn");
+				Game.Command("tap UiMgr/SelectPetPanel/BeStrong/GoIn");
 			}
 			Assert.True(SelectPetPanel.self.downLoadPanel.gameObject.activeSelf);
 		}
@@ -32,7 +38,7 @@ namespace Tests
 		public void ADataUpdateDownloadsShowsSuccessAndSavesTheVersion()
 		{
 			StartChapterNeedingUpdate();
-			Game.Command("call SelectPetPanel.SetToDataUpdate");
+			Game.Command("tap UiMgr/SelectPetPanel/DownLoad/Sure");
 
 			Assert.True(TestGame.FramesUntil(() => ProgressText() == "下载\n成功"));
 			Assert.Equal(1, PlayerPrefs.GetInt("UpdateVersion"));
@@ -44,18 +50,19 @@ namespace Tests
 		public void OnMobileDataTheDownloadWaitsForTheConfirmAndWithoutNetworkOnlyTips()
 		{
 			StartChapterNeedingUpdate();
-			Game.Command("network ReachableViaCarrierDataNetwork");
-			Game.Command("call SelectPetPanel.SetToDataUpdate");
-			Assert.True(UiMgr.self.secondSurePanel.gameObject.activeSelf);
-			Assert.Null(Data.self.updateGame.downloadWWW);
-
-			Game.Command("call SecondSure.OnSure");
-			Assert.True(TestGame.FramesUntil(() => ProgressText() == "下载\n成功"));
-
 			Game.Command("network NotReachable");
-			Game.Command("call ShowProgress.DataUpdate");
+			Game.Command("tap UiMgr/SelectPetPanel/DownLoad/Sure");
 			Assert.True(UiMgr.self.tipPanel.gameObject.activeSelf);
 			Assert.False(UiMgr.self.capterPanel.showProgress.gameObject.activeSelf);
+
+			Game.Command("tap UiMgr/TipPanel/Close");
+			Game.Command("network ReachableViaCarrierDataNetwork");
+			GoToTheDownload();
+			Game.Command("tap UiMgr/SelectPetPanel/DownLoad/Sure");
+			Assert.True(UiMgr.self.secondSurePanel.gameObject.activeSelf);
+			Assert.Null(Data.self.updateGame.downloadWWW);
+			Game.Command("tap UiMgr/SecondSurePanel/Sure");
+			Assert.True(TestGame.FramesUntil(() => ProgressText() == "下载\n成功"));
 			Game.Stop();
 		}
 
@@ -64,14 +71,14 @@ namespace Tests
 		{
 			StartChapterNeedingUpdate();
 			Servers.StandInServers.Stop();
-			Game.Command("call SelectPetPanel.SetToDataUpdate");
+			Game.Command("tap UiMgr/SelectPetPanel/DownLoad/Sure");
 			Assert.True(TestGame.FramesUntil(() => ProgressText() == "下载\n失败"));
 			Assert.Equal(0, PlayerPrefs.GetInt("UpdateVersion"));
 
 			Servers.StandInServers.Start();
 			Game.Command("tap UiMgr/CapterPanel/ShowProgress/Progress");
 			Assert.True(UiMgr.self.tipMessage.gameObject.activeSelf);
-			Game.Command("call TipMessage.diamondBuyBtn");
+			Game.Command("tap UiMgr/TipMessage/BuyByDiamond");
 			Assert.True(TestGame.FramesUntil(() => ProgressText() == "下载\n成功"));
 			Assert.Equal(1, PlayerPrefs.GetInt("UpdateVersion"));
 			Game.Stop();
@@ -89,10 +96,12 @@ namespace Tests
 			Servers.StepLogRoute.posts.Clear();
 			TestGame.StartFresh();
 			Game.Command("tap UiMgr/StartPanel/Start");
-			Game.Command("call SelectRolePanel.goGift");
+			Game.Command("tap UiMgr/TeachPanel/Role0");
+			Game.Command("tap UiMgr/SelectRolePanel/Vip");
 			Java.PaymentJoy.answerPaid = true;
 			Game.Command("tap UiMgr/GiftPanel/Super/Buy");
-			Game.Command("call BtnCtl.Upgrade");
+			Game.Command("tap UiMgr/SelectRolePanel/AdvanceBtn");
+			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/Upgrade");
 			Game.Command("pause on");
 
 			Assert.Contains(Logs(8), n => (string)n["fields"]["PageFrom"] == "选人界面" && (string)n["fields"]["PageTo"] == "尊贵VIP特权页面");
@@ -101,7 +110,7 @@ namespace Tests
 			Assert.Equal(ReadData.self.DicData[37].Price, (float)charge["ChargeMoney"]);
 			var consume = Logs(2).Single()["fields"];
 			Assert.Equal(1, (int)consume["ConsumeMaxLevel"]);
-			Assert.Equal("{\"logid\":10,\"data\":\"1_1,2_1\"}", (string)Logs(10).Single()["data"]);
+			Assert.Equal("{\"logid\":10,\"data\":\"1_1,2_1,10_1\"}", (string)Logs(10).Single()["data"]);
 			Assert.True(TestGame.FramesUntil(() => Servers.StepLogRoute.posts.Any(p => p["type"] == "1")));
 			var step = Servers.StepLogRoute.posts.First(p => p["type"] == "1");
 			Assert.Equal("1", step["versionCode"]);
@@ -113,16 +122,22 @@ namespace Tests
 		public void ChargeLogTakesThePriceAndThePageItWasBoughtFrom()
 		{
 			TestGame.StartFresh();
+			Data.self.savePassChapterI = 1;
 			Game.Command("tap UiMgr/StartPanel/Start");
+			TestGame.CloseOffers();
+			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
 			ChargeLog diamonds = new ChargeLog(12);
 			Assert.Equal(ReadData.self.DicData[12].Price, diamonds.chargeCnt);
 			Assert.Equal((int)LogUiPos.SelectRole, diamonds.uiPos);
 			Assert.Equal(-9999, diamonds.capterLevel);
 
-			Game.Command("call WeaponBtn.GoWeapon");
+			Game.Command("tap UiMgr/SelectRolePanel/Weapon/New0");
 			Assert.Equal((int)LogUiPos.WeaponUp, new ChargeLog(16).uiPos);
 			Assert.Equal((int)UiMgr.self.UiPos.Last(), new ChargeLog(29).uiPos);
-			Game.Command("call ShopPanel.SetShowShop");
+			// The second hero, not owned: his weapon opens his pack in the shop.
+			Game.Command("tap UiMgr/WeaponUpPanel/Back");
+			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role1");
+			Game.Command("tap UiMgr/SelectRolePanel/Weapon/New1");
 			Assert.Equal((int)LogUiPos.Player1Shop, new ChargeLog(12).uiPos);
 			Game.Stop();
 		}
@@ -133,8 +148,10 @@ namespace Tests
 			TestGame.StartFresh();
 			Data.self.savePassChapterI = 1;
 			Game.Command("tap UiMgr/StartPanel/Start");
+			TestGame.CloseOffers();
 			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role0");
-			Game.Command("call SelectRolePanel.showWingPanel");
+			Game.Command("tap UiMgr/SelectRolePanel/Next");
+			TestGame.CloseOffers();
 			Assert.Equal((int)LogUiPos.WingUp, new ChargeLog(29).uiPos);
 			Assert.Equal((int)LogUiPos.WingUp, new ChargeLog(12).uiPos);
 			Game.Stop();
@@ -150,8 +167,9 @@ namespace Tests
 		{
 			TestGame.StartFresh();
 			Game.Command("tap UiMgr/StartPanel/Start");
+			Game.Command("tap UiMgr/TeachPanel/Role0");
 			Java.PaymentJoy.answerPaid = true;
-			Game.Command("call AdvanceBtn.OneKeyAdvance");
+			Game.Command("tap UiMgr/SelectRolePanel/AdvanceBtn/OneKey");
 			Assert.Equal("", LastRemark("超级觉醒"));
 			Game.Stop();
 		}
@@ -164,9 +182,10 @@ namespace Tests
 			Data.self.savePetLevels[0] = 1;
 			Data.self.savePetFood = 10;
 			Game.Command("tap UiMgr/StartPanel/Start");
-			Game.Command("call SelectRolePanel.GoPet");
-			Game.Command("call SummonOrUpgrade.Advance");
-			Game.Command("call SecondSure.OnSure");
+			TestGame.CloseOffers();
+			Game.Command("tap UiMgr/SelectRolePanel/Pets");
+			Game.Command("tap UiMgr/PetPanel/SummonOrUpgrade/Upgrade");
+			Game.Command("tap UiMgr/SecondSurePanel/Sure");
 			Assert.Equal("熔焰麟", LastRemark("钻石升级"));
 			Game.Stop();
 		}
@@ -176,13 +195,18 @@ namespace Tests
 		{
 			TestGame.StartFresh();
 			Data.self.savePassChapterI = 1;
-			Game.Command("tap UiMgr/StartPanel/Start");
-			Data.self.curPlayerI = 1;
 			Data.self.savePlayers[1].level = 1;
 			Data.self.saveNormalWings[2].stageLevel = 1;
-			Game.Command("call SelectRolePanel.showWingPanel");
-			Game.Command("call wingSelect.ShowAll 2 false");
-			Game.Command("call BtnAndNeed.Intensify");
+			Game.Command("tap UiMgr/StartPanel/Start");
+			TestGame.CloseOffers();
+			Game.Command("tap UiMgr/SelectRolePanel/Roles/Role1");
+			Game.Command("tap UiMgr/SelectRolePanel/Next");
+			TestGame.CloseOffers();
+			if (Data.self.savePlayers[1].normalWingI != 2)
+			{
+				Game.Command("tap UiMgr/WingUpPanel/WingSelect/Btns/Wing2");
+			}
+			Game.Command("tap UiMgr/WingUpPanel/BtnAndNeed/Intensify");
 			Assert.Equal("2", LastRemark("翅膀升级"));
 			Game.Stop();
 		}
@@ -195,16 +219,20 @@ namespace Tests
 			TestGame.Restart();
 			Java.LogAPI.sent.Clear();
 			Game.Command("tap UiMgr/StartPanel/Start");
+			// Start opens one of the packs, each a page of its own.
+			Assert.Contains(LogPageManager.Instance.TopPageId, new[] { 12, 15, 17 });
+			TestGame.CloseOffers();
 			Assert.Equal(2, LogPageManager.Instance.TopPageId);
-			Game.Command("call SelectRolePanel.Back");
+			Game.Command("tap UiMgr/SelectRolePanel/Back");
+			TestGame.CloseOffers();
 			Assert.Equal(1, LogPageManager.Instance.TopPageId);
 
 			Game.Command("network NotReachable");
 			Game.Command("pause on");
 			Assert.Empty(Logs(10));
 			Game.Command("network ReachableViaLocalAreaNetwork");
-			Game.Command("call StartPanel.SetExitGame");
-			Assert.Equal("{\"logid\":10,\"data\":\"1_2,2_1\"}", (string)Logs(10).Single()["data"]);
+			Game.Command("key Escape");
+			Assert.Matches("^\\{\"logid\":10,\"data\":\"1_2,2_1,1[257]_1\"\\}$", (string)Logs(10).Single()["data"]);
 			Game.Stop();
 		}
 
@@ -215,7 +243,7 @@ namespace Tests
 			TestGame.StartFresh();
 			Assert.True(TestGame.FramesUntil(() => Servers.StepLogRoute.posts.Count(p => p["type"] == "1") == 1));
 			Game.Command("tap UiMgr/StartPanel/Start");
-			Game.Command("call SelectRolePanel.Back");
+			Game.Command("tap UiMgr/SelectRolePanel/Back");
 			TestGame.Restart();
 			Game.Command("frames 20");
 
