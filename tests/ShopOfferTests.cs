@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -142,33 +143,45 @@ namespace Tests
 		[Fact]
 		public void SpecialUserBagsShowTheirTextsAndChargeTheirProducts()
 		{
-			// The stand-in channel answers getBwc false, and a test cannot give it other channel data (stubs/Java/channel.json is
-			// read once, from a fixed path): these bags open as the code's special-user branches open them.
-			TestGame.StartFresh();
-			Data.self.curPlayerI = 1;
-			Data.self.savePlayers[1].normalWingI = 4;
-			UiMgr.self.petSelect = 4;
-			UiMgr.self.treasureBuyBag.showTreasureBag(3);
-			Assert.Contains("Price: 10", Game.Show("UiMgr/TreasureBuyBag"));
-			string log = Run("tap UiMgr/TreasureBuyBag/Btns/Buy");
-			UiMgr.self.wingBuyBag.gameObject.SetActive(true);
-			Assert.Contains("Title: 神圣天使", Game.Show("UiMgr/WingBuyBag"));
-			log += Run("tap UiMgr/WingBuyBag/Btns/Buy", "tap UiMgr/WingBuyBag/Close");
-			UiMgr.self.playerBuyBag.gameObject.SetActive(true);
-			Assert.Contains("Title: 焰之拿瓦", Game.Show("UiMgr/PlayerBuyBag"));
-			log += Run("tap UiMgr/PlayerBuyBag/Btns/Buy", "tap UiMgr/PlayerBuyBag/Close");
-			UiMgr.self.petsBuyBag.gameObject.SetActive(true);
-			Assert.Contains("Price: 10", Game.Show("UiMgr/PetsBuyBag"));
-			log += Run("tap UiMgr/PetsBuyBag/Btns/Buy", "tap UiMgr/PetsBuyBag/Close");
-			UiMgr.self.awakeSkillBuyBag.gameObject.SetActive(true);
-			log += Run("tap UiMgr/AwakeSkillBuyBag/Btns/Buy");
-			foreach (int id in new[] { 14, 23, 18, 28, 36 })
+			// A special-user channel's build: a copy of the stand-in's channel data that answers getBwc true.
+			JsonNode channel = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Java", "channel.json")));
+			channel["bwc"] = true;
+			string file = Path.Combine(Path.GetTempPath(), "channel-bwc-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(file, channel.ToJsonString());
+			Environment.SetEnvironmentVariable("UNITY_CHANNEL", file);
+			try
 			{
-				Assert.Contains("charge " + id + " not paid", log);
+				TestGame.StartFresh();
+				Data.self.savePassChapterI = 1;
+				// The shop's recommended goods open the channel's bags for the wing, the hero and the pet they sell.
+				string log = Run("tap UiMgr/TopShow/Shop", "tap UiMgr/ShopPanel/Recommend/0/Buy");
+				Assert.Contains("Title: 神圣天使", Game.Show("UiMgr/WingBuyBag"));
+				log += Run("tap UiMgr/WingBuyBag/Btns/Buy", "tap UiMgr/WingBuyBag/Close", "tap UiMgr/ShopPanel/Recommend/1/Buy");
+				Assert.Contains("Title: 焰之拿瓦", Game.Show("UiMgr/PlayerBuyBag"));
+				log += Run("tap UiMgr/PlayerBuyBag/Btns/Buy", "tap UiMgr/PlayerBuyBag/Close", "tap UiMgr/ShopPanel/Recommend/2/Buy");
+				Assert.Contains("Price: 10", Game.Show("UiMgr/PetsBuyBag"));
+				log += Run("tap UiMgr/PetsBuyBag/Btns/Buy", "tap UiMgr/PetsBuyBag/Close", "tap UiMgr/ShopPanel/Close");
+				// On hero select: the skill-4 offer's buy opens the awake-skill bag, and the weapon's one-key advance
+				// short of diamonds the treasure bag.
+				log += Run("tap UiMgr/StartPanel/Start");
+				TestGame.CloseOffers();
+				log += Run("tap UiMgr/SelectRolePanel/Roles/Role0", "tap UiMgr/SelectRolePanel/Skill4Buy", "tap UiMgr/Skill4BuyItem/Buy", "tap UiMgr/AwakeSkillBuyBag/Btns/Buy");
+				log += Run("tap UiMgr/SelectRolePanel/Weapon/New0", "tap UiMgr/WeaponUpPanel/IntensifyAndAdvance/OneKey");
+				Assert.Contains("Price: 6", Game.Show("UiMgr/TreasureBuyBag"));
+				log += Run("tap UiMgr/TreasureBuyBag/Btns/Buy");
+				foreach (int id in new[] { 13, 23, 18, 28, 36 })
+				{
+					Assert.Contains("charge " + id + " not paid", log);
+				}
+				Assert.DoesNotContain("Exception", log);
+				Assert.False(UiMgr.self.wingBuyBag.gameObject.activeSelf || UiMgr.self.playerBuyBag.gameObject.activeSelf || UiMgr.self.petsBuyBag.gameObject.activeSelf || UiMgr.self.awakeSkillBuyBag.gameObject.activeSelf);
+				Game.Stop();
 			}
-			Assert.DoesNotContain("Exception", log);
-			Assert.False(UiMgr.self.wingBuyBag.gameObject.activeSelf || UiMgr.self.playerBuyBag.gameObject.activeSelf || UiMgr.self.petsBuyBag.gameObject.activeSelf || UiMgr.self.awakeSkillBuyBag.gameObject.activeSelf);
-			Game.Stop();
+			finally
+			{
+				Environment.SetEnvironmentVariable("UNITY_CHANNEL", null);
+				File.Delete(file);
+			}
 		}
 
 		[Fact]

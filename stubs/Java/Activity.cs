@@ -22,7 +22,7 @@ namespace Java
 
 		public string getPackageName()
 		{
-			return (string)Callbacks.ReadData("channel.json")["packageName"];
+			return (string)Callbacks.Channel()["packageName"];
 		}
 
 		public object getSystemService(string name)
@@ -35,7 +35,7 @@ namespace Java
 	{
 		public PackageInfo getPackageInfo(string packageName, int flags)
 		{
-			JsonNode channel = Callbacks.ReadData("channel.json");
+			JsonNode channel = Callbacks.Channel();
 			PackageInfo info = new PackageInfo();
 			info.packageName = packageName;
 			info.versionCode = (int)channel["versionCode"];

@@ -39,5 +39,11 @@ namespace Java
 		{
 			return JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Java", file)));
 		}
+
+		// The channel's data: channel.json, or the copy that UNITY_CHANNEL names (another channel's build).
+		internal static JsonNode Channel()
+		{
+			return JsonNode.Parse(File.ReadAllText(Setting("UNITY_CHANNEL", Path.Combine(AppContext.BaseDirectory, "Java", "channel.json"))));
+		}
 	}
 }

@@ -20,11 +20,9 @@ namespace Java
 		internal static Activity activity;
 		internal static bool operatorReady;
 		internal static bool mobileNet;
-		static JsonNode channel;
-
 		static JsonNode Channel
 		{
-			get { return channel ?? (channel = Callbacks.ReadData("channel.json")); }
+			get { return Callbacks.Channel(); }
 		}
 
 		public static void onCreate(Activity act)

@@ -58,7 +58,7 @@ namespace Java
 
 		public static string getChannelId()
 		{
-			return string.IsNullOrEmpty(channel) ? (string)Callbacks.ReadData("channel.json")["channelId"] : channel;
+			return string.IsNullOrEmpty(channel) ? (string)Callbacks.Channel()["channelId"] : channel;
 		}
 
 		public static string getUid()
