@@ -383,11 +383,11 @@ namespace Tests
 			Fresh();
 			FirstChapterPassed();
 			Data.self.savePetLevels[2] = 1;
-			Data.self.pets[2].passiveSkill.baseNum = 2;
 			EnterChapter(1, 2);
 			int coins = Data.self.saveCoin;
 			Player.self.SetAddCoin(3);
-			Assert.Equal(coins + 5, (int)Data.self.saveCoin);
+			// At level 1 the pet adds (int)(1 + 0.02) = 1 coin.
+			Assert.Equal(coins + 4, (int)Data.self.saveCoin);
 		}
 
 		[Fact]

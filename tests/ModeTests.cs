@@ -58,11 +58,15 @@ namespace Tests
 			return Data.self.curAttackEndless;
 		}
 
-		static void Die()
+		// A stage's boss wave: the game freezes until the boss is born.
+		static RunEnemy BossComes()
 		{
-			Player.self.SetReceiveAttack(100000, Vector3.zero);
-			Game.Command("play " + Hero + " Dead");
-			RunUntil(() => UiMgr.self.DeadPanelTF.gameObject.activeSelf, 100);
+			RunUntil(() => Data.self.curAttackModeEnemyBionts.OfType<RunEnemy>().Any(b => b.isBoss), 3000);
+			RunEnemy boss = Data.self.curAttackModeEnemyBionts.OfType<RunEnemy>().First(b => b.isBoss);
+			Assert.Equal(0f, Time.timeScale);
+			boss.myAnimator.Play("Born");
+			RunUntil(() => Time.timeScale == 1, 200);
+			return boss;
 		}
 
 		[Fact]
@@ -79,12 +83,8 @@ namespace Tests
 			Assert.Equal(20, endless.curGainDiamondNum);
 			Assert.Equal(20, endless.curGainCoinNum);
 			Assert.Equal(1, endless.curAwardI);
-			// After the first stage and its loop, the boss wave freezes the game until the boss is born.
-			RunUntil(() => Data.self.curAttackModeEnemyBionts.OfType<RunEnemy>().Any(b => b.isBoss), 3000);
-			RunEnemy boss = Data.self.curAttackModeEnemyBionts.OfType<RunEnemy>().First(b => b.isBoss);
-			Assert.Equal(0f, Time.timeScale);
-			boss.myAnimator.Play("Born");
-			RunUntil(() => Time.timeScale == 1, 200);
+			// After the first stage and its loop comes its boss; killing it wins the stage.
+			RunEnemy boss = BossComes();
 			int waves = endless.curWaveNum;
 			boss.SetReceiveAttack(100000, Vector3.zero);
 			Assert.True(Data.self.isGameWin);
@@ -92,10 +92,20 @@ namespace Tests
 			Assert.False(Data.self.isGameWin);
 			Assert.Equal(5.5f, Player.self.curMoveSpeed);
 			Assert.Equal(waves, endless.curWaveNum);
+			// The next stage's boss keeps pace, closes in and strikes (its clip played as the animator would) until the
+			// hero dies.
+			boss = BossComes();
+			while (Player.self.curHp > 0)
+			{
+				RunUntil(() => boss.curStateType == RunEnemy.StateType.Attack, 600);
+				boss.myAnimator.Play("Attack0");
+				RunUntil(() => boss.curStateType != RunEnemy.StateType.Attack, 300);
+			}
 			// Death shows the result: a new best wave and hero are saved and the gains are added.
 			int best = endless.curConvertWaveNum;
 			int coins = Data.self.saveCoin + endless.curGainCoinNum;
-			Die();
+			Game.Command("play " + Hero + " Dead");
+			RunUntil(() => UiMgr.self.DeadPanelTF.gameObject.activeSelf, 100);
 			Assert.True(UiMgr.self.DeadPanelTF.Find("Award").gameObject.activeSelf);
 			Assert.Equal(best.ToString(), UiMgr.self.DeadPanelTF.Find("Award/Wave").GetComponent<UnityEngine.UI.Text>().text);
 			Assert.Equal(best, PlayerPrefs.GetInt("AttackEndlessConvertWaveNum"));
@@ -125,6 +135,8 @@ namespace Tests
 		{
 			// Progress 8 -> 9 loads scene 9 % 8 = 1, placed by progress, with enemies of the second round (level 3).
 			Fresh(2);
+			// (The pause button works once skill 0 is open.)
+			Data.self.saveIsSkills[0] = true;
 			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
 			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
@@ -135,6 +147,14 @@ namespace Tests
 			RunUntil(() => GameObject.Find("PureAttackScene1(Clone)") != null, 300);
 			Assert.Equal(25000 + 9 * 25000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
 			Assert.Equal(3, Data.self.curEnemyLevelI);
+			// A restart there reloads the scene being played (9 % 8 = 1), in its place.
+			RunUntil(() => GameObject.Find("PureAttackScene0(Clone)") == null, 300);
+			Player before = Player.self;
+			Game.Command("tap UiMgr/GamePanel/Top/Stop");
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Restart");
+			RunUntil(() => Player.self != null && Player.self != before && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+			Assert.Null(GameObject.Find("PureAttackScene0(Clone)"));
+			Assert.Equal(25000 + 9 * 25000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
 		}
 
 		static void ClearArena()
