@@ -65,11 +65,6 @@ namespace Host
 					case "touch":
 						Touch(arg);
 						break;
-					case "active":
-						// A button's wired GameObject.SetActive call.
-						string[] pathAndState = arg.Split(' ');
-						Find(pathAndState[0]).SetActive(pathAndState[1] == "on");
-						break;
 					case "key":
 						Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
 						break;
@@ -80,7 +75,7 @@ namespace Host
 						Console.Write(Show(arg));
 						return;
 					default:
-						Console.WriteLine("? unknown command: " + words[0] + " (tap PATH, call Type.Method ARGS, type PATH TEXT, play PATH STATE, touch X Y|off, active PATH on|off, key KEY, pause on|off, network STATE, frames N, show PATH, quit)");
+						Console.WriteLine("? unknown command: " + words[0] + " (tap PATH, call Type.Method ARGS, type PATH TEXT, play PATH STATE, touch X Y|off, key KEY, pause on|off, network STATE, frames N, show PATH, quit)");
 						return;
 				}
 			}
