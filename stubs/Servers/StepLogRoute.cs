@@ -23,6 +23,11 @@ namespace Servers
 			{
 				body = reader.ReadToEnd();
 			}
+			if (context.Request.ContentEncoding.GetByteCount(body) < context.Request.ContentLength64)
+			{
+				// Cut off by the host stopping the server under it: no post.
+				return;
+			}
 			Dictionary<string, string> fields = new Dictionary<string, string>();
 			List<string> pairs = new List<string>();
 			foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
