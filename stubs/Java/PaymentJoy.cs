@@ -1,6 +1,5 @@
 // Stand-in for the billing SDK classes com.dorteza.PaymentSdkV2.PaymentJoy and com.joym.PaymentSdkV2.PaymentJoy.
 using System.Collections.Generic;
-using System.Text.Json.Nodes;
 using UnityEngine;
 
 namespace Java
@@ -20,10 +19,6 @@ namespace Java
 		internal static Activity activity;
 		internal static bool operatorReady;
 		internal static bool mobileNet;
-		static JsonNode Channel
-		{
-			get { return Callbacks.Channel(); }
-		}
 
 		public static void onCreate(Activity act)
 		{
@@ -76,7 +71,7 @@ namespace Java
 
 		public static bool haveMoreGame()
 		{
-			return (bool)Channel["moreGame"];
+			return (bool)Callbacks.Channel()["moreGame"];
 		}
 
 		public static void startMoreGame(Activity act)
@@ -91,22 +86,22 @@ namespace Java
 
 		public static bool getBwc()
 		{
-			return (bool)Channel["bwc"];
+			return (bool)Callbacks.Channel()["bwc"];
 		}
 
 		public static bool isMusicon()
 		{
-			return (bool)Channel["music"];
+			return (bool)Callbacks.Channel()["music"];
 		}
 
 		public static string getaboutstr()
 		{
-			return (string)Channel["about"];
+			return (string)Callbacks.Channel()["about"];
 		}
 
 		public static string gethelpstr()
 		{
-			return (string)Channel["help"];
+			return (string)Callbacks.Channel()["help"];
 		}
 	}
 

@@ -13,7 +13,7 @@ namespace UnityEngine.Events
 	/// <summary>
 	/// One call that the scene wires to an event (a button's On Click): a public method of one of the target's
 	/// components ("Type.Method", the type by name or full name) or of the GameObject itself
-	/// ("GameObject.SetActive"), with at most one argument.
+	/// ("GameObject.SetActive"), with at most one argument (a number, bool or string).
 	/// </summary>
 	[Serializable]
 	public class PersistentCall
@@ -45,7 +45,7 @@ namespace UnityEngine.Events
 				{
 					try
 					{
-						m.Invoke(receiver, ps.Length == 0 ? new object[0] : new[] { Argument(ps[0].ParameterType) });
+						m.Invoke(receiver, ps.Length == 0 ? new object[0] : new[] { Convert.ChangeType(argument, ps[0].ParameterType) });
 					}
 					catch (TargetInvocationException e)
 					{
@@ -55,15 +55,6 @@ namespace UnityEngine.Events
 				}
 			}
 			throw new InvalidOperationException(receiver.GetType().Name + " has no public method " + method.Substring(dot + 1) + " for its wired call");
-		}
-
-		object Argument(Type type)
-		{
-			if (argument is GameObject go && typeof(Component).IsAssignableFrom(type))
-			{
-				return go.GetComponent(type);
-			}
-			return type.IsInstanceOfType(argument) ? argument : Convert.ChangeType(argument, type);
 		}
 	}
 
