@@ -40,33 +40,34 @@ namespace Host
 				return;
 			}
 			string arg = words.Length > 1 ? words[1].Trim() : "";
+			Action input = null;
 			try
 			{
 				switch (words[0])
 				{
 					case "tap":
-						Tap(arg);
+						input = () => Tap(arg);
 						break;
 					case "call":
-						Call(arg);
+						input = () => Call(arg);
 						break;
 					case "type":
-						TypeText(arg);
+						input = () => TypeText(arg);
 						break;
 					case "pause":
-						Engine.SetApplicationPause(arg == "on");
+						input = () => Engine.SetApplicationPause(arg == "on");
 						break;
 					case "network":
-						Application.internetReachability = (NetworkReachability)Enum.Parse(typeof(NetworkReachability), arg);
+						input = () => Application.internetReachability = (NetworkReachability)Enum.Parse(typeof(NetworkReachability), arg);
 						break;
 					case "play":
-						Play(arg);
+						input = () => Play(arg);
 						break;
 					case "touch":
-						Touch(arg);
+						input = () => Touch(arg);
 						break;
 					case "key":
-						Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+						input = () => Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
 						break;
 					case "frames":
 						Engine.RunFrames(int.Parse(arg));
@@ -78,13 +79,30 @@ namespace Host
 						Console.WriteLine("? unknown command: " + words[0] + " (tap PATH, call Type.Method ARGS, type PATH TEXT, play PATH STATE, touch X Y|off, key KEY, pause on|off, network STATE, frames N, show PATH, quit)");
 						return;
 				}
+				// The input is handled in the next frame's Update, as Unity handles it; a refused input runs no more frames.
+				Exception refused = null;
+				Engine.RunFrames(1, () =>
+				{
+					try
+					{
+						input();
+					}
+					catch (Exception e)
+					{
+						refused = e;
+					}
+				});
+				if (refused != null)
+				{
+					throw refused;
+				}
 			}
 			catch (Exception e)
 			{
 				Console.WriteLine("? " + (e is TargetInvocationException ? e.InnerException : e).Message);
 				return;
 			}
-			Engine.RunFrames(FramesPerCommand);
+			Engine.RunFrames(FramesPerCommand - 1);
 		}
 
 		static GameObject Find(string path)

@@ -133,7 +133,8 @@ namespace Tests
 		[Fact]
 		public void PortalProgressWrapsOverEightScenesAndRaisesTheLevelEachRound()
 		{
-			// Progress 8 -> 9 loads scene 9 % 8 = 1, placed by progress, with enemies of the second round (level 3).
+			// Progress 14 -> 15 loads scene 15 % 8 = 7, the boss's, placed by progress, with enemies of the second round
+			// (level 3).
 			Fresh(2);
 			// (The pause button works once skill 0 is open.)
 			Data.self.saveIsSkills[0] = true;
@@ -141,20 +142,35 @@ namespace Tests
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
 			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
 			Game.Command("play " + Hero + " GameStart");
-			Data.self.savePureAttackProgress = 8;
+			Data.self.savePureAttackProgress = 14;
 			ClearArena();
-			RunUntil(() => Data.self.savePureAttackProgress == 9, 900);
+			RunUntil(() => Data.self.savePureAttackProgress == 15, 900);
 			RunUntil(() => GameObject.Find("PureAttackScene1(Clone)") != null, 300);
-			Assert.Equal(25000 + 9 * 25000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
+			Assert.Equal(25000 + 15 * 25000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
 			Assert.Equal(3, Data.self.curEnemyLevelI);
-			// A restart there reloads the scene being played (9 % 8 = 1), in its place.
+			// A restart there reloads the scene being played (15 % 8 = 7), in its place.
 			RunUntil(() => GameObject.Find("PureAttackScene0(Clone)") == null, 300);
 			Player before = Player.self;
 			Game.Command("tap UiMgr/GamePanel/Top/Stop");
 			Game.Command("tap UiMgr/GamePanel/StopPanel/Restart");
 			RunUntil(() => Player.self != null && Player.self != before && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
 			Assert.Null(GameObject.Find("PureAttackScene0(Clone)"));
-			Assert.Equal(25000 + 9 * 25000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
+			Assert.Equal(25000 + 15 * 25000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
+			// Its arena sends the boss first; the boss's death ends the run with a win.
+			Game.Command("play " + Hero + " GameStart");
+			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
+			Game.Command("play " + Hero + " AttackStart");
+			RunUntil(() => Data.self.curAttackModeEnemyBionts.OfType<NormalEnemy>().Any(e => e.isBoss), 300);
+			NormalEnemy boss = Data.self.curAttackModeEnemyBionts.OfType<NormalEnemy>().First(e => e.isBoss);
+			boss.SetReceiveAttack(100000, Vector3.zero);
+			boss.myAnimator.Play("Dead");
+			RunUntil(() => UiMgr.self.winPanel.goNextBtn.gameObject.activeSelf, 600);
+		}
+
+		// The infinite fight's scene placed for that progress.
+		static Transform SceneAt(int progress)
+		{
+			return Engine.SceneRoots().Select(go => go.transform).FirstOrDefault(t => t.name.StartsWith("PureAttackScene") && t.position.z == 25000 + progress * 25000);
 		}
 
 		static void ClearArena()
@@ -176,12 +192,13 @@ namespace Tests
 		public void Job17_InfiniteFightArenaAndPortal()
 		{
 			Fresh(2);
+			Data.self.saveIsSkills[0] = true;
 			TestGame.ToChapterSelect();
 			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
 			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
 			Assert.Equal(ChapterMode.InfiniteFight, Data.self.curChapterMode);
 			Assert.Equal(0, Data.self.savePureAttackProgress);
-			Transform scene0 = GameObject.Find("PureAttackScene0(Clone)").transform;
+			Transform scene0 = SceneAt(0);
 			Game.Command("play " + Hero + " GameStart");
 			// The arena closes its door, sends two waves and opens again once they are cleared.
 			ClearArena();
@@ -191,22 +208,28 @@ namespace Tests
 			Assert.Equal(GameMode.Run, Data.self.curGameMode);
 			// The portal raises the progress and brings the next scene, where the hero starts.
 			RunUntil(() => Data.self.savePureAttackProgress == 1, 600);
-			RunUntil(() => GameObject.Find("PureAttackScene1(Clone)") != null, 300);
-			Assert.Equal(50000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
+			RunUntil(() => SceneAt(1) != null, 300);
 			Assert.Equal(2, Data.self.curEnemyLevelI);
 			// The hero starts at the new scene's start point, not the old one's.
 			RunUntil(() => Player.self.curStateType == Player.StateType.GameStart, 100);
 			Assert.InRange(Player.self.myTF.position.z, 50000, 50001);
 			RunUntil(() => scene0 == null, 300);
-			// The arena there sends its boss first; the boss's death ends the run with a win.
+			// A restart in its arena reloads the scene, whose arena waits for the new hero to walk in.
 			Game.Command("play " + Hero + " GameStart");
 			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
-			Game.Command("play " + Hero + " AttackStart");
-			RunUntil(() => Data.self.curAttackModeEnemyBionts.OfType<NormalEnemy>().Any(e => e.isBoss), 300);
-			NormalEnemy boss = Data.self.curAttackModeEnemyBionts.OfType<NormalEnemy>().First(e => e.isBoss);
-			boss.SetReceiveAttack(100000, Vector3.zero);
-			boss.myAnimator.Play("Dead");
-			RunUntil(() => UiMgr.self.winPanel.goNextBtn.gameObject.activeSelf, 600);
+			Player before = Player.self;
+			Game.Command("tap UiMgr/GamePanel/Top/Stop");
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Restart");
+			RunUntil(() => Player.self != null && Player.self != before && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+			Transform scene1 = SceneAt(1);
+			Game.Command("play " + Hero + " GameStart");
+			RunUntil(() => Player.self.myTF.position.z > 50000 + 14, 300);
+			Assert.False(scene1.Find("Arenas/AttackMode0/Door").gameObject.activeSelf);
+			Assert.Equal(0, Data.self.curAttackModeEnemyNum);
+			// Cleared, its portal leads on to progress 2.
+			ClearArena();
+			RunUntil(() => Data.self.savePureAttackProgress == 2, 900);
+			RunUntil(() => SceneAt(2) != null, 300);
 		}
 
 		[Fact]

@@ -32,6 +32,18 @@ namespace Tests
 			typeof(TimeScaleTool).GetField("normalTimeScale", statics).SetValue(null, 1f);
 			typeof(DoubleGiftBoxManager).GetField("_instance", statics).SetValue(null, null);
 			Game.Start();
+			Intro();
+		}
+
+		/// <summary>
+		/// Runs the start screen's intro, at whose end its Start button shows.
+		/// </summary>
+		static void Intro()
+		{
+			for (int i = 0; i < 100 && !UiMgr.self.startPanel.transform.Find("Start").gameObject.activeSelf; i++)
+			{
+				UnityEngine.Engine.RunFrames(1);
+			}
 		}
 
 		/// <summary>
@@ -102,6 +114,7 @@ namespace Tests
 		{
 			Game.Stop();
 			Game.Start();
+			Intro();
 		}
 	}
 }

@@ -340,15 +340,17 @@ namespace UnityEngine
 			Input.Set(mousePosition, touches);
 		}
 
-		public static void RunFrames(int count)
+		public static void RunFrames(int count, Action input = null)
 		{
+			// A player's input is handled in the first frame's Update, as Unity's event system does; what it
+			// destroys goes at that frame's end, before the next physics step.
 			for (int i = 0; i < count; i++)
 			{
-				Frame();
+				Frame(i == 0 ? input : null);
 			}
 		}
 
-		static void Frame()
+		static void Frame(Action input)
 		{
 			Time.BeginFrame();
 			Input.BeginFrame();
@@ -381,6 +383,7 @@ namespace UnityEngine
 					Call(c, "Start");
 				}
 			}
+			input?.Invoke();
 			ForLive("Update");
 			RunCoroutines(false);
 			DG.Tweening.DOTween.Step();

@@ -383,9 +383,9 @@ namespace UnityEngine
 			}
 			Vector3 normal;
 			float depth;
-			if (ba.center.y >= bb.max.y || bb.center.y >= ba.max.y)
+			if (Above(ba, bb) || Above(bb, ba))
 			{
-				normal = ba.center.y >= bb.max.y ? Vector3.up : -Vector3.up;
+				normal = Above(ba, bb) ? Vector3.up : -Vector3.up;
 				depth = overlap.y;
 			}
 			else if (overlap.x <= overlap.z)
@@ -407,6 +407,13 @@ namespace UnityEngine
 			{
 				rb.Push(-normal, depth * share);
 			}
+		}
+
+		static bool Above(Bounds upper, Bounds lower)
+		{
+			// Standing on it: the centre over the other's top and the bottom over the other's centre (a box level
+			// with a wall beside it is pushed sideways).
+			return upper.center.y >= lower.max.y && upper.min.y > lower.center.y;
 		}
 
 		static void Deliver(Pair p, string kind)
