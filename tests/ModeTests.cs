@@ -135,12 +135,7 @@ namespace Tests
 		{
 			// Progress 14 -> 15 loads scene 15 % 8 = 7, the boss's, placed by progress, with enemies of the second round
 			// (level 3).
-			Fresh(2);
-			// (The pause button works once skill 0 is open.)
-			Data.self.saveIsSkills[0] = true;
-			TestGame.ToChapterSelect();
-			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
-			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+			StartInfiniteFight();
 			Game.Command("play " + Hero + " GameStart");
 			Data.self.savePureAttackProgress = 14;
 			ClearArena();
@@ -150,10 +145,7 @@ namespace Tests
 			Assert.Equal(3, Data.self.curEnemyLevelI);
 			// A restart there reloads the scene being played (15 % 8 = 7), in its place.
 			RunUntil(() => GameObject.Find("PureAttackScene0(Clone)") == null, 300);
-			Player before = Player.self;
-			Game.Command("tap UiMgr/GamePanel/Top/Stop");
-			Game.Command("tap UiMgr/GamePanel/StopPanel/Restart");
-			RunUntil(() => Player.self != null && Player.self != before && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+			RestartFromPause();
 			Assert.Null(GameObject.Find("PureAttackScene0(Clone)"));
 			Assert.Equal(25000 + 15 * 25000, GameObject.Find("PureAttackScene1(Clone)").transform.position.z);
 			// Its arena sends the boss first; the boss's death ends the run with a win.
@@ -165,6 +157,25 @@ namespace Tests
 			boss.SetReceiveAttack(100000, Vector3.zero);
 			boss.myAnimator.Play("Dead");
 			RunUntil(() => UiMgr.self.winPanel.goNextBtn.gameObject.activeSelf, 600);
+		}
+
+		// The mode menu of chapter select -> the infinite fight, on a save where its pause button works (skill 0 open).
+		static void StartInfiniteFight()
+		{
+			Fresh(2);
+			Data.self.saveIsSkills[0] = true;
+			TestGame.ToChapterSelect();
+			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
+			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+		}
+
+		// The pause button -> Restart, until the new hero stands in the reloaded scene.
+		static void RestartFromPause()
+		{
+			Player before = Player.self;
+			Game.Command("tap UiMgr/GamePanel/Top/Stop");
+			Game.Command("tap UiMgr/GamePanel/StopPanel/Restart");
+			RunUntil(() => Player.self != null && Player.self != before && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
 		}
 
 		// The infinite fight's scene placed for that progress.
@@ -191,11 +202,7 @@ namespace Tests
 		[Fact]
 		public void Job17_InfiniteFightArenaAndPortal()
 		{
-			Fresh(2);
-			Data.self.saveIsSkills[0] = true;
-			TestGame.ToChapterSelect();
-			Game.Command("tap UiMgr/CapterPanel/ModeSelect/Buttons/InfiniteFight");
-			RunUntil(() => Player.self != null && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+			StartInfiniteFight();
 			Assert.Equal(ChapterMode.InfiniteFight, Data.self.curChapterMode);
 			Assert.Equal(0, Data.self.savePureAttackProgress);
 			Transform scene0 = SceneAt(0);
@@ -217,10 +224,7 @@ namespace Tests
 			// A restart in its arena reloads the scene, whose arena waits for the new hero to walk in.
 			Game.Command("play " + Hero + " GameStart");
 			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
-			Player before = Player.self;
-			Game.Command("tap UiMgr/GamePanel/Top/Stop");
-			Game.Command("tap UiMgr/GamePanel/StopPanel/Restart");
-			RunUntil(() => Player.self != null && Player.self != before && UiMgr.self.gamePanel.gameObject.activeSelf, 300);
+			RestartFromPause();
 			Transform scene1 = SceneAt(1);
 			Game.Command("play " + Hero + " GameStart");
 			RunUntil(() => Player.self.myTF.position.z > 50000 + 14, 300);

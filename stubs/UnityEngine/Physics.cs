@@ -383,9 +383,10 @@ namespace UnityEngine
 			}
 			Vector3 normal;
 			float depth;
-			if (Above(ba, bb) || Above(bb, ba))
+			bool up = Above(ba, bb);
+			if (up || Above(bb, ba))
 			{
-				normal = Above(ba, bb) ? Vector3.up : -Vector3.up;
+				normal = up ? Vector3.up : -Vector3.up;
 				depth = overlap.y;
 			}
 			else if (overlap.x <= overlap.z)
