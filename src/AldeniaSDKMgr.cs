@@ -147,18 +147,17 @@ public class AldeniaSDKMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// uploadRankDataT is called before the score fields are set, so the values set here are not in
-    /// place for that call.
+    /// uploadRankDataT is called after the score fields are set, so it uploads the values set here.
     /// </summary>
     public void setGameData(int score, int time, int distance, int deadRoadName, int otherScore, int baseScore)    {
 		if (mJavaClass != null) {
-			mJavaClass.CallStatic ("uploadRankDataT", string.Empty);
             mJavaClass.CallStatic("setGameScore", score);
             mJavaClass.CallStatic("setGameTime", time);
             mJavaClass.CallStatic("setGameDistance", distance);
             mJavaClass.CallStatic("setGameDeadRoadName", deadRoadName);
             mJavaClass.CallStatic("setGameOtherScore", otherScore);
             mJavaClass.CallStatic("setGameBaseScore", baseScore);
+			mJavaClass.CallStatic ("uploadRankDataT", string.Empty);
 		}
     }
 	#endregion

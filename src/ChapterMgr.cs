@@ -322,7 +322,7 @@ public class ChapterMgr : MonoBehaviour
 		{
 			CameraMgr.self.gameObject.SetActive(true);
 		}
-		if (list[0] != null)
+		if (list.Count > 0 && list[0] != null)
 		{
 			CameraMgr.self.SetLookPosition(list[0].transform.position, 0f, false);
 		}

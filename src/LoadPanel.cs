@@ -33,8 +33,8 @@ public class LoadPanel : MonoBehaviour
 
 
     /// <summary>
-    /// The bar grows 0.01 per frame, so going from 0 to 1 takes about 100 frames. The panel then
-    /// hides itself.
+    /// The bar grows 0.01 per frame up to the load's progress while the scene loads, then on to 1,
+    /// so going from 0 to 1 takes about 100 frames. The panel then hides itself.
     /// </summary>
     public IEnumerator StartLoadScene(int sceneI)
     {
@@ -45,7 +45,7 @@ public class LoadPanel : MonoBehaviour
         yield return new WaitForEndOfFrame();
         AsyncOperation SceneAsyncOperation = new AsyncOperation();
         SceneAsyncOperation = Application.LoadLevelAsync(sceneI);
-        while (SceneAsyncOperation.isDone)
+        while (!SceneAsyncOperation.isDone)
         {
             ToProgress = SceneAsyncOperation.progress;
             while (DisplayProgress < ToProgress)
@@ -54,6 +54,7 @@ public class LoadPanel : MonoBehaviour
                 progaressIma.fillAmount = DisplayProgress;
                 yield return null;
             }
+            yield return null;
         }
         ToProgress = 1f;
         while (DisplayProgress < ToProgress)
@@ -95,7 +96,7 @@ public class LoadPanel : MonoBehaviour
         yield return new WaitForEndOfFrame();
         AsyncOperation SceneAsyncOperation = new AsyncOperation();
         SceneAsyncOperation = Application.LoadLevelAsync(sceneStr);
-        while (SceneAsyncOperation.isDone)
+        while (!SceneAsyncOperation.isDone)
         {
             ToProgress = SceneAsyncOperation.progress;
             while (DisplayProgress < ToProgress)
@@ -104,6 +105,7 @@ public class LoadPanel : MonoBehaviour
                 progaressIma.fillAmount = DisplayProgress;
                 yield return null;
             }
+            yield return null;
         }
         ToProgress = 1f;
         while (DisplayProgress < ToProgress)

@@ -30,6 +30,7 @@ public class UpdateGame : MonoBehaviour
             // Deactivating also stops StartUpdate, so its cleanup never runs on this path.
             if (downloadWWW.error != null)
             {
+                downloadWWW.Dispose();
                 downloadWWW = null;
                 gameObject.SetActive(false);
                 isDownload = IsDownload.fail;
@@ -79,6 +80,7 @@ public class UpdateGame : MonoBehaviour
             isDownload = IsDownload.fail;
         }
 
+        downloadWWW.Dispose();
         downloadWWW = null;
         gameObject.SetActive(false);
     }

@@ -103,5 +103,14 @@ namespace UnityEngine
 		{
 			get { return isDone && body != null ? System.Text.Encoding.UTF8.GetString(body) : ""; }
 		}
+
+		// Releases the response; the body read so far stays.
+		public void Dispose()
+		{
+			if (request.IsCompletedSuccessfully)
+			{
+				request.Result.Dispose();
+			}
+		}
 	}
 }
