@@ -64,7 +64,7 @@ public class Btnmask : MonoBehaviour
              // Both tweens loop forever and run on unscaled time, so they keep playing while the
              // game is paused.
              lightScal.transform.DOScale(ScaleV3, time).SetEase(Ease.Linear).SetUpdate(true).SetLoops(-1,LoopType.Restart);
-             lightScal.DOColor(new Color(255, 255, 255, 0),time).SetUpdate(true).SetLoops(-1, LoopType.Restart);
+             lightScal.DOColor(new Color(1, 1, 1, 0),time).SetUpdate(true).SetLoops(-1, LoopType.Restart);
           }
        }
         

@@ -12,11 +12,10 @@ public class ElementRotate90 : MonoBehaviour
 	// Update is called once per frame
 	void Update()
     {
-        // The rotation happens only once, by 50 degrees times the first frame's delta, about 0.8
-        // degrees at 60 fps.
+        // The rotation happens only once, by 90 degrees about the local x axis.
         if (!isRotate)
         {    
-            gameObject.transform.Rotate(50 * Time.deltaTime, 0, 0, Space.Self);
+            gameObject.transform.Rotate(90, 0, 0, Space.Self);
             isRotate = true;
         }
 	}

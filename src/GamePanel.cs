@@ -928,8 +928,9 @@ public class GamePanel : MonoBehaviour
                     yield return null;
                 }
                 // The head of the last line stays visible and is hidden together with the others
-                // after the final 0.5 s pause below.
-                if (tempDia != dialogueStr.Length - 1)
+                // after the final 0.5 s pause below. A boss dialogue's playNum runs past the heads,
+                // and its later lines keep the heads left from the line before.
+                if (tempDia != dialogueStr.Length - 1 && playNum < dialogheHeadIma.Length)
                 {
                     dialogheHeadIma[playNum].gameObject.SetActive(false);
                 }

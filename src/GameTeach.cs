@@ -23,10 +23,9 @@ public class GameTeach : MonoBehaviour
          } else {
             SetTeach ();
          }
+         // Destroyed on the player's first contact while the step is pending.
+         Destroy (gameObject);
       }
-      // Destroyed on any first contact while the step is pending, whether or not the collider is
-      // the player.
-      Destroy (gameObject);
    }
 
    void SetTeach()
@@ -36,6 +35,8 @@ public class GameTeach : MonoBehaviour
       } else {
          UiMgr.self.teachPanel.SetCheckAndNextTeach (TeachPanel.TeachEnum.Game);
       }
-      Data.self.saveGameTeachI = gameTeachI;
+      if (Data.self.saveGameTeachI < gameTeachI) {
+         Data.self.saveGameTeachI = gameTeachI;
+      }
    }
 }

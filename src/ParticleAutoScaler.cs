@@ -11,10 +11,12 @@ public class ParticleAutoScaler : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (lastLossyScale != thisTF.lossyScale) {
+		// A zero x scale gives no factor: it is passed over and the last scale is kept. An object
+		// that starts at zero x scale (a pop-in) has its particle values taken as those of scale 1.
+		if (lastLossyScale != thisTF.lossyScale && thisTF.lossyScale.x != 0) {
 			// Only the x scale is compared. Growing from 1 to 2 doubles start speed, start size
 			// and gravity.
-			SetScaleParticleSystems(thisTF.lossyScale.x / lastLossyScale.x);
+			SetScaleParticleSystems(thisTF.lossyScale.x / (lastLossyScale.x != 0 ? lastLossyScale.x : 1));
 			lastLossyScale = thisTF.lossyScale;
 		}
 	}

@@ -52,8 +52,9 @@ public class PlayerRunProgress : MonoBehaviour {
 
 		attackRoomTF.Clear();
 		//MapAttackPoint
-		Transform AttackModesParent=GameObject.Find("AttackModes").transform;
-		if(AttackModesParent!=null){
+		GameObject AttackModesObj=GameObject.Find("AttackModes");
+		if(AttackModesObj!=null){
+			Transform AttackModesParent=AttackModesObj.transform;
 			for(int i=0;i<AttackModesParent.childCount;i++){
 				MapAttackPointTFs.Add( AttackModesParent.GetChild(i).FindChild("ModePoint"));
 			}

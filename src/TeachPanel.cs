@@ -121,6 +121,7 @@ public class TeachPanel : MonoBehaviour
         {
             if (curTeachEnum == teachEnum)
             {
+                SetHideTeach(curTeachStages[curStageI]);
                 curStageI = 0;
             }
             else

@@ -329,7 +329,8 @@ public class UiMgr : MonoBehaviour {
     {
         int[] ns = new int[images.Length];
         // Zero forces isShowZero so that a single 0 can be shown instead of nothing.
-        isShowZero = number == 0 ? true : isShowZero;
+        bool isZero = number == 0;
+        isShowZero = isZero ? true : isShowZero;
         for (int i = ns.Length - 1; i >= 0; i--)
         {
             ns[i] = number % 10;
@@ -365,9 +366,8 @@ public class UiMgr : MonoBehaviour {
                 }
             }
         }
-        // When isShowZero is true, all images but the last are hidden again, so only the ones
-        // digit remains. This applies to any number passed with isShowZero true, not just zero.
-        if (isShowZero)
+        // For zero, all images but the last are hidden again, so a single 0 remains.
+        if (isZero)
         {
             for (int i = 0; i < images.Length - 1; i++)
             {

@@ -239,10 +239,17 @@ namespace Tests
 		{
 			Fresh();
 			Data.self.savePassChapterI = 3;
+			// A first run's boss dialogue of four lines plays out before the fight, and play goes on.
+			UiMgr.dialogue dialogue = UiMgr.self.PlayerDialogues[0];
+			dialogue.boss = new[] { "Boss!", "Hero!", "Boss!", "Hero!" };
+			UiMgr.self.PlayerDialogues = new[] { dialogue, dialogue, dialogue, dialogue, dialogue };
 			EnterChapter(4);
 			int food = Data.self.savePetFood;
 			Player.self.myTF.position = new Vector3(0, 0, 39);
+			RunUntil(() => UiMgr.self.gamePanel.DialogueTF.gameObject.activeSelf, 100);
 			RunUntil(() => Data.self.curGameMode == GameMode.RunAttack);
+			Assert.False(UiMgr.self.gamePanel.DialogueTF.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
 			Game.Command("play " + Hero + " AttackStart");
 			RunUntil(() => Data.self.curAttackModeEnemyBionts.Any(b => ((NormalEnemy)b).isBoss), 300);
 			NormalEnemy boss = (NormalEnemy)Data.self.curAttackModeEnemyBionts.First(b => ((NormalEnemy)b).isBoss);
