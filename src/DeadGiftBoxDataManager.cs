@@ -47,7 +47,7 @@ public class DeadGiftBoxDataManager : MonoBehaviour {
     {
         string[] arr = args.Split('_');
         probability = int.Parse( arr[0]);
-        clickTimes = float.Parse( arr[1]);
+        clickTimes = float.Parse( arr[1], System.Globalization.CultureInfo.InvariantCulture);
         showTimes = int.Parse(arr[2]);
     }
 

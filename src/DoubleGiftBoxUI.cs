@@ -80,8 +80,8 @@ public class DoubleGiftBoxUI : MonoBehaviour
             labBtn.text = "点击领取";
             dimondPrice.text = "钻石" + "×" + 3.ToString();
             coinPrice.text = "金币" + "×" + 200.ToString();
-            freeTitle.gameObject.SetActive(false);
-            chargeTitle.gameObject.SetActive(true);
+            freeTitle.gameObject.SetActive(true);
+            chargeTitle.gameObject.SetActive(false);
         }
         #endregion
 
@@ -91,8 +91,8 @@ public class DoubleGiftBoxUI : MonoBehaviour
             dimondPrice.text = "钻石" + "×" + 10.ToString();
             coinPrice.text = "金币" + "×" + 2000.ToString();
             labBtn.text = "立即购买";
-            freeTitle.gameObject.SetActive(true);
-            chargeTitle.gameObject.SetActive(false);
+            freeTitle.gameObject.SetActive(false);
+            chargeTitle.gameObject.SetActive(true);
         }
         #endregion
     }

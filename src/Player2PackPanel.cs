@@ -40,8 +40,7 @@ public class Player2PackPanel : MonoBehaviour
 
     void Start()
     {
-        // Start runs once, after the first OnEnable. On that first show, XiaoMi's "14" replaces
-        // the "29" set there, and later OnEnable calls set "29" again.
+        // Start runs once, after the first OnEnable, which has already set the channel's price.
         if (Data.self.channelType == ChannelType.XiaoMi)
             rmbText.text = "14";
         else if (Data.self.channelType == ChannelType.UUC)
@@ -63,7 +62,6 @@ public class Player2PackPanel : MonoBehaviour
                 buyUUCBtn.gameObject.SetActive(true);
             else
                 buyBtn.gameObject.SetActive(true);
-            buyBtn.gameObject.SetActive(true);
             NonStrictUI.gameObject.SetActive(true);
             receiveBtn.gameObject.SetActive(false);
         }
@@ -75,6 +73,8 @@ public class Player2PackPanel : MonoBehaviour
         {
             if (Data.self.channelType == ChannelType.UUC)
                 rmbText.text = "20";
+            else if (Data.self.channelType == ChannelType.XiaoMi)
+                rmbText.text = "14";
             else
                 rmbText.text = "29";
             if (Data.self.channelType == ChannelType.UUC)
@@ -94,6 +94,8 @@ public class Player2PackPanel : MonoBehaviour
             NonStrictUI.gameObject.SetActive(true);
             if (Data.self.channelType == ChannelType.UUC)
                 rmbText.text = "20";
+            else if (Data.self.channelType == ChannelType.XiaoMi)
+                rmbText.text = "14";
             else
                 rmbText.text = "29";
         }

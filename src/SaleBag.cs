@@ -75,8 +75,6 @@ public class SaleBag : MonoBehaviour {
     }
 
     public void buySaleBag() {
-        // Set before the payment request starts. The callback sets it again.
-        Data.self.isSaleBagBuyed = true;
         Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[2]);
 		
         Payment.self.SetBuy(OneVipId, ()=> {

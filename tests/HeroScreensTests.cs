@@ -33,6 +33,16 @@ namespace Tests
 			Assert.Equal(2, Data.self.curPlayerI);
 			Game.Command("tap UiMgr/SelectRolePanel/LRBtn/Left");
 			Assert.Equal(0, Data.self.curPlayerI);
+			// A slow drag across the heroes, short of a swipe, moves none and replays no voice.
+			SelectRolePanel.Roles roles = UiMgr.self.selectRolePanel.roles;
+			Game.Command("touch 500 300");
+			roles.SetBeginDrag(null);
+			Game.Command("touch 540 300");
+			Data.self.speakAS.Stop();
+			roles.SetDrag(null);
+			Assert.Equal(0, Data.self.curPlayerI);
+			Assert.False(Data.self.speakAS.isPlaying);
+			Game.Command("touch off");
 
 			int power = UiMgr.self.uselessData[0].FightingPower;
 			Game.Command("tap UiMgr/SelectRolePanel/AdvanceBtn");

@@ -88,7 +88,8 @@ namespace Tests
 		{
 			TestGame.StartFresh();
 			Java.PaymentJoy.answerPaid = true;
-			Run("tap UiMgr/TopShow/Shop", "tap UiMgr/ShopPanel/CoinDiamond/Goods1", "tap UiMgr/ShopPanel/StartBag", "tap UiMgr/ShopPanel/Recommend/1/Buy");
+			Run("tap UiMgr/TopShow/Shop", "tap UiMgr/ShopPanel/CoinDiamond/Goods1", "tap UiMgr/ShopPanel/StartBag", "tap UiMgr/ShopPanel/Recommend/1/Buy",
+				"tap UiMgr/ShopPanel/PetItem/Buy");
 
 			Assert.Equal(4000, PlayerPrefs.GetInt("Coin"));
 			Assert.Equal(10, PlayerPrefs.GetInt("Diamond"));
@@ -96,7 +97,9 @@ namespace Tests
 			Assert.Equal(1, (int)Data.self.savePlayers[1].level);
 			Assert.False(ShopPanel.StartBag.self.gameObject.activeSelf);
 			Assert.True(UiMgr.self.shopPanel.recommend.Buied[1].gameObject.activeSelf);
-			Assert.True(Charged(12) && Charged(40) && Charged(18));
+			Assert.True(Charged(12) && Charged(40) && Charged(18) && Charged(28));
+			// The pet scanner's slot sells the recommended pet.
+			Assert.Equal(1, PlayerPrefs.GetInt("PetLevels4"));
 			Run("key Escape");
 			TestGame.Restart();
 			Assert.Equal(1, (int)Data.self.savePlayers[1].level);
@@ -135,9 +138,39 @@ namespace Tests
 				|| UiMgr.self.player2PackPanel.gameObject.activeSelf || UiMgr.self.petPackPanel.gameObject.activeSelf
 				|| UiMgr.self.greenBag.gameObject.activeSelf || UiMgr.self.heroBag.gameObject.activeSelf || UiMgr.self.saleBag.gameObject.activeSelf);
 			Assert.Equal(1, Time.timeScale);
-			Assert.False(Data.self.saveIsVip2 || Data.self.saveIsVip1 || Data.self.savePlayers[2].level > 0);
+			Assert.False(Data.self.saveIsVip2 || Data.self.saveIsVip1 || Data.self.savePlayers[2].level > 0 || Data.self.isSaleBagBuyed);
 			Assert.Equal(0, (int)Data.self.saveCoin);
 			Game.Stop();
+		}
+
+		[Fact]
+		public void OnXiaoMiThePlayer2PackShowsItsPriceEachTimeItOpens()
+		{
+			JsonNode scenes = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
+			scenes["scenes"]["Start"][0]["children"].AsArray().First(c => (string)c["name"] == "Data")["components"]["Data"]["channelType"] = "XiaoMi";
+			string file = Path.Combine(Path.GetTempPath(), "scenes-xiaomi-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(file, scenes.ToJsonString());
+			Environment.SetEnvironmentVariable("UNITY_SCENES", file);
+			try
+			{
+				TestGame.StartFresh();
+				PlayerPrefs.SetInt("PassChapterI", 1);
+				TestGame.Restart();
+				// The server offers the player-2 pack, which hero select opens each time.
+				ServerSends("0100");
+				Run("tap UiMgr/StartPanel/Start");
+				Assert.Contains("RMB: 14", Game.Show("UiMgr/Player2PackPanel"));
+				Run("tap UiMgr/Player2PackPanel/Close", "tap UiMgr/SelectRolePanel/Back");
+				Assert.True(TestGame.FramesUntil(() => UiMgr.self.startPanel.transform.Find("Start").gameObject.activeSelf));
+				Run("tap UiMgr/StartPanel/Start");
+				Assert.Contains("RMB: 14", Game.Show("UiMgr/Player2PackPanel"));
+				Game.Stop();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("UNITY_SCENES", null);
+				File.Delete(file);
+			}
 		}
 
 		[Fact]

@@ -124,7 +124,7 @@ namespace SelectRolePanel
 				int nowI = i;
 				if(RolesClones[nowI])
 				{
-					Destroy(RolesClones[nowI]);
+					Destroy(RolesClones[nowI].gameObject);
 				}
 				RolesClones[nowI] = Instantiate(UiMgr.self.RolesPre[i]) as Transform;
 				RolesClones[nowI].SetParent(UIPlayer[nowI], false);
@@ -314,6 +314,7 @@ namespace SelectRolePanel
 		public void SetDrag(BaseEventData baseEventData)
 		{
 			float gapNum = 0;
+			int lastMidNum = MidNum;
 			if (Application.platform == RuntimePlatform.Android)
 			{
 				// Only a single touch is read; SelectRolePanel turns multi-touch off while it is
@@ -358,7 +359,11 @@ namespace SelectRolePanel
 				}
 				LastMousePositionX = Input.mousePosition.x;
 			}
-			SetRoleAnimAndAudio();
+			// Only a drag that moved the roles replays the selected role's animation and voice.
+			if (MidNum != lastMidNum)
+			{
+				SetRoleAnimAndAudio();
+			}
 		}
 		#endregion
 

@@ -115,10 +115,10 @@ namespace ShopPanel
 
         public void SetBuyRecommendGoodsItem(int i)
         {
-            int costCnt = RecommendPrice[i].costCnt;
-            int sdkId = RecommendPrice[i].sdkId;
-            int itemId = RecommendPrice[i].ItemId;
-            string name = RecommendPrice[i].Name;
+            int costCnt = RecommendPrice[i == 3 ? 2 : i].costCnt;
+            int sdkId = RecommendPrice[i == 3 ? 2 : i].sdkId;
+            int itemId = RecommendPrice[i == 3 ? 2 : i].ItemId;
+            string name = RecommendPrice[i == 3 ? 2 : i].Name;
             // With the second-money prompt on, the purchase waits for confirmation; cancelling
             // sends nothing. The button sound plays either way.
             if (UiMgr.self.isShowSecondMoney)
@@ -138,7 +138,7 @@ namespace ShopPanel
 
         private void buyItem(int i)
         {
-            int sdkId = RecommendPrice[i].sdkId;
+            int sdkId = RecommendPrice[i == 3 ? 2 : i].sdkId;
 
             // Logs the first visit before payment; the remark stays empty here and is filled only
             // in the success log below.
@@ -277,6 +277,7 @@ namespace ShopPanel
                     }
                     break;
 
+				case 3:
 				case 2: 
                     if (Data.self.savePetLevels[RecommendId[2]] < 1)
                     {

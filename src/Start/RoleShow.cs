@@ -73,6 +73,7 @@ namespace Start
         {
             // Alpha 0 restores the pre-fade state, so the next enable replays the whole sequence
             // from hidden.
+            Roles[0].GetComponent<RawImage>().DOKill();
             Roles[0].GetComponent<RawImage>().color = new Color(255, 255, 255, 0);
             Roles[1].gameObject.SetActive(false);
             Roles[2].gameObject.SetActive(false);

@@ -83,6 +83,9 @@ namespace WeaponUpPanel
                 oneFullLevelTF.gameObject.SetActive(false);
                 adUpLevelTF.gameObject.SetActive(true);
                 oneUpLevelTF.gameObject.SetActive(true);
+                oneKeyAdvanceBtn.GetComponent<RectTransform>().DOAnchorPos3D(new Vector3(49, 49, 0), 0.01f).SetEase(Ease.Linear)
+                    .SetUpdate(true);
+                lightScale.gameObject.SetActive(true);
             }
             // Position within the band: level 1 gives 0, 5 gives 4, 6 gives 0 and 25 gives 4.
             selectWeaponLevel = (tempLvl - 1) % 5;
