@@ -52,8 +52,8 @@ public class DeadPanel : MonoBehaviour {
             beStrong.gameObject.SetActive(true);
         }
 
-        // Relies on line 29 having just run: in InfiniteFight the VIP group is inactive, so the
-        // title shows.
+        // Relies on the VIP group's SetActive above having just run: in InfiniteFight that group is
+        // inactive, so the title shows.
         if (Data.self.curChapterMode == ChapterMode.InfiniteFight && !vipParentObj.activeSelf)
         {
             infiniteTitleObj.SetActive(true);

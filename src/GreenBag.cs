@@ -91,8 +91,6 @@ public class GreenBag : MonoBehaviour
 
     public void buyGreenBag()
     {
-        // The flag is set when payment starts, before the callback.
-        Data.self.isGreenBagBuyed = true;
         Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[2]);
         Payment.self.SetBuy(GreenBagId, () =>
         {

@@ -90,8 +90,6 @@ public class HeroBag : MonoBehaviour
 
     public void buyHeroBag()
     {
-        // The flag is set when payment starts, before the callback.
-        Data.self.isHeroBagBuyed = true;
         Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[2]);
         Payment.self.SetBuy(HeroBagId, () =>
         {

@@ -138,7 +138,8 @@ namespace Tests
 				|| UiMgr.self.player2PackPanel.gameObject.activeSelf || UiMgr.self.petPackPanel.gameObject.activeSelf
 				|| UiMgr.self.greenBag.gameObject.activeSelf || UiMgr.self.heroBag.gameObject.activeSelf || UiMgr.self.saleBag.gameObject.activeSelf);
 			Assert.Equal(1, Time.timeScale);
-			Assert.False(Data.self.saveIsVip2 || Data.self.saveIsVip1 || Data.self.savePlayers[2].level > 0 || Data.self.isSaleBagBuyed);
+			Assert.False(Data.self.saveIsVip2 || Data.self.saveIsVip1 || Data.self.savePlayers[2].level > 0 || Data.self.isSaleBagBuyed
+				|| Data.self.isGreenBagBuyed || Data.self.isHeroBagBuyed);
 			Assert.Equal(0, (int)Data.self.saveCoin);
 			Game.Stop();
 		}
