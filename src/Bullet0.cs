@@ -294,19 +294,6 @@ public class Bullet0 : Bullet {
                     CameraMgr.self.SetShake();
                 }
 			}
-			
-			#region 等速移動
-			// This second move block translates again in the same frame, so a bullet that has not
-			// hit scenery moves twice per Update.
-			if(delayFireTime!=0){
-				if(curDelayTime <= Time.time){
-					thisTF.Translate(Vector3.forward * curSpeed * TimeMgr.deltaTime);	//子彈移動
-				}
-			}
-			else{
-				thisTF.Translate(Vector3.forward * curSpeed * TimeMgr.deltaTime);	//子彈移動
-			}
-			#endregion
 		}
 
 		#region 自動毀滅
@@ -431,6 +418,7 @@ public class Bullet0 : Bullet {
                 }
 				
 				gameObject.SetActive(false);	//子彈單次消失
+				break;
 			}
 		}
 		

@@ -201,10 +201,8 @@ public class CameraMove : MonoBehaviour
     {
         cameraDampSpeed *= 4;
         boolnear = true;
-        // The current offsets are saved here, so a zoom that starts during another zoom saves the
-        // already zoomed values.
-        savedeepth = deepth;
-        savewide = wide;
+        // The zoom scales the offsets saved at Start and restores them, so neither an arena's
+        // attack depth nor another zoom running changes them.
         deepth = nearScale * savedeepth;
         wide = wideScale * savewide;
         Time.timeScale = timescale;

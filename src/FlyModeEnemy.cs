@@ -67,6 +67,7 @@ public class FlyModeEnemy : Enemy
         curLevelI = Data.self.curEnemyLevelI;
         curHp = levels[curLevelI].maxHp;
         curAttack = levels[curLevelI].attack;
+        SetState(StateType.Move);
 
         // Schedules the timed recycle again on every spawn, so each reuse lives destroyTime
         // seconds.
@@ -100,8 +101,7 @@ public class FlyModeEnemy : Enemy
 
     public override void SetReceiveAttack(int attack, Vector3 force, bool isCrit)
     {
-        // curStateType is only set through SetState, which nothing here calls with Dead, so this
-        // guard only matters if that changes.
+        // A hit after the death (a second one in the same frame) does nothing; a reuse moves again.
         if (curStateType == StateType.Dead)
         {
             return;
@@ -114,6 +114,7 @@ public class FlyModeEnemy : Enemy
 
         if (curHp <= 0)
         {
+            SetState(StateType.Dead);
             SetSpawnRandomCoin(levels[curLevelI].coinNum);
 
             Pool.SetRecycleOrDestroy(gameObject);

@@ -13,8 +13,8 @@ public class JoystickLimit : MonoBehaviour {
 	/// (150, -130) becomes (120, -120).
 	/// </summary>
 	void Update () {
-        x = 0;
-        y = 0;
+        x = moveBtn.localPosition.x;
+        y = moveBtn.localPosition.y;
         if (moveBtn.localPosition.x >= 120f)
         {
             x = 120f;

@@ -293,7 +293,7 @@ public class NormalEnemy : Enemy
     {
         if (targetTF == null)
         {
-            if (Player.self.myTF == null)
+            if (Player.self == null)
             {
                 return;
             }
@@ -788,8 +788,9 @@ public class NormalEnemy : Enemy
             return;
         }
 
-        // Damage is scaled per enemy type before display and subtraction, truncated toward zero.
-        attack = (int)(attack * hurtMultiple);
+        // Damage is scaled per enemy type before display and subtraction, truncated toward zero
+        // and held within the int range (the boss-kill wipe sends int.MaxValue).
+        attack = (int)Math.Min((double)(attack * hurtMultiple), int.MaxValue);
 
         // Very large hits such as the boss-kill wipe show no damage number.
         if (attack < 9999)
@@ -834,7 +835,7 @@ public class NormalEnemy : Enemy
 
                 Data.self.isGameWin = true;
                 // Killing a boss sends int.MaxValue damage to every enemy within 50 units of the
-                // player; hurtMultiple above 1 would overflow that value.
+                // player.
                 Collider[] enemies = Physics.OverlapSphere(Player.self.myTF.position, 50, Data.self.enemyLayerMask);
                 foreach (Collider enemy in enemies)
                 {

@@ -1021,9 +1021,9 @@ public class Player : Biont
 		void SetCheckAutoAttack ()
 		{
 				// Target range is measured ignoring the z gap, so it compares only x and y
-				// offsets. The null check comes after isDead is already read, so the target must
-				// be non-null on entry.
-				if (autoAttackTargetBiont.isDead || (Vector3.Distance (autoAttackTargetBiont.myTF.position, new Vector3 (myTF.position.x, myTF.position.y, autoAttackTargetBiont.myTF.position.z)) > bodyRadius + normalAttacks [0].Distance || autoAttackTargetBiont == null)) {
+				// offsets. Without a target (an attack that found none in range leaves none) the
+				// search runs again, and finding none ends auto-attack.
+				if (autoAttackTargetBiont == null || autoAttackTargetBiont.isDead || (Vector3.Distance (autoAttackTargetBiont.myTF.position, new Vector3 (myTF.position.x, myTF.position.y, autoAttackTargetBiont.myTF.position.z)) > bodyRadius + normalAttacks [0].Distance)) {
 						autoAttackTargetBiont = GetAttackModeMinDistanceWithEnemyInAttackDistance ();
 				}
 				

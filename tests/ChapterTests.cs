@@ -332,6 +332,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnAttackTappedWithNoEnemyInReachEndsTheWalkToTheTarget()
+		{
+			// An enemy 4 ahead, past the reach (1.9): the attack walks the hero toward it.
+			EnemyInTheArena(Vector3.forward * 4, Quaternion.Euler(0, 180, 0));
+			Game.Command("tap UiMgr/GamePanel/CtrlBtn/Attack");
+			// Tapped again from above every enemy's reach (as at a jump's height): it strikes in place, the walk ends.
+			Player.self.myTF.position += Vector3.up * 5;
+			Assert.DoesNotContain("Exception", ShopOfferTests.Run("tap UiMgr/GamePanel/CtrlBtn/Attack"));
+		}
+
+		[Fact]
 		public void DeathOutcomesInOrderVipThenGiftBoxThenDeadPanel()
 		{
 			Fresh();

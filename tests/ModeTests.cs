@@ -257,6 +257,15 @@ namespace Tests
 			CoinGainChapter bonus = Data.self.curCoinGainChapter;
 			RunUntil(() => bonus.curEnemyWaveI == 6, 1000);
 			Assert.NotEmpty(GameObject.FindObjectsOfType<FlyModeEnemy>());
+			// Two hits in one frame on a flying enemy's last HP: it dies and drops its coins once.
+			FlyModeEnemy fly = GameObject.FindObjectsOfType<FlyModeEnemy>()[0];
+			while (fly.gameObject.activeSelf)
+			{
+				fly.SetReceiveAttack(1, Vector3.zero);
+			}
+			int coins = GameObject.FindObjectsOfType<Coin>().Length;
+			fly.SetReceiveAttack(1, Vector3.zero);
+			Assert.Equal(coins, GameObject.FindObjectsOfType<Coin>().Length);
 			RunUntil(() => !Data.self.isCoinGain, 1000);
 			Assert.True(Player.self.myTF.position.y < 1 && Player.self.myTF.position.z >= 15);
 			// The arena closes its door, sends its waves and opens once they are cleared; the win saves the coin

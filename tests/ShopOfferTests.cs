@@ -11,7 +11,7 @@ namespace Tests
 	public class ShopOfferTests
 	{
 		// Runs typed lines and returns what the game logged meanwhile.
-		static string Run(params string[] lines)
+		internal static string Run(params string[] lines)
 		{
 			TextWriter old = Console.Out;
 			StringWriter output = new StringWriter();
