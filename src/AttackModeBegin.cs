@@ -52,6 +52,7 @@ public class AttackModeBegin : MonoBehaviour
 
 
 	SpawnPoint[] spawnPoints;
+	bool isModeEntered;
 	bool isModeStart;
 
 	float WaitTime;
@@ -137,10 +138,12 @@ public class AttackModeBegin : MonoBehaviour
 
 	void OnTriggerEnter (Collider other)
 	{
-		if (isModeStart) {
+		// Set on the first entry, so the mode starts once even while the boss dialogue is awaited.
+		if (isModeEntered) {
 			return;
 		}
 		if (other.gameObject.layer == Data.self.playerLayer) {
+			isModeEntered = true;
 			StartCoroutine (StartAttackMode ());
 		}
 	}

@@ -127,6 +127,7 @@ public class Boss : Enemy
             isLookRight = true;
             curMoveMode = MoveMode.Stop;
             myAnimator.SetFloat("Forward", 0);
+            myRigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotation;
         }
         else
         {
@@ -529,7 +530,7 @@ public class Boss : Enemy
         if (curHp <= 0)
             return;
 
-        attack = (int)(attack * hurtMultiple);
+        attack = (int)Math.Min(attack * (double)hurtMultiple, int.MaxValue);
 
         // Hits of 9999 or more, such as the int.MaxValue kill below, show no damage number.
         if (attack < 9999)

@@ -78,6 +78,17 @@ public class Boss0B : Enemy
 		curMoveSelectCD = 3;
 	}
 
+	/// <summary>
+	/// A boss turned off before it dies leaves the attack-mode enemy count, which OnEnable adds it
+	/// to again.
+	/// </summary>
+	void OnDisable ()
+	{
+		if (curHp > 0) {
+			Data.self.curAttackModeEnemyNum--;
+		}
+	}
+
 	void Update ()
 	{
 		SetCheckAnimState ();
@@ -276,7 +287,7 @@ public class Boss0B : Enemy
 					colliders [i].GetComponent<Enemy> ().SetReceiveAttack (int.MaxValue, Vector3.zero);
 				}
 			}
-			// The attack-mode enemy count goes back down only here, on the killing hit.
+			// The attack-mode enemy count goes back down here, on the killing hit, or in OnDisable.
 			Data.self.curAttackModeEnemyNum--;
 		}
 	}

@@ -50,6 +50,7 @@ public class PureAttackModeBegin : MonoBehaviour
 	}
 
 	SpawnPoint[] spawnPoints;
+	bool isModeEntered;
 	bool isModeStart;
 	float WaitTime;
 	int CurWaveI;
@@ -143,11 +144,13 @@ public class PureAttackModeBegin : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		if (isModeStart)
+		// Set on the first entry, so the mode starts once even while the boss dialogue is shown.
+		if (isModeEntered)
 			return;
 
 		if (other.gameObject.layer == Data.self.playerLayer)
 		{
+			isModeEntered = true;
 			StartCoroutine(StartAttackMode());
 		}
 	}

@@ -164,6 +164,7 @@ public class RunEnemy : Enemy
                for (int i = 0; i < playerCollider.Length; i++) {
                   if (Vector3.Angle (playerCollider [i].transform.position - myTF.position, myTF.forward) < 90) {
                      SetState (StateType.Attack);
+                     break;
                     }
                }
             }
@@ -294,7 +295,7 @@ public class RunEnemy : Enemy
 
 
         // hurtMultiple scales the damage before it is displayed and before it is subtracted.
-        attack = (int)(attack * hurtMultiple);
+        attack = (int)Math.Min (attack * (double)hurtMultiple, int.MaxValue);
        // Hits of 9999 or more, such as the int.MaxValue sweep on a boss kill, show no number.
        if ( attack < 9999)
        {

@@ -83,6 +83,9 @@ public class SpawnSkill : PlayerSkill {
 		for (int i = 0; i < spawns.Length; i++) {
 			if (spawns [i].delayTime > 0) {
 				spawns [i].curDelayTime = spawns [i].delayTime;
+				// The skill lasts at least until its last delayed spawn has fired.
+				if (spawns [i].delayTime > curFireTime)
+					curFireTime = spawns [i].delayTime;
 			} 
 			else {
 				// Entries with no delay spawn at once on enable. The others count down in
@@ -90,6 +93,14 @@ public class SpawnSkill : PlayerSkill {
 				SetSpawn (spawns, i);
 			}
 		}
+	}
+
+	/// <summary>
+	/// An endless yoyo loop still running ends with the skill.
+	/// </summary>
+	void OnDisable () {
+		if (curMoveI > 0 && moves [curMoveI - 1].isLoopYoyo)
+			moveTweener.Kill (false);
 	}
 
 	void Update () {
