@@ -45,8 +45,8 @@ public class BossPart : Biont
 		if (boss0B.curStateType == Boss0B.StateType.Dead) {
 			return;
 		}
-		// Multiplying int.MaxValue by a hurtMultiple above 1 overflows on the cast back to int.
-		attack = (int)(attack * boss0B.hurtMultiple);
+		// The scaled damage is held within the int range (kill hits send int.MaxValue).
+		attack = (int)System.Math.Min (attack * (double)boss0B.hurtMultiple, int.MaxValue);
 		// Damage of 9999 or more shows no number, so kill hits of int.MaxValue stay hidden.
 		if (attack < 9999) {
 			if (isCrit) {
