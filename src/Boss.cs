@@ -530,7 +530,7 @@ public class Boss : Enemy
         if (curHp <= 0)
             return;
 
-        attack = (int)Math.Min(attack * (double)hurtMultiple, int.MaxValue);
+        attack = (int)Math.Min((double)(attack * hurtMultiple), int.MaxValue);
 
         // Hits of 9999 or more, such as the int.MaxValue kill below, show no damage number.
         if (attack < 9999)

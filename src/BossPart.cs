@@ -46,7 +46,7 @@ public class BossPart : Biont
 			return;
 		}
 		// The scaled damage is held within the int range (kill hits send int.MaxValue).
-		attack = (int)System.Math.Min (attack * (double)boss0B.hurtMultiple, int.MaxValue);
+		attack = (int)System.Math.Min ((double)(attack * boss0B.hurtMultiple), int.MaxValue);
 		// Damage of 9999 or more shows no number, so kill hits of int.MaxValue stay hidden.
 		if (attack < 9999) {
 			if (isCrit) {

@@ -295,7 +295,7 @@ public class RunEnemy : Enemy
 
 
         // hurtMultiple scales the damage before it is displayed and before it is subtracted.
-        attack = (int)Math.Min (attack * (double)hurtMultiple, int.MaxValue);
+        attack = (int)Math.Min ((double)(attack * hurtMultiple), int.MaxValue);
        // Hits of 9999 or more, such as the int.MaxValue sweep on a boss kill, show no number.
        if ( attack < 9999)
        {

@@ -115,10 +115,12 @@ namespace ShopPanel
 
         public void SetBuyRecommendGoodsItem(int i)
         {
-            int costCnt = RecommendPrice[i == 3 ? 2 : i].costCnt;
-            int sdkId = RecommendPrice[i == 3 ? 2 : i].sdkId;
-            int itemId = RecommendPrice[i == 3 ? 2 : i].ItemId;
-            string name = RecommendPrice[i == 3 ? 2 : i].Name;
+            // Slot 3 shares the pet purchase of entry 2.
+            ShopItemSdkId price = RecommendPrice[i == 3 ? 2 : i];
+            int costCnt = price.costCnt;
+            int sdkId = price.sdkId;
+            int itemId = price.ItemId;
+            string name = price.Name;
             // With the second-money prompt on, the purchase waits for confirmation; cancelling
             // sends nothing. The button sound plays either way.
             if (UiMgr.self.isShowSecondMoney)
