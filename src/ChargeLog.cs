@@ -32,49 +32,49 @@ public class ChargeLog{
 		switch (SdkId) {
 		case 19://每日礼包
 			if (UiMgr.self.isFromShop) {
-				uiPos = 11;
+				uiPos = (int)LogUiPos.Shop;
 			} else if (UiMgr.self.isFromChapterSelect) {
-				uiPos = 4;
+				uiPos = (int)LogUiPos.SelectCapter;
 			} else if (UiMgr.self.isFromSelectRole) {
-				uiPos = 2;
+				uiPos = (int)LogUiPos.SelectRole;
 			}
 			break;
 		case 16://新手一元礼包
 			if (UiMgr.self.isFromChapterSelect) {
-				uiPos = 4;
+				uiPos = (int)LogUiPos.SelectCapter;
 			} else if (UiMgr.self.isFromWeaponUp) {
-				uiPos = 3;
+				uiPos = (int)LogUiPos.WeaponUp;
 			} else if (UiMgr.self.isFromWingSelect) {
-				uiPos = 5;
+				uiPos = (int)LogUiPos.WingUp;
 			} else if (UiMgr.self.isFromSelectRole) {
-				uiPos = 2;
+				uiPos = (int)LogUiPos.SelectRole;
 			}
 			break;
 		case 17://新手6元礼包
 			if (UiMgr.self.isFromChapterSelect) {
-				uiPos = 4;
+				uiPos = (int)LogUiPos.SelectCapter;
 			} else if (UiMgr.self.isFromWeaponUp) {
-				uiPos = 3;
+				uiPos = (int)LogUiPos.WeaponUp;
 			} else if (UiMgr.self.isFromWingSelect) {
-				uiPos = 5;
+				uiPos = (int)LogUiPos.WingUp;
 			} else if (UiMgr.self.isFromSelectRole) {
-				uiPos = 2;
+				uiPos = (int)LogUiPos.SelectRole;
 			}
 			break;
 		case 29://履带坦克
 			if (UiMgr.self.isFromWingSelect) {
-				uiPos = 5;
+				uiPos = (int)LogUiPos.WingUp;
 			} else if (UiMgr.self.isFromChapterSelect) {
-				uiPos = 4;
+				uiPos = (int)LogUiPos.SelectCapter;
 			}
 			break;
 		case 23://首冲
 		case 18://周卡
 		case 28://评价打折
 			if (UiMgr.self.isFromShop && isShopDC==true) {
-				uiPos = 11;
+				uiPos = (int)LogUiPos.Shop;
 			} else if (isShopPackage) {
-				uiPos = 14;
+				uiPos = (int)LogUiPos.Player1Shop;
 			}
 			break;
 		case 11://钻石1
@@ -86,7 +86,7 @@ public class ChargeLog{
 			// shown.
 			if (UiMgr.self.isFromShop) {
 				if (isShopDC) {
-					uiPos = 11;
+					uiPos = (int)LogUiPos.Shop;
 				} 
 			}
 			break;
