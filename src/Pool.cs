@@ -36,7 +36,7 @@ public class Pool : MonoBehaviour
 			if (isPrefabActive) {
 				prefab.SetActive (false);
 			}
-			obj = Instantiate (prefab, position, rotation) as GameObject;
+			obj = Instantiate (prefab, position, rotation);
 			if (isPrefabActive) {
 				prefab.SetActive (true);
 			}
