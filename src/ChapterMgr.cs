@@ -207,19 +207,19 @@ public class ChapterMgr : MonoBehaviour
 
 	private void LoadPureAttackScene(int progress)
 	{
-		Vector3 position = new Vector3(0f, 1000f, (float)(25000 + Data.self.savePureAttackProgress * 25000));
+		Vector3 position = new Vector3(0f, 1000f, 25000 + Data.self.savePureAttackProgress * 25000);
 		UnityEngine.Object.Instantiate(this.pureAttackSceneData.scenes[progress].prefab, position, Quaternion.identity);
 		this.CameraFocusStart();
 	}
 
 	public bool GetIsMissionPass(int missionI)
 	{
-		return (float)Player.self.curHp / (float)Player.self.maxHp >= this.mainChapters[Data.self.curChapterI].missionWithHpMultiples[missionI];
+		return (float)Player.self.curHp / Player.self.maxHp >= this.mainChapters[Data.self.curChapterI].missionWithHpMultiples[missionI];
 	}
 
 	private void SetInstantiateInitPrefab()
 	{
-		Transform transform = (UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI].gameObject, (Data.self.curChapterMode != ChapterMode.Main) ? Vector3.zero : GameObject.Find("StartPoint").transform.position, Quaternion.identity) as GameObject).transform;
+		Transform transform = UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI].gameObject, (Data.self.curChapterMode != ChapterMode.Main) ? Vector3.zero : GameObject.Find("StartPoint").transform.position, Quaternion.identity).transform;
 		if (Data.self.curChapterMode == ChapterMode.Main)
 		{
 			Player.self.SetGameStartState();
@@ -253,7 +253,7 @@ public class ChapterMgr : MonoBehaviour
 	{
 		if (Player.self == null)
 		{
-			Transform playerTF = (UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI].gameObject, (Data.self.curChapterMode != ChapterMode.InfiniteFight) ? Vector3.zero : GameObject.Find("StartPoint").transform.position, Quaternion.identity) as GameObject).transform;
+			Transform playerTF = UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI].gameObject, (Data.self.curChapterMode != ChapterMode.InfiniteFight) ? Vector3.zero : GameObject.Find("StartPoint").transform.position, Quaternion.identity).transform;
 			Player.self.curMoveSpeed = Player.self.moveSpeed * 0.3f;
 			if (isPetSpawn && leftHp > 0)
 			{
