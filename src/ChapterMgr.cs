@@ -219,7 +219,7 @@ public class ChapterMgr : MonoBehaviour
 
 	private void SetInstantiateInitPrefab()
 	{
-		Transform transform = UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI].gameObject, (Data.self.curChapterMode != ChapterMode.Main) ? Vector3.zero : GameObject.Find("StartPoint").transform.position, Quaternion.identity).transform;
+		Transform playerTF = UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI].gameObject, (Data.self.curChapterMode != ChapterMode.Main) ? Vector3.zero : GameObject.Find("StartPoint").transform.position, Quaternion.identity).transform;
 		if (Data.self.curChapterMode == ChapterMode.Main)
 		{
 			Player.self.SetGameStartState();
@@ -244,8 +244,8 @@ public class ChapterMgr : MonoBehaviour
 		{
 			UnityEngine.Object.Instantiate(this.attackEndlessPrefab);
 			UnityEngine.Object.Instantiate(Data.self.cameraMgr.gameObject);
-			CameraMgr.self.SetFollowTarget(transform);
-			CameraMgr.self.SetLookPosition(transform.position, 0f, false);
+			CameraMgr.self.SetFollowTarget(playerTF);
+			CameraMgr.self.SetLookPosition(playerTF.position, 0f, false);
 		}
 	}
 
