@@ -122,8 +122,7 @@ public class ChapterMgr : MonoBehaviour
 			WWW www = WWW.LoadFromCacheOrDownload(Data.self.UpdateAddress, Data.self.willUpdateVersion);
 			yield return www;
 		}
-		Coroutine LoadCoroutine = base.StartCoroutine(UiMgr.self.loadPanel.StartLoadScene(this.mainChapters[Data.self.curChapterI].sceneName));
-		yield return LoadCoroutine;
+		yield return base.StartCoroutine(UiMgr.self.loadPanel.StartLoadScene(this.mainChapters[Data.self.curChapterI].sceneName));
 		Data.self.SetInitData();
 		Data.self.curGameMode = GameMode.Run;
 		this.SetInstantiateInitPrefab();
@@ -134,8 +133,7 @@ public class ChapterMgr : MonoBehaviour
 	{
 		UiMgr.self.loadPanel.gameObject.SetActive(true);
 		GC.Collect();
-		Coroutine LoadCoroutine = base.StartCoroutine(UiMgr.self.loadPanel.StartLoadScene(this.mainChapters[Data.self.curChapterI].sceneName));
-		yield return LoadCoroutine;
+		yield return base.StartCoroutine(UiMgr.self.loadPanel.StartLoadScene(this.mainChapters[Data.self.curChapterI].sceneName));
 		Data.self.SetInitData();
 		Data.self.curGameMode = GameMode.Run;
 		this.SetInstantiateInitPrefab();
@@ -155,8 +153,7 @@ public class ChapterMgr : MonoBehaviour
 	{
 		UiMgr.self.loadPanel.gameObject.SetActive(true);
 		GC.Collect();
-		Coroutine LoadCoroutine = base.StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("AttackEndless"));
-		yield return LoadCoroutine;
+		yield return base.StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("AttackEndless"));
 		Data.self.SetInitData();
 		Data.self.curGameMode = GameMode.RunAttack;
 		this.SetInstantiateInitPrefab();
@@ -197,8 +194,7 @@ public class ChapterMgr : MonoBehaviour
 		UiMgr.self.gamePanel.gameObject.SetActive(true);
 		UiMgr.self.gamePanel.showCarnege();
 		yield return new WaitForSeconds(0.5f);
-		Coroutine LoadCoroutine1 = base.StartCoroutine(this.SetInstantiatePureAttackPrefab(isRestart, leftHp));
-		yield return LoadCoroutine1;
+		yield return base.StartCoroutine(this.SetInstantiatePureAttackPrefab(isRestart, leftHp));
 		Data.self.SetInitData();
 		Data.self.curGameMode = GameMode.Run;
 		yield return new WaitForSeconds(1f);
