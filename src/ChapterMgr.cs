@@ -102,7 +102,7 @@ public class ChapterMgr : MonoBehaviour
 		return base.StartCoroutine(this.StartLoadMainChapterScene());
 	}
 
-	public Coroutine SetLoadMainChapter1(int chapterI)
+	public Coroutine SetLoadMainChapterWithoutUpdate(int chapterI)
 	{
 		UiMgr.self.isFromChapterSelect = false;
 		Data.self.isInMainAttack = true;
@@ -110,7 +110,7 @@ public class ChapterMgr : MonoBehaviour
 		Data.self.curChapterI = chapterI;
 		Data.self.CurEnemyLevelI(this.mainChapters[chapterI].enemyLevelI);
 		Data.self.isBossChapter = this.mainChapters[chapterI].isBoss;
-		return base.StartCoroutine(this.StartLoadMainChapterScene1());
+		return base.StartCoroutine(this.StartLoadMainChapterSceneWithoutUpdate());
 	}
 
 	private IEnumerator StartLoadMainChapterScene()
@@ -129,7 +129,7 @@ public class ChapterMgr : MonoBehaviour
 		yield break;
 	}
 
-	private IEnumerator StartLoadMainChapterScene1()
+	private IEnumerator StartLoadMainChapterSceneWithoutUpdate()
 	{
 		UiMgr.self.loadPanel.gameObject.SetActive(true);
 		GC.Collect();

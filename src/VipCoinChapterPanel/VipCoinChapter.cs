@@ -274,7 +274,7 @@ namespace VipCoinChapterPanel
 
 		public IEnumerator StartSelectChapter (int level)
 		{
-			yield return ChapterMgr.self.SetLoadMainChapter1 (level); //旅途-》加载关卡
+			yield return ChapterMgr.self.SetLoadMainChapterWithoutUpdate (level); //旅途-》加载关卡
 			UiMgr.self.gamePanel.gameObject.SetActive (true);
 			UiMgr.self.teachPanel.SetCheckAndNextTeach (TeachPanel.TeachEnum.Start);
 		}
