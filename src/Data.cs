@@ -841,15 +841,15 @@ public class Data : MonoBehaviour
             deathLog.diamond = saveDiamond;
             deathLog.result = isGameWin ? 1 : 0;
             deathLog.itemHave = "3_" + saveShieldNum;
-            // Mission stars are read only in chapter mode 0; other modes log 0 so curChapterI is
+            // Mission stars are read only in chapter mode Main; other modes log 0 so curChapterI is
             // not used as a mission index.
-            deathLog.achieveStar = (int)curChapterMode != 0 ? 0 : saveMissions[curChapterI];
+            deathLog.achieveStar = curChapterMode != ChapterMode.Main ? 0 : saveMissions[curChapterI];
             deathLog.coinGet = curCoinGetNum;
             deathLog.capterTime = (int)Time.timeSinceLevelLoad;
             deathLog.hard = self.curEnemyLevelI;
             // Underscore-joined build: role item id, level, pet item id and level (0 with no pet),
             // weapon item id and level, wing index and stage level (0 with no wing), then 1 for
-            // chapter mode 0 or -1 otherwise.
+            // chapter mode Main or -1 otherwise.
             deathLog.heroProperty =
                 UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI] + "_" + savePlayers[curPlayerI].level + "_" +
                 (savePetI < 0 ? 0 : UiMgr.self.PetPanelTF.petSdk[savePetI].ItemId) + "_" +
@@ -859,7 +859,7 @@ public class Data : MonoBehaviour
                 savePlayers[curPlayerI].normalWingI + "_" +
                 (savePlayers[curPlayerI].normalWingI < 0 ? 0 :
                 saveNormalWings[(int)savePlayers[curPlayerI].normalWingI].stageLevel) + "_" +
-                ((int)curChapterMode != 0 ? -1 : 1);
+                (curChapterMode != ChapterMode.Main ? -1 : 1);
             Logment.self.setDeathLog(deathLog);
         }
     }
