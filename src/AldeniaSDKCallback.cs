@@ -262,24 +262,24 @@ public class AldeniaSDKCallback : MonoBehaviour {
 		{
 			for (int i = 0; i < allGiftBox.Count; i++) {
 				giftDetail temp = allGiftBox [i];
-				if (temp.giftId == 0) {
+				if (temp.giftId == (int)giftType.green) {
 					switch (temp.panelId) {
-					case 0:
+					case (int)giftShowPanel.selectRolePanel:
 						UiMgr.self.isShowGreenBagRole = true;
 						Data.self.greenBagShowMaxTimesRole = temp.maxShowTimes;
 						Data.self.greenBagRoleProbability = temp.probability;
 						break;
-					case 1:
+					case (int)giftShowPanel.wingPanel:
 						UiMgr.self.isShowGreenBagWing = true;
 						Data.self.greenBagShowMaxTimesWing = temp.maxShowTimes;
 						Data.self.greenBagWingProbability = temp.probability;
 						break;
-					case 2:
+					case (int)giftShowPanel.petPanel:
 						UiMgr.self.isShowGreenBagPet = true;
 						Data.self.greenBagShowMaxTimesPet = temp.maxShowTimes;
 						Data.self.greenBagPetProbability = temp.probability;
 						break;
-					case 3:
+					case (int)giftShowPanel.chapterPanel:
 						UiMgr.self.isShowGreenBagChapter = true;
 						Data.self.greenBagShowMaxTimesChapter = temp.maxShowTimes;
 						Data.self.greenBagChapterProbability = temp.probability;
@@ -288,48 +288,48 @@ public class AldeniaSDKCallback : MonoBehaviour {
 						break;
 					}
 				}
-				if (temp.giftId == 1) {
+				if (temp.giftId == (int)giftType.sale) {
 					switch (temp.panelId) {
-					case 0:
+					case (int)giftShowPanel.selectRolePanel:
 						UiMgr.self.isShowSaleBagRole = true;
 						Data.self.saleBagShowMaxTimesRole = temp.maxShowTimes;
 						Data.self.saleBagRoleProbability = temp.probability;
 						break;
-					case 1:
+					case (int)giftShowPanel.wingPanel:
 						UiMgr.self.isShowSaleBagWing = true;
 						Data.self.saleBagShowMaxTimesWing = temp.maxShowTimes;
 						Data.self.saleBagWingProbability = temp.probability;
 						break;
-					case 2:
+					case (int)giftShowPanel.petPanel:
 						UiMgr.self.isShowSaleBagPet = true;
 						Data.self.saleBagShowMaxTimesPet = temp.maxShowTimes;
 						Data.self.saleBagPetProbability = temp.probability;
 						break;
-					case 3:
+					case (int)giftShowPanel.chapterPanel:
 						UiMgr.self.isShowSaleBagChapter = true;
 						Data.self.saleBagShowMaxTimesChapter = temp.maxShowTimes;
 						Data.self.saleBagChapterProbability = temp.probability;
 						break;
 					}
 				}
-				if (temp.giftId == 2) {
+				if (temp.giftId == (int)giftType.hero) {
 					switch (temp.panelId) {
-					case 0:
+					case (int)giftShowPanel.selectRolePanel:
 						UiMgr.self.isShowHeroBagRole = true;
 						Data.self.heroBagShowMaxTimesRole = temp.maxShowTimes;
 						Data.self.heroBagRoleProbability = temp.probability;
 						break;
-					case 1:
+					case (int)giftShowPanel.wingPanel:
 						UiMgr.self.isShowHeroBagWing = true;
 						Data.self.heroBagShowMaxTimesWing = temp.maxShowTimes;
 						Data.self.heroBagWingProbability = temp.probability;
 						break;
-					case 2:
+					case (int)giftShowPanel.petPanel:
 						UiMgr.self.isShowHeroBagPet = true;
 						Data.self.heroBagShowMaxTimesPet = temp.maxShowTimes;
 						Data.self.heroBagPetProbability = temp.probability;
 						break;
-					case 3:
+					case (int)giftShowPanel.chapterPanel:
 						UiMgr.self.isShowHeroBagChapter = true;
 						Data.self.heroBagShowMaxTimesChapter = temp.maxShowTimes;
 						Data.self.heroBagChapterProbability = temp.probability;
