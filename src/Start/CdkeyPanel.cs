@@ -34,8 +34,7 @@ namespace Start
         public void getCdKeyBack()
         {
             // The text goes to the SDK unchecked; an empty input is sent as is.
-            var st = cdkeyInput.text;
-            AldeniaSDKMgr.self.getCdKey(st);
+            AldeniaSDKMgr.self.getCdKey(cdkeyInput.text);
         }
         public void closePanel()
         {
