@@ -61,8 +61,8 @@ namespace CapterPanel
 					&& Data.self.greenBagShowTimesChapter < Data.self.greenBagShowMaxTimesChapter) {
 					// The int overload of Random.Range excludes the upper bound, so the roll is
 					// 1..99. A probability of 30 shows the bag on 30 of 99 rolls.
-					int iii = Random.Range (1, 100);
-					if (iii > Data.self.greenBagChapterProbability) {
+					int roll = Random.Range (1, 100);
+					if (roll > Data.self.greenBagChapterProbability) {
 
 					} else {
 						++Data.self.greenBagShowTimesChapter;
@@ -72,8 +72,8 @@ namespace CapterPanel
 				} else if (Data.self.isSaleBagBuyed == false
 					&& UiMgr.self.isShowSaleBagChapter
 					&& Data.self.saleBagShowTimesChapter < Data.self.saleBagShowMaxTimesChapter) {
-					int iii = Random.Range (1, 100);
-					if (iii > Data.self.saleBagChapterProbability) {
+					int roll = Random.Range (1, 100);
+					if (roll > Data.self.saleBagChapterProbability) {
 
 					} else {
 						++Data.self.saleBagShowTimesChapter;
@@ -83,8 +83,8 @@ namespace CapterPanel
 				} else if (Data.self.isHeroBagBuyed == false
 					&& UiMgr.self.isShowHeroBagChapter
 					&& Data.self.heroBagShowTimesChapter < Data.self.heroBagShowMaxTimesChapter) {
-					int iii = Random.Range (1, 100);
-					if (iii > Data.self.heroBagChapterProbability) {
+					int roll = Random.Range (1, 100);
+					if (roll > Data.self.heroBagChapterProbability) {
 					} else {
 						++Data.self.heroBagShowTimesChapter;
 				
