@@ -126,11 +126,11 @@ namespace Start
         /// Fans the children down in 75-unit steps: child 0 to -75, child 1 to -150; closing moves
         /// all back to 0.
         /// </summary>
-        void buttonMove(bool b)
+        void buttonMove(bool isMove)
         {
             for (int i = 0; i < buttonFather.childCount; i++)
             {
-                if (b)
+                if (isMove)
                 {
                     float iHigh = -(i + 1) * 75;
                     buttonFather.GetChild(i).GetComponent<RectTransform>().DOAnchorPos3D(new Vector3(0, iHigh, 0), intervalCreatTime, false);
