@@ -101,38 +101,38 @@ public class DeadPanel : MonoBehaviour {
 
     public void BecomeStrong()
     {
-        PageLog a = new PageLog();
-        a.type = 1;
-        a.OriPage = "死亡复活界面";
-        a.GoalPage = "变强";
+        PageLog pageLog = new PageLog();
+        pageLog.type = 1;
+        pageLog.OriPage = "死亡复活界面";
+        pageLog.GoalPage = "变强";
         if (Data.self.curChapterMode == ChapterMode.AttackEndless)
         {
-            a.remark = "无尽模式";
+            pageLog.remark = "无尽模式";
         }
         else
         {
-            a.remark = "闯关模式";
+            pageLog.remark = "闯关模式";
         }
-        Logment.self.setPageGoto(a);
+        Logment.self.setPageGoto(pageLog);
         UiMgr.self.WeaponUpPanelTF.showWeaponPanelNormal();
         Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[0]);
         Data.self.SetPlayBgAC(UiMgr.self.uiBgAudioClip);
     }
     public void Relive()
     {
-        PageLog a = new PageLog();
-        a.type = 1;
-        a.OriPage = "死亡复活界面";
-        a.GoalPage = "1元复活";
+        PageLog pageLog = new PageLog();
+        pageLog.type = 1;
+        pageLog.OriPage = "死亡复活界面";
+        pageLog.GoalPage = "1元复活";
         if (Data.self.curChapterMode == ChapterMode.AttackEndless)
         {
-            a.remark = "无尽模式";
+            pageLog.remark = "无尽模式";
         }
         else
         {
-            a.remark = "闯关模式";
+            pageLog.remark = "闯关模式";
         }
-        Logment.self.setPageGoto(a);
+        Logment.self.setPageGoto(pageLog);
         Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[0]);
         // The callback runs only on a completed purchase; the revive, the counter and the charge
         // log all happen inside it, and deactivating this object triggers OnDisable to unpause.
@@ -171,13 +171,8 @@ public class DeadPanel : MonoBehaviour {
             Data.self.SetSaveData();
             Data.self.curPayReviveNum++;
             Player.self.SetRevive();
-            int a = 8;
-            int b = 1;
-            int c = 1;
-            int d = 8;
-            int e = 1;
-            ConsumeLog f = new ConsumeLog(a, b, c, d, e);
-            Logment.self.setConsumeLog(f);
+            ConsumeLog consumeLog = new ConsumeLog(8, 1, 1, 8, 1);
+            Logment.self.setConsumeLog(consumeLog);
             Data.self.SetPlayBgAC(UiMgr.self.gameBgAudioClip);
             gameObject.SetActive(false);
             return true;
@@ -216,19 +211,19 @@ public class DeadPanel : MonoBehaviour {
     /// </summary>
     public void VipRelive()
     {
-        PageLog a = new PageLog();
-        a.type = 1;
-        a.OriPage = "死亡复活界面";
-        a.GoalPage = "立即成为ＶＩＰ";
+        PageLog pageLog = new PageLog();
+        pageLog.type = 1;
+        pageLog.OriPage = "死亡复活界面";
+        pageLog.GoalPage = "立即成为ＶＩＰ";
         if (Data.self.curChapterMode == ChapterMode.AttackEndless)
         {
-            a.remark = "无尽模式";
+            pageLog.remark = "无尽模式";
         }
         else
         {
-            a.remark = "闯关模式";
+            pageLog.remark = "闯关模式";
         }
-        Logment.self.setPageGoto(a);
+        Logment.self.setPageGoto(pageLog);
         UiMgr.self.giftPanel.gameObject.SetActive(true);
         Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[1]);
     }
