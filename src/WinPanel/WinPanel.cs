@@ -62,8 +62,8 @@ namespace WinPanel
             int curChapterI = Data.self.curChapterI;
             // The float cast avoids integer division, which would give 0. hpRate is truncated to
             // 0..100: 37/50 gives 74.
-            float fHp_curHp = (float)Player.self.curHp / Player.self.maxHp;
-            int hpRate = (int)(fHp_curHp * 100);
+            float hpFraction = (float)Player.self.curHp / Player.self.maxHp;
+            int hpRate = (int)(hpFraction * 100);
             // An infinite fight has no chapter entry (its chapter index is -2): its win scores no stars and saves
             // nothing here.
             if (Data.self.curChapterMode != ChapterMode.InfiniteFight) {
