@@ -92,7 +92,7 @@ namespace CapterPanel
 				}, delegate() {
 					gameObject.SetActive (false);
 				});
-			}else if((int)Data.self.updateGame.isDownload == (int)IsDownload.success){
+			}else if(Data.self.updateGame.isDownload == IsDownload.success){
 				gameObject.SetActive (false);
 			}
 
