@@ -37,7 +37,7 @@ public class EffectMove : MonoBehaviour
             if (Vector3.Distance(this.transform.position, hitInfo.point) <= 1)
             {
                 creatPoint = hitInfo.point;
-                GameObject go = (GameObject)Instantiate(distroyEffect, creatPoint, Quaternion.identity);
+                GameObject go = Instantiate(distroyEffect, creatPoint, Quaternion.identity);
                 Destroy(go, 2f);
                 StartCoroutine(destroySelf());
 
@@ -58,7 +58,7 @@ public class EffectMove : MonoBehaviour
     IEnumerator destroySelf()
     {
         yield return new WaitForSeconds(2f);
-        GameObject go = (GameObject)Instantiate(destroyEffect, creatPoint, Quaternion.identity);
+        GameObject go = Instantiate(destroyEffect, creatPoint, Quaternion.identity);
         Destroy(go, 2f);
         Destroy(this.gameObject);
     }

@@ -611,7 +611,7 @@ public class UiMgr : MonoBehaviour {
     Transform RoleTF;
     public Transform CloneRole(int RoleI, Transform RolePos, Transform TF)
     {
-        RoleTF = Instantiate(RolesPre[RoleI]) as Transform;
+        RoleTF = Instantiate(RolesPre[RoleI]);
         RoleTF.SetParent(RolePos, false);
         // The clone takes its render depth from TF so it draws in that panel's order.
         BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(TF.gameObject, RoleTF.gameObject);
@@ -625,7 +625,7 @@ public class UiMgr : MonoBehaviour {
         Transform[] newWeaponTF = new Transform[2];
         for (int i = 0; i < WeaponNum; i++)
         {
-            newWeaponTF[i] = Instantiate(WeaponsPre[RoleI].Weapons[WeaponI]) as Transform;
+            newWeaponTF[i] = Instantiate(WeaponsPre[RoleI].Weapons[WeaponI]);
             newWeaponTF[i].SetParent(RoleTF.GetComponent<FindPos>().WeaponPos[i], false);
             BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(TF.gameObject, newWeaponTF[i].gameObject);
         }
@@ -637,7 +637,7 @@ public class UiMgr : MonoBehaviour {
         if (WingI >= 0)
         {
             int selectWingPreI = GetWingPre(RoleI, WingI);
-            Transform WingTF = Instantiate(WingsPre[selectWingPreI]) as Transform;
+            Transform WingTF = Instantiate(WingsPre[selectWingPreI]);
             WingTF.SetParent(RoleTF.GetComponent<FindPos>().WingPos, false);
             BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(TF.gameObject, WingTF.gameObject);
             return WingTF;
