@@ -283,7 +283,7 @@ public class GamePanel : MonoBehaviour
 
         // Health is shown as a ratio; for example, 30 of 120 HP gives a fill of 0.25. The image is
         // written only when the value differs.
-        tempFillAmount = (float)Player.self.curHp / (float)Player.self.maxHp;
+        tempFillAmount = (float)Player.self.curHp / Player.self.maxHp;
         if (tempFillAmount != curHpIma.fillAmount)
         {
             curHpIma.fillAmount = tempFillAmount;
@@ -604,7 +604,7 @@ public class GamePanel : MonoBehaviour
             int awrdGold = rand < 70 ? Random.Range(50, 100) : Random.Range(100, 150);
             // The coins are added and saved before the chest animation runs, so leaving during the
             // animation does not lose the reward.
-            Data.self.saveCoin = (ObscuredInt)(Data.self.saveCoin + awrdGold);
+            Data.self.saveCoin = Data.self.saveCoin + awrdGold;
             Data.self.SetSaveData();
             BoxAwardText.text = awrdGold.ToString();
             yield return new WaitForSeconds(1);
@@ -778,7 +778,7 @@ public class GamePanel : MonoBehaviour
         pageLog.type = 1;
         pageLog.OriPage = "运行界面";
         pageLog.GoalPage = "护盾";
-        pageLog.remark = Data.self.curChapterMode == 0 ? "闯关模式" : "无尽模式";
+        pageLog.remark = Data.self.curChapterMode == ChapterMode.Main ? "闯关模式" : "无尽模式";
         Logment.self.setPageGoto(pageLog);
 
         int SdkId = 10;
