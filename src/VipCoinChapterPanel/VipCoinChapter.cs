@@ -26,8 +26,8 @@ namespace VipCoinChapterPanel
 		private float intervalShowTime;
 		private bool showProgress;
 		private bool showChapBtn;
-		private float initBgV3;
-		private float initCapV3;
+		private float initBgX;
+		private float initCapX;
 		[System.NonSerialized]
 		public int selectLevel;
 
@@ -70,8 +70,8 @@ namespace VipCoinChapterPanel
 
 		void Start ()
 		{
-			initBgV3 = BgRTF.anchoredPosition3D.x;
-			initCapV3 = capterRTF.anchoredPosition3D.x;
+			initBgX = BgRTF.anchoredPosition3D.x;
+			initCapX = capterRTF.anchoredPosition3D.x;
 		}
 	
 		void Update ()
@@ -188,8 +188,8 @@ namespace VipCoinChapterPanel
 			float scale, pro;
 			// scale is the fraction of the scrollable content width already scrolled. The
 			// background moves by the same fraction of its own scrollable width.
-			scale = (capterRTF.anchoredPosition.x - initCapV3) / (capterRTF.sizeDelta.x - removeValue);
-			pro = initBgV3 + (BgRTF.sizeDelta.x - removeValue) * scale;
+			scale = (capterRTF.anchoredPosition.x - initCapX) / (capterRTF.sizeDelta.x - removeValue);
+			pro = initBgX + (BgRTF.sizeDelta.x - removeValue) * scale;
 			// The background is moved only while the offset lies strictly between minus its
 			// scrollable width and 0. Outside that range it keeps its last position.
 			if (pro < 0) {
