@@ -255,7 +255,7 @@ public class SelectPetPanel : MonoBehaviour {
 				return;
 		}
 		// Too little power shows the prompt. SureCapterIn still lets the player enter.
-		if (UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower < ChapterMgr.self.mainChapters[selectLevel].needPowerNum)
+		if (UiMgr.self.playerStats[Data.self.curPlayerI].FightingPower < ChapterMgr.self.mainChapters[selectLevel].needPowerNum)
         {
             beStrongTF.gameObject.SetActive(true);
 			

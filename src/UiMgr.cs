@@ -135,7 +135,7 @@ public class UiMgr : MonoBehaviour {
     public int[] goalAward;
     #endregion
     /// <summary>
-    /// Awake fills uselessData first and then computes power, so playerOldPower starts equal to
+    /// Awake fills playerStats first and then computes power, so playerOldPower starts equal to
     /// each hero's current power and later changes can be measured against it.
     /// </summary>
     void Awake()
@@ -144,16 +144,16 @@ public class UiMgr : MonoBehaviour {
         self = this;
         // The array is created with three null slots; each must hold a savaData before
         // setFightingPower writes into it.
-        for (int i = 0; i < uselessData.Length; i++)
+        for (int i = 0; i < playerStats.Length; i++)
         {
-            uselessData[i] = new savaData();
+            playerStats[i] = new savaData();
         }
 
         setFightingPower();
-        playerOldPower = new float[uselessData.Length];
-        for (int i = 0; i < uselessData.Length; i++)
+        playerOldPower = new float[playerStats.Length];
+        for (int i = 0; i < playerStats.Length; i++)
         {
-            playerOldPower[i] = uselessData[i].FightingPower;
+            playerOldPower[i] = playerStats[i].FightingPower;
         }
     }
     void Start() {
@@ -167,26 +167,26 @@ public class UiMgr : MonoBehaviour {
     /// </summary>
     public void setFightingPower()
     {
-        for (int i = 0; i < uselessData.Length; i++)
+        for (int i = 0; i < playerStats.Length; i++)
         {
             int level = (int)Data.self.savePlayers[i].level;
             int chgHp = Data.self.players[i].maxHpAddWithLevel;
             // Example: maxHpBase 100, maxHpAddWithLevel 20, level 3 gives 160 before pet and wing
             // hp is added.
-            uselessData[i].curHp = Data.self.players[i].maxHpBase + level * chgHp;
+            playerStats[i].curHp = Data.self.players[i].maxHpBase + level * chgHp;
             float[] temp = getWeaponProperty(i, (int)Data.self.savePlayers[i].weaponI, (int)Data.self.savePlayers[i].weaponsLevel, false);
             float[] wingProp = getAllWingProperty(false);
             float[] petProp = getAllPetPrperty(false);
             // Pet and wing hp are cast to int before adding, so any fraction is dropped.
-            uselessData[i].curHp += (int)petProp[0] + (int)wingProp[0];
-            uselessData[i].damage = temp[0] + petProp[1] + wingProp[1];
-            uselessData[i].critical = temp[1] + petProp[2] + wingProp[2];
-            uselessData[i].defense = PlayerProperty[i].maxDefenseBase + level * PlayerProperty[i].DefenseAddWithLevel + petProp[3] + wingProp[3];
-            uselessData[i].curSkillHurt = PlayerProperty[i].maxSkillHurtBase + level * PlayerProperty[i].SkillHurtAddWithLevel;
-            uselessData[i].arp = temp[2];
+            playerStats[i].curHp += (int)petProp[0] + (int)wingProp[0];
+            playerStats[i].damage = temp[0] + petProp[1] + wingProp[1];
+            playerStats[i].critical = temp[1] + petProp[2] + wingProp[2];
+            playerStats[i].defense = PlayerProperty[i].maxDefenseBase + level * PlayerProperty[i].DefenseAddWithLevel + petProp[3] + wingProp[3];
+            playerStats[i].curSkillHurt = PlayerProperty[i].maxSkillHurtBase + level * PlayerProperty[i].SkillHurtAddWithLevel;
+            playerStats[i].arp = temp[2];
             // Power weights hp at half and ignores critical and skill hurt; with hp 200, damage
             // 50, defense 30, arp 10 and coefficient 2 the result is (100+50+30+10)*2 = 380.
-            uselessData[i].FightingPower = (int)((uselessData[i].curHp * .5f + uselessData[i].damage + uselessData[i].defense + uselessData[i].arp) * PlayerProperty[i].powerCoeffi);
+            playerStats[i].FightingPower = (int)((playerStats[i].curHp * .5f + playerStats[i].damage + playerStats[i].defense + playerStats[i].arp) * PlayerProperty[i].powerCoeffi);
         }
     }
 
@@ -648,7 +648,7 @@ public class UiMgr : MonoBehaviour {
 
     #region SavaData
     [NonSerialized]
-    public savaData[] uselessData = new savaData[3];
+    public savaData[] playerStats = new savaData[3];
 
     [Serializable]
     public class savaData

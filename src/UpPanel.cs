@@ -89,7 +89,7 @@ public class UpPanel : MonoBehaviour {
     {
         // Splits the power into four digits. For example, 4732 gives 4,7,3,2. Only values up to
         // 9999 fit: 12345 gives 12 as the first entry.
-        rolePower = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
+        rolePower = UiMgr.self.playerStats[Data.self.curPlayerI].FightingPower;
         int tempNum1 = rolePower / 1000;
         int tempNum2 = (rolePower % 1000) / 100;
         int tempNum3 = ((rolePower % 1000) % 100) / 10;
@@ -338,9 +338,9 @@ public class UpPanel : MonoBehaviour {
         successEffect.gameObject.SetActive(false);
         left.gameObject.SetActive(false);
         right.gameObject.SetActive(false);
-        for (int i = 0; i < UiMgr.self.uselessData.Length; i++)
+        for (int i = 0; i < UiMgr.self.playerStats.Length; i++)
         {
-            UiMgr.self.playerOldPower[i] = UiMgr.self.uselessData[i].FightingPower;
+            UiMgr.self.playerOldPower[i] = UiMgr.self.playerStats[i].FightingPower;
         }
         for (int i = 0; i < lightSatrs.Length; i++)
         {

@@ -44,17 +44,17 @@ namespace Tests
 			Assert.False(Data.self.speakAS.isPlaying);
 			Game.Command("touch off");
 
-			int power = UiMgr.self.uselessData[0].FightingPower;
+			int power = UiMgr.self.playerStats[0].FightingPower;
 			Game.Command("tap UiMgr/SelectRolePanel/AdvanceBtn");
 			Game.Command("tap UiMgr/RoleUpgrade/BtnCtl/Upgrade");
 			Assert.Equal(75, (int)Data.self.saveCoin);
 			Assert.Equal(2, PlayerPrefs.GetInt("Player0Level"));
 			Assert.Contains(Java.LogAPI.sent, l => l.Contains("\"ConsumeHeroId\":\"4_" + UiMgr.self.selectRolePanel.PlayerItemId[0] + "_"));
-			Assert.True(UiMgr.self.uselessData[0].FightingPower > power);
+			Assert.True(UiMgr.self.playerStats[0].FightingPower > power);
 			// The screen shows the new level and power.
 			string screen = Game.Show("UiMgr/RoleUpgrade");
 			Assert.Contains("Level: 等级：2", screen);
-			Assert.Contains("Power: 战斗力：" + UiMgr.self.uselessData[0].FightingPower, screen);
+			Assert.Contains("Power: 战斗力：" + UiMgr.self.playerStats[0].FightingPower, screen);
 			Assert.True(Active("UiMgr/UpPanel"));
 			Game.Command("frames 150");
 			Assert.False(Active("UiMgr/UpPanel"));
@@ -128,7 +128,7 @@ namespace Tests
 			Assert.Equal(11, PlayerPrefs.GetInt("Player0WeaponsLevel"));
 			Assert.Equal(2, PlayerPrefs.GetInt("Player0WeaponI"));
 			Assert.Equal(0, (int)Data.self.saveDiamond);
-			Assert.Equal(UiMgr.self.uselessData[0].FightingPower, (int)((UiMgr.self.uselessData[0].curHp * .5f + 30 + 12 + 15) * 2));
+			Assert.Equal(UiMgr.self.playerStats[0].FightingPower, (int)((UiMgr.self.playerStats[0].curHp * .5f + 30 + 12 + 15) * 2));
 
 			Game.Command("tap UiMgr/WeaponUpPanel/IntensifyAndAdvance/OneKey");
 			Assert.Contains("钻石不足", Game.Show("UiMgr/SecondSurePanel"));
@@ -163,7 +163,7 @@ namespace Tests
 			Game.Command("tap UiMgr/WingUpPanel/BtnAndNeed/Intensify");
 			string upgrade = Game.Show("UiMgr/WingUpgrade");
 			Assert.Contains("等级：1", upgrade);
-			Assert.Contains("战斗力：" + UiMgr.self.uselessData[0].FightingPower, upgrade);
+			Assert.Contains("战斗力：" + UiMgr.self.playerStats[0].FightingPower, upgrade);
 			Assert.Contains("Coins: 300", upgrade);
 			Assert.Contains("Feathers: 3", upgrade);
 			Game.Command("tap UiMgr/WingUpgrade/UpgradeNeed/Upgrade");
@@ -330,15 +330,15 @@ namespace Tests
 			UiMgr ui = UiMgr.self;
 			ui.setFightingPower();
 			// hp 120 / 2 + attack 10 + defense 12 + arp 5, times 2; wings and pets at level 0 are not owned
-			Assert.Equal(174, ui.uselessData[0].FightingPower);
+			Assert.Equal(174, ui.playerStats[0].FightingPower);
 			Data.self.savePlayers[0].weaponsLevel = 3;
 			Data.self.saveNormalWings[1].stageLevel = 1;
 			Data.self.savePetLevels[0] = 1;
 			Data.self.savePetLevels[1] = 2;
 			ui.setFightingPower();
 			// + weapon (attack 4, arp 2), wing 1 attack 13, pet 0 attack 15, pet 1 hp 90
-			Assert.Equal(174 + 2 * (4 + 2 + 13 + 15 + 45), ui.uselessData[0].FightingPower);
-			Assert.Equal(2 * (105 + 38 + 12 + 5), ui.uselessData[1].FightingPower);
+			Assert.Equal(174 + 2 * (4 + 2 + 13 + 15 + 45), ui.playerStats[0].FightingPower);
+			Assert.Equal(2 * (105 + 38 + 12 + 5), ui.playerStats[1].FightingPower);
 			Game.Stop();
 		}
 	}

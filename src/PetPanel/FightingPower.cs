@@ -29,7 +29,7 @@ namespace PetPanel
         /// </summary>
         void ShowPower(object sender, System.EventArgs e)
         {            
-                int _power = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
+                int _power = UiMgr.self.playerStats[Data.self.curPlayerI].FightingPower;
                 UiMgr.self.SetImageNumber(_power, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
             
         }

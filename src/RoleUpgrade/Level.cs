@@ -24,7 +24,7 @@ namespace RoleUpgrade{
 			RoleName.text=RoleNames[PlayerI];
 			RoleLevel.text="等级："+Data.self.savePlayers[PlayerI].level.ToString();
 
-			RolePower.text="战斗力："+UiMgr.self.uselessData[PlayerI].FightingPower.ToString();
+			RolePower.text="战斗力："+UiMgr.self.playerStats[PlayerI].FightingPower.ToString();
 		}
 	}
 }

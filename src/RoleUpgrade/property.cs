@@ -76,7 +76,7 @@ namespace RoleUpgrade{
             
             // Skill damage is read from the stored current value rather than worked out from the
             // level.
-            float curHurt = UiMgr.self.uselessData[playerI].curSkillHurt;
+            float curHurt = UiMgr.self.playerStats[playerI].curSkillHurt;
             float nextHurt = curHurt + UiMgr.self.PlayerProperty[playerI].SkillHurtAddWithLevel;
             nextHurt = curPlayerLevel < maxLevel ? nextHurt : curHurt;
             curSkillHurt.text = curHurt.ToString();

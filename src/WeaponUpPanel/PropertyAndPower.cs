@@ -157,7 +157,7 @@ namespace WeaponUpPanel
             this.nextArp.text = nextArp.ToString();
 
             // Fighting power is read from UiMgr's stored data, not derived from the stats above.
-            int currFightingPower = UiMgr.self.uselessData[selectRoleNum].FightingPower;
+            int currFightingPower = UiMgr.self.playerStats[selectRoleNum].FightingPower;
 
             UiMgr.self.SetImageNumber(currFightingPower, powerNumSmall, UiMgr.NumSpriteEnum.Green,false,false);
         }

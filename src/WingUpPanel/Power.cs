@@ -17,7 +17,7 @@ namespace WingUpPanel
 			{
 				UiMgr.self.wingUpPanel.wingselect.SelectNone += new System.EventHandler (HideTF);
 				UiMgr.self.wingUpPanel.wingselect.SelectWing += new System.EventHandler (ShowTF);
-				int fightingPower=UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
+				int fightingPower=UiMgr.self.playerStats[Data.self.curPlayerI].FightingPower;
 				UiMgr.self.SetImageNumber(fightingPower,powerNumSmall,UiMgr.NumSpriteEnum.Green,false,false);
 				// The arrow starts hidden until a wing is selected.
 				HideTF (null, EventArgs.Empty);		
@@ -38,7 +38,7 @@ namespace WingUpPanel
 			}
 			// Fighting power is re-read on every selection, since buying or upgrading a wing
 			// changes it.
-			int fightingPower = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
+			int fightingPower = UiMgr.self.playerStats[Data.self.curPlayerI].FightingPower;
 			UiMgr.self.SetImageNumber(fightingPower,powerNumSmall,UiMgr.NumSpriteEnum.Green,false,false);
 			}
 			void HideTF (System.Object sender, System.EventArgs e)

@@ -32,7 +32,7 @@ namespace WingUpgrade
             // curWingI.
             WingName.text = WingNames[cKingI];
             WingLevel.text = "等级：" + Data.self.saveNormalWings[cKingI].stageLevel;
-            RolePower.text = "战斗力：" + UiMgr.self.uselessData[cPlayerI].FightingPower;
+            RolePower.text = "战斗力：" + UiMgr.self.playerStats[cPlayerI].FightingPower;
         }
     }
 }
