@@ -68,12 +68,12 @@ public class UpPanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sets the mode before activating, because activation runs OnEnable. When b is true, upIma is
-    /// hidden and Update lights the stars.
+    /// Sets the mode before activating, because activation runs OnEnable. When isAdvance is true,
+    /// upIma is hidden and Update lights the stars.
     /// </summary>
-    public void showUp(bool b = false)
+    public void showUp(bool isAdvance = false)
     {
-        isShowAdvance = b;
+        isShowAdvance = isAdvance;
         if (!isShowAdvance)
         {
             upIma.gameObject.SetActive(true);
