@@ -817,7 +817,7 @@ public class GamePanel : MonoBehaviour
         // Without a selected pet the pet level is logged as 0.
         int petLv = Data.self.savePetI < 0 ? 0 : Data.self.savePetLevels[Data.self.savePetI];
         log.consumeItem = "1_3_1_" + petLv + "_" + Data.self.savePlayers[Data.self.curPlayerI].level.ToString() + "_1";
-        log.uiPos = 8;
+        log.uiPos = (int)LogUiPos.GamePanel;
         Logment.self.setConsumeLog(log);
         // The shield cover starts full, and showSkillCD then shrinks it with the remaining buff
         // time.
