@@ -269,8 +269,8 @@ public class AttackEndless : MonoBehaviour
         colliderPlayer = Player.self;
         // The flying scene is built far from the ground level so the two do not overlap.
         flyV3 = colliderPlayer.myTF.position + new Vector3(0, 1000, -30000);
-        flySceneTF = (Instantiate(flySceneObj, flyV3, Quaternion.identity) as GameObject).transform;
-        flyBgTF = (Instantiate(randomFlyBgObjs[Random.Range(0, randomFlyBgObjs.Length)], -Vector3.up * 100, Quaternion.identity) as GameObject).transform;
+        flySceneTF = Instantiate(flySceneObj, flyV3, Quaternion.identity).transform;
+        flyBgTF = Instantiate(randomFlyBgObjs[Random.Range(0, randomFlyBgObjs.Length)], -Vector3.up * 100, Quaternion.identity).transform;
         colliderPlayer.myTF.position = flyV3;
         colliderPlayer.myRigidbody.velocity = Vector3.zero;
         CameraMgr.self.SetLookPosition(Player.self.myTF.position, 0, false);

@@ -178,8 +178,8 @@ public class CoinGainChapter : MonoBehaviour
         this.cameraOne.SetActive(false);
         this.cameraTF = CameraMgr.self.transform;
         this.flyV3 = this.colliderPlayer.myTF.position + new Vector3(0f, 1000f, -30000f);
-        this.flySceneTF = (UnityEngine.Object.Instantiate(this.flySceneObj, this.flyV3, Quaternion.identity) as GameObject).transform;
-        this.flyBgTF = (UnityEngine.Object.Instantiate(this.randomFlyBgObjs[UnityEngine.Random.Range(0, this.randomFlyBgObjs.Length)], -Vector3.up * 100f, Quaternion.identity) as GameObject).transform;
+        this.flySceneTF = UnityEngine.Object.Instantiate(this.flySceneObj, this.flyV3, Quaternion.identity).transform;
+        this.flyBgTF = UnityEngine.Object.Instantiate(this.randomFlyBgObjs[UnityEngine.Random.Range(0, this.randomFlyBgObjs.Length)], -Vector3.up * 100f, Quaternion.identity).transform;
         this.colliderPlayer.myTF.position = this.flyV3;
         this.colliderPlayer.myRigidbody.velocity = Vector3.zero;
         this.colliderPlayer.curIsDisControl = true;

@@ -1230,7 +1230,7 @@ public class Player : Biont
 		void SetInstantiateWing (GameObject wingObj)
 		{
 				// The wing copy is switched to scaled time so it slows and pauses with the game.
-				curWingTF = ((GameObject)Instantiate (wingObj)).transform;
+				curWingTF = Instantiate (wingObj).transform;
 				curWingTF.SetParent (wingsParentTF, false);
 				curWingTF.GetComponentInChildren<Animator> ().updateMode = AnimatorUpdateMode.Normal;
 				ChangeMaterialOffest changeMAT = curWingTF.GetComponentInChildren<ChangeMaterialOffest> ();

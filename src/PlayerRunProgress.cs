@@ -82,7 +82,7 @@ public class PlayerRunProgress : MonoBehaviour {
 				// which is a quarter of UIDistance from the UI start.
 				distance=Mathf.Abs(MapAttackPointTFs[i0].position.z-MapStartPointTF.position.z)/MapDistance;
 				posXTemp=UIStartPoint.localPosition.x+distance*UIDistance;
-				GameObject temp=(GameObject)Instantiate(AttackRoom,new Vector3(posXTemp,0,0),
+				GameObject temp=Instantiate(AttackRoom,new Vector3(posXTemp,0,0),
 				                                        Quaternion.identity);
 				attackRoomTF.Add(temp);
 

@@ -30,7 +30,7 @@ public class PureAttackSceneData : MonoBehaviour
 		// Places the copy 1000 above and 60000 behind the player. It always uses the first entry
 		// of scenes.
 		flyV3 = Player.self.myTF.position + new Vector3(0, 1000.0f, -60000.0f);
-		flySceneTF = (Instantiate(scenes[0].prefab, flyV3, Quaternion.identity) as GameObject).transform;
+		flySceneTF = Instantiate(scenes[0].prefab, flyV3, Quaternion.identity).transform;
 
 		yield return new WaitForSeconds(2);
 	}

@@ -191,8 +191,8 @@ public class RunAttackModeBegin : MonoBehaviour
 		// The flight runs 1000 above and 30000 behind the point where the player entered.
 		flyV3 = colliderPlayer.myTF.position + new Vector3(0, 1000, -30000);
 
-		flySceneTF = (Instantiate(flySceneObj, flyV3, Quaternion.identity) as GameObject).transform;
-		flyBgTF = (Instantiate(randomFlyBgObjs[Random.Range(0, randomFlyBgObjs.Length)], -Vector3.up * 100, Quaternion.identity) as GameObject).transform;
+		flySceneTF = Instantiate(flySceneObj, flyV3, Quaternion.identity).transform;
+		flyBgTF = Instantiate(randomFlyBgObjs[Random.Range(0, randomFlyBgObjs.Length)], -Vector3.up * 100, Quaternion.identity).transform;
 		//飞行航程的背景需要为天空盒，因为是在最后一个AtackMode开始时创建，如果创建任何的对象加入游戏世界，在角色飞行时形成的间隔的VisbilleFromCam会把整个场景隐藏掉
 
 
