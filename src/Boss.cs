@@ -602,7 +602,7 @@ public class Boss : Enemy
 
     public void SetUiBossHP()
     {
-        UiMgr.self.gamePanel.setShowBossHp((float)curHp / (float)levels[curLevelI].maxHp);
+        UiMgr.self.gamePanel.setShowBossHp((float)curHp / levels[curLevelI].maxHp);
     }
 
     [Serializable]

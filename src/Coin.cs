@@ -97,7 +97,7 @@ public class Coin : MonoBehaviour
 	public void CoinExplode()
 	{
 		this.ThisTF.GetComponent<TrailRenderer>().enabled = true;
-		float num = (float)UnityEngine.Random.Range(0, 100);
+		float num = UnityEngine.Random.Range(0, 100);
 		float endValue;
 		if (num >= 50f)
 		{

@@ -91,11 +91,11 @@ public class CoinGainChapter : MonoBehaviour
                             Vector3 position = this.GetSpawnPosition(this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].positionType);
                             if (this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].positionType == EnemyWaveData.Wave.PositionType.TopRight)
                             {
-                                position.y -= (float)j;
+                                position.y -= j;
                             }
                             else
                             {
-                                position.y += (float)j;
+                                position.y += j;
                             }
                             GameObject spawn;
                             if (this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].positionType == EnemyWaveData.Wave.PositionType.LeftUp)
@@ -191,7 +191,7 @@ public class CoinGainChapter : MonoBehaviour
         Data.self.curGameMode = GameMode.Run;
         UiMgr.self.gamePanel.SetChangeGamePanel(GameMode.RunAttack);
         this.colliderPlayer.curIsDisControl = false;
-        this.colliderPlayer.curMoveSpeed = this.playerMoveSpeedBase + this.addPlayerMoveSpeedWithLevel * (float)Data.self.curEnemyLevelI;
+        this.colliderPlayer.curMoveSpeed = this.playerMoveSpeedBase + this.addPlayerMoveSpeedWithLevel * Data.self.curEnemyLevelI;
         UiMgr.self.gamePanel.StartAttack();
         yield return new WaitForSeconds(2f);
         this.isCanSpawnEnemy = true;

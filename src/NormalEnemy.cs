@@ -892,6 +892,6 @@ public class NormalEnemy : Enemy
     public void SetUiBossHP()
     {
         // HP fraction for the boss bar; it can go below 0 on overkill.
-        UiMgr.self.gamePanel.setShowBossHp((float)curHp / (float)levels[curLevelI].maxHp);
+        UiMgr.self.gamePanel.setShowBossHp((float)curHp / levels[curLevelI].maxHp);
     }
 }

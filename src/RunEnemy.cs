@@ -301,11 +301,11 @@ public class RunEnemy : Enemy
        {
             if (isCrit)
             {
-                Data.self.uiPool.SetSpawn(Data.self.uiCritHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>().SetImaNum((int)attack);
+                Data.self.uiPool.SetSpawn(Data.self.uiCritHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>().SetImaNum(attack);
             }
             else 
             {
-                Data.self.uiPool.SetSpawn(Data.self.uiHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>().SetImaNum((int)attack);
+                Data.self.uiPool.SetSpawn(Data.self.uiHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>().SetImaNum(attack);
             }
         }
 
@@ -368,7 +368,7 @@ public class RunEnemy : Enemy
    public void SetUiBossHP()
    {
       // Ratio of current to max HP, e.g. 250 of 1000 gives 0.25. Overkill makes it negative.
-      UiMgr.self.gamePanel.setShowBossHp ((float)curHp / (float)levels [curLevelI].maxHp);
+      UiMgr.self.gamePanel.setShowBossHp ((float)curHp / levels [curLevelI].maxHp);
    }
 
    void SetHurtSkinEffect()
