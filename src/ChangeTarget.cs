@@ -138,9 +138,7 @@ public class ChangeTarget : MonoBehaviour {
 			// Each channel runs on its own; it stops once all of its waves have been used, while
 			// the countdown keeps running down.
 			if(_Active[i].CurActiveInterval<=0 && _Active[i].CurActiveI<_Active[i]._ActiveWaves.Length){
-				ActiveEnum _ae = _Active[i]._ActiveEnum;
-				
-				if(_ae==ActiveEnum.BlackCamera){
+				if(_Active[i]._ActiveEnum==ActiveEnum.BlackCamera){
 					Camera.main.GetComponent<CameraMove>().skillCameraOpen(_Active[i]._ActiveWaves[_Active[i].CurActiveI].IsShow);
 				}
 				

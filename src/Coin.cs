@@ -64,10 +64,7 @@ public class Coin : MonoBehaviour
 			}
 			this.tempWaitTm += TimeMgr.deltaTime;
 		}
-		Vector3 position = Player.self.myTF.position;
-		float z = position.z;
-		Vector3 position2 = this.ThisTF.position;
-		if (z - 50f > position2.z)
+		if (Player.self.myTF.position.z - 50f > this.ThisTF.position.z)
 		{
 			Pool.SetRecycleOrDestroy(base.gameObject);
 		}
@@ -101,8 +98,7 @@ public class Coin : MonoBehaviour
 		float endValue;
 		if (num >= 50f)
 		{
-			Vector3 position = this.ThisTF.position;
-			endValue = UnityEngine.Random.Range(position.z + this.ExplodeRadiusMin, this.ThisTF.position.z + this.ExplodeRadiusMax);
+			endValue = UnityEngine.Random.Range(this.ThisTF.position.z + this.ExplodeRadiusMin, this.ThisTF.position.z + this.ExplodeRadiusMax);
 		}
 		else
 		{

@@ -230,8 +230,7 @@ public class CoinGainChapter : MonoBehaviour
 
     private Vector3 GetSpawnPosition(EnemyWaveData.Wave.PositionType positionType)
     {
-        EnemyWaveData.Wave.PositionType positionType2 = positionType;
-        switch (positionType2)
+        switch (positionType)
         {
             case EnemyWaveData.Wave.PositionType.RightUp:
                 return new Vector3(this.flyV3.x, this.cameraTF.position.y, this.cameraTF.position.z + 10f);

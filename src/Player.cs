@@ -998,8 +998,7 @@ public class Player : Biont
 												attackI = curAttackI;
 										}
 										if (Vector3.Distance (autoAttackTargetBiont.myTF.position, myTF.position) <= bodyRadius + normalAttacks [attackI].Distance) {
-												Vector3 v = autoAttackTargetBiont.myTF.position;
-												if (v.z - myTF.position.z > 0) {
+												if (autoAttackTargetBiont.myTF.position.z - myTF.position.z > 0) {
 														if (isLookRight == false) {
 																SetSelfRotation (true);
 														}
@@ -1030,8 +1029,7 @@ public class Player : Biont
 				if (autoAttackTargetBiont == null) {
 						isAutoAttack = false;
 				} else {
-						Vector3 v = autoAttackTargetBiont.myTF.position;
-						if (v.z - myTF.position.z > 0) {
+						if (autoAttackTargetBiont.myTF.position.z - myTF.position.z > 0) {
 								SetControlMove (true, true);
 						} else {
 								SetControlMove (true, false);

@@ -107,8 +107,7 @@ public class PlayerRunProgress : MonoBehaviour {
 			// Past the end distance the icon stays where it was instead of running off the bar.
 			if(Mathf.Abs(Player.self.myTF.position.z-MapStartPointTF.position.z)>MapDistance)return;
 
-			Vector3 posTemp=Player.self.transform.position;
-			float disPlayerMove=Mathf.Abs(posTemp.z-MapStartPointTF.position.z);
+			float disPlayerMove=Mathf.Abs(Player.self.transform.position.z-MapStartPointTF.position.z);
 			float distance=disPlayerMove/MapDistance;
 
 			PlayerSelf.localPosition=new Vector3(UIStartPoint.localPosition.x+distance*UIDistance,

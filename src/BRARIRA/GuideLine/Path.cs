@@ -70,8 +70,7 @@ public class Path : MonoBehaviour
 			tempTweenParams.SetLoops (-1, DG.Tweening.LoopType.Yoyo);
 		}
 		
-		Tween tempTween = moveTF.DOPath (pathPointV3s, speed, pathType).SetAs (tempTweenParams).SetEase (Ease.Linear).SetOptions (isClosePath);
-		return tempTween;
+		return moveTF.DOPath (pathPointV3s, speed, pathType).SetAs (tempTweenParams).SetEase (Ease.Linear).SetOptions (isClosePath);
 	}
 
 	void OnDrawGizmos ()
