@@ -43,7 +43,7 @@ public class Hole : MonoBehaviour
 
     IEnumerator StartCameraMove ()
     {
-        GameObject tempTF = Data.self.objectPool.SetSpawn (reviveEffectObj, reviveV3, Quaternion.identity);
+        GameObject effectObj = Data.self.objectPool.SetSpawn (reviveEffectObj, reviveV3, Quaternion.identity);
         yield return new WaitForSeconds (1);
         player.myTF.position = reviveV3;
 
@@ -55,7 +55,7 @@ public class Hole : MonoBehaviour
         player.myTF.eulerAngles = Vector3.zero;
 
         yield return new WaitForSeconds (2);
-        tempTF.gameObject.SetActive (false);
+        effectObj.gameObject.SetActive (false);
     }
 
 
