@@ -15,7 +15,7 @@ public class PlayerRunProgress : MonoBehaviour {
 	public GameObject AttackRoom;
 
 	public List<Transform> MapAttackPointTFs=new List<Transform>();//the place Map AttackRoom
-	private List<GameObject> attackRoomTF=new List<GameObject>();//the UI AttackRoom
+	private List<GameObject> attackRoomObjs=new List<GameObject>();//the UI AttackRoom
 
 	public RectTransform PlayerSelf;
 	public Transform AttackRoomParent;
@@ -50,7 +50,7 @@ public class PlayerRunProgress : MonoBehaviour {
 		MapStartPointTF=GameObject.Find("StartPoint").transform;
 		MapAttackPointTFs.Clear();
 
-		attackRoomTF.Clear();
+		attackRoomObjs.Clear();
 		//MapAttackPoint
 		GameObject AttackModesObj=GameObject.Find("AttackModes");
 		if(AttackModesObj!=null){
@@ -84,7 +84,7 @@ public class PlayerRunProgress : MonoBehaviour {
 				posXTemp=UIStartPoint.localPosition.x+distance*UIDistance;
 				GameObject temp=Instantiate(AttackRoom,new Vector3(posXTemp,0,0),
 				                                        Quaternion.identity);
-				attackRoomTF.Add(temp);
+				attackRoomObjs.Add(temp);
 
 				temp.transform.SetParent(AttackRoomParent,false);
 				// Taking the player's sibling index puts each marker just before the player icon,
@@ -116,8 +116,8 @@ public class PlayerRunProgress : MonoBehaviour {
 	}
 
 	void OnDisable(){
-		for(int i=0;i<attackRoomTF.Count;i++){
-			Destroy(attackRoomTF[i]);
+		for(int i=0;i<attackRoomObjs.Count;i++){
+			Destroy(attackRoomObjs[i]);
 		}
 	}
 
