@@ -33,19 +33,19 @@ public class Prop : MonoBehaviour {
 		case PropEnum.Bomb:
 			// Every enemy in the radius gets int.MaxValue damage; each hit collider must carry an
 			// Enemy component or GetComponent returns null and the call throws.
-			Collider[] cos = Physics.OverlapSphere (transform.position, effectRadius, Data.self.enemyLayerMask);
-			for (int i = 0; i < cos.Length; i++) {
-                Data.self.objectPool.SetSpawn(effectObj, cos[i].transform.position, Quaternion.identity, null, true);
-				cos[i].GetComponent<Enemy>().SetReceiveAttack(int.MaxValue, Vector3.zero);
+			Collider[] colliders = Physics.OverlapSphere (transform.position, effectRadius, Data.self.enemyLayerMask);
+			for (int i = 0; i < colliders.Length; i++) {
+                Data.self.objectPool.SetSpawn(effectObj, colliders[i].transform.position, Quaternion.identity, null, true);
+				colliders[i].GetComponent<Enemy>().SetReceiveAttack(int.MaxValue, Vector3.zero);
 			}
 
 			// A second sweep on the trigger layer; only colliders tagged DangerProp are killed,
 			// and each must carry a SceneProp.
-			cos = Physics.OverlapSphere (transform.position, effectRadius, Data.self.triggerLayerMask);
-			for (int i = 0; i < cos.Length; i++) {
-				if (cos [i].CompareTag ("DangerProp")) {
-                    Data.self.objectPool.SetSpawn(effectObj, cos[i].transform.position, Quaternion.identity, null, true);
-					cos [i].GetComponent<SceneProp> ().SetDead ();
+			colliders = Physics.OverlapSphere (transform.position, effectRadius, Data.self.triggerLayerMask);
+			for (int i = 0; i < colliders.Length; i++) {
+				if (colliders [i].CompareTag ("DangerProp")) {
+                    Data.self.objectPool.SetSpawn(effectObj, colliders[i].transform.position, Quaternion.identity, null, true);
+					colliders [i].GetComponent<SceneProp> ().SetDead ();
 				} 
 			}
 
