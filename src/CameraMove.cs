@@ -154,7 +154,7 @@ public class CameraMove : MonoBehaviour
 
             if (Player.self.curIsOnRope == true)
             {
-                thisTF.position = Vector3.Lerp(thisTF.position, new Vector3(lookTarget.position.x + deepth, lookTarget.position.y + heigh, lookTarget.position.z + wide), Time.deltaTime * cameraDampSpeed * 10); ;
+                thisTF.position = Vector3.Lerp(thisTF.position, new Vector3(lookTarget.position.x + deepth, lookTarget.position.y + heigh, lookTarget.position.z + wide), Time.deltaTime * cameraDampSpeed * 10);
 
             }
             else if(Player.self.curIsDisControl == true)
@@ -229,9 +229,9 @@ public class CameraMove : MonoBehaviour
         skillCamera.SetActive(isOpen);
    }
 
-    public void setCameraView(int a)
+    public void setCameraView(int view)
     {
-        Camera.main.fieldOfView = a;
+        Camera.main.fieldOfView = view;
     }
 
     /// <summary>
