@@ -74,7 +74,7 @@ public class AttackEndless : MonoBehaviour
         // 15.
         if(Data.self.saveAttackEndlessConvertWaveNum != 0)
         {
-            curWaveNum = Data.self.saveAttackEndlessConvertWaveNum * 3;
+            curWaveNum = Data.self.saveAttackEndlessConvertWaveNum * Data.CONVERT_WAVE_DIVISOR;
         }
         Data.self.curAttackEndless = this;
         StartCoroutine(StartSetAttackMode());
@@ -156,12 +156,12 @@ public class AttackEndless : MonoBehaviour
                         curWaveNum++;
                         // Every 3rd raw wave adds coins and one converted wave toward the next
                         // award.
-                        if (curWaveNum % 3 == 0)
+                        if (curWaveNum % Data.CONVERT_WAVE_DIVISOR == 0)
                         {
                             curGainCoinNum += awards[curAwardI].coinWithConvertWave;
                             curConvertWaveWithAward++;
                         }
-                        curConvertWaveNum = curWaveNum / 3;
+                        curConvertWaveNum = curWaveNum / Data.CONVERT_WAVE_DIVISOR;
                         if (curConvertWaveWithAward >= eachAwardDelayConvertWave)
                         {
                             curConvertWaveWithAward -= eachAwardDelayConvertWave;

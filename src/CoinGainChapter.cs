@@ -49,11 +49,11 @@ public class CoinGainChapter : MonoBehaviour
     {
         if (this.enemyWaveData.isBoss)
         {
-            this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / 3;
+            this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
         }
         else
         {
-            this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / 3;
+            this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
         }
     }
 
@@ -85,7 +85,7 @@ public class CoinGainChapter : MonoBehaviour
                     }
                     else
                     {
-                        this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / 3;
+                        this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
                         for (int j = 0; j < this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].num; j++)
                         {
                             Vector3 position = this.GetSpawnPosition(this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].positionType);
@@ -123,7 +123,7 @@ public class CoinGainChapter : MonoBehaviour
                 }
                 if (this.enemyWaveData.isBoss && this.enemyWaveData.bossWaveI > this.curEnemyWaveI)
                 {
-                    this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / 3;
+                    this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
                 }
                 this.curEnemyWaveI++;
             }

@@ -43,11 +43,11 @@ public class RunAttackModeBegin : MonoBehaviour
 		{
 			// Remaining waves divided by 3 with integer division. For example, bossWaveI 10 at
 			// wave 0 gives 3, and 2 waves left give 0.
-			curConvertRemainWaveNum = (enemyWaveData.bossWaveI - curEnemyWaveI) / 3;
+			curConvertRemainWaveNum = (enemyWaveData.bossWaveI - curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
 		}
 		else
 		{
-			curConvertRemainWaveNum = (enemyWaveData.waves.Length - curEnemyWaveI) / 3;
+			curConvertRemainWaveNum = (enemyWaveData.waves.Length - curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
 		}
 	}
 
@@ -85,7 +85,7 @@ public class RunAttackModeBegin : MonoBehaviour
 					}
 					else
 					{
-						curConvertRemainWaveNum = (enemyWaveData.waves.Length - curEnemyWaveI) / 3;
+						curConvertRemainWaveNum = (enemyWaveData.waves.Length - curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
 						for (int i = 0; i < enemyWaveData.waves[curEnemyWaveI].enemys[j].num; i++)
 						{
 							Vector3 spawnV3 = GetSpawnPosition(enemyWaveData.waves[curEnemyWaveI].enemys[j].positionType);
@@ -109,7 +109,7 @@ public class RunAttackModeBegin : MonoBehaviour
 				}
 				if (enemyWaveData.isBoss && enemyWaveData.bossWaveI > curEnemyWaveI)
 				{
-					curConvertRemainWaveNum = (enemyWaveData.bossWaveI - curEnemyWaveI) / 3;
+					curConvertRemainWaveNum = (enemyWaveData.bossWaveI - curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
 				}
 				curEnemyWaveI++;
 			}
