@@ -238,7 +238,7 @@ public class CameraMove : MonoBehaviour
     /// The duration argument is unused; the class field duration sets the speed, and slerp stays on
     /// once it is set.
     /// </summary>
-    public void setCmaeraViewSlerp(int end,float duration)
+    public void setCameraViewSlerp(int end,float duration)
     {
         slerp = true;
         targetView = end;
