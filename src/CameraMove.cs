@@ -154,7 +154,7 @@ public class CameraMove : MonoBehaviour
 
             if (Player.self.curIsOnRope == true)
             {
-                thisTF.position = Vector3.Lerp(thisTF.position, new Vector3(lookTarget.position.x + deepth, lookTarget.position.y + heigh, lookTarget.position.z + wide), Time.deltaTime * cameraDampSpeed * 10); ;
+                thisTF.position = Vector3.Lerp(thisTF.position, new Vector3(lookTarget.position.x + deepth, lookTarget.position.y + heigh, lookTarget.position.z + wide), Time.deltaTime * cameraDampSpeed * 10);
 
             }
             else if(Player.self.curIsDisControl == true)
@@ -229,16 +229,16 @@ public class CameraMove : MonoBehaviour
         skillCamera.SetActive(isOpen);
    }
 
-    public void setCameraView(int a)
+    public void setCameraView(int view)
     {
-        Camera.main.fieldOfView = a;
+        Camera.main.fieldOfView = view;
     }
 
     /// <summary>
     /// The duration argument is unused; the class field duration sets the speed, and slerp stays on
     /// once it is set.
     /// </summary>
-    public void setCmaeraViewSlerp(int end,float duration)
+    public void setCameraViewSlerp(int end,float duration)
     {
         slerp = true;
         targetView = end;

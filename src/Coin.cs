@@ -64,10 +64,7 @@ public class Coin : MonoBehaviour
 			}
 			this.tempWaitTm += TimeMgr.deltaTime;
 		}
-		Vector3 position = Player.self.myTF.position;
-		float z = position.z;
-		Vector3 position2 = this.ThisTF.position;
-		if (z - 50f > position2.z)
+		if (Player.self.myTF.position.z - 50f > this.ThisTF.position.z)
 		{
 			Pool.SetRecycleOrDestroy(base.gameObject);
 		}
@@ -97,12 +94,11 @@ public class Coin : MonoBehaviour
 	public void CoinExplode()
 	{
 		this.ThisTF.GetComponent<TrailRenderer>().enabled = true;
-		float num = (float)UnityEngine.Random.Range(0, 100);
+		float num = UnityEngine.Random.Range(0, 100);
 		float endValue;
 		if (num >= 50f)
 		{
-			Vector3 position = this.ThisTF.position;
-			endValue = UnityEngine.Random.Range(position.z + this.ExplodeRadiusMin, this.ThisTF.position.z + this.ExplodeRadiusMax);
+			endValue = UnityEngine.Random.Range(this.ThisTF.position.z + this.ExplodeRadiusMin, this.ThisTF.position.z + this.ExplodeRadiusMax);
 		}
 		else
 		{

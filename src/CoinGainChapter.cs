@@ -49,11 +49,11 @@ public class CoinGainChapter : MonoBehaviour
     {
         if (this.enemyWaveData.isBoss)
         {
-            this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / 3;
+            this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
         }
         else
         {
-            this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / 3;
+            this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
         }
     }
 
@@ -85,17 +85,17 @@ public class CoinGainChapter : MonoBehaviour
                     }
                     else
                     {
-                        this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / 3;
+                        this.curConvertRemainWaveNum = (this.enemyWaveData.waves.Length - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
                         for (int j = 0; j < this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].num; j++)
                         {
                             Vector3 position = this.GetSpawnPosition(this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].positionType);
                             if (this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].positionType == EnemyWaveData.Wave.PositionType.TopRight)
                             {
-                                position.y -= (float)j;
+                                position.y -= j;
                             }
                             else
                             {
-                                position.y += (float)j;
+                                position.y += j;
                             }
                             GameObject spawn;
                             if (this.enemyWaveData.waves[this.curEnemyWaveI].enemys[i].positionType == EnemyWaveData.Wave.PositionType.LeftUp)
@@ -123,7 +123,7 @@ public class CoinGainChapter : MonoBehaviour
                 }
                 if (this.enemyWaveData.isBoss && this.enemyWaveData.bossWaveI > this.curEnemyWaveI)
                 {
-                    this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / 3;
+                    this.curConvertRemainWaveNum = (this.enemyWaveData.bossWaveI - this.curEnemyWaveI) / Data.CONVERT_WAVE_DIVISOR;
                 }
                 this.curEnemyWaveI++;
             }
@@ -178,8 +178,8 @@ public class CoinGainChapter : MonoBehaviour
         this.cameraOne.SetActive(false);
         this.cameraTF = CameraMgr.self.transform;
         this.flyV3 = this.colliderPlayer.myTF.position + new Vector3(0f, 1000f, -30000f);
-        this.flySceneTF = (UnityEngine.Object.Instantiate(this.flySceneObj, this.flyV3, Quaternion.identity) as GameObject).transform;
-        this.flyBgTF = (UnityEngine.Object.Instantiate(this.randomFlyBgObjs[UnityEngine.Random.Range(0, this.randomFlyBgObjs.Length)], -Vector3.up * 100f, Quaternion.identity) as GameObject).transform;
+        this.flySceneTF = UnityEngine.Object.Instantiate(this.flySceneObj, this.flyV3, Quaternion.identity).transform;
+        this.flyBgTF = UnityEngine.Object.Instantiate(this.randomFlyBgObjs[UnityEngine.Random.Range(0, this.randomFlyBgObjs.Length)], -Vector3.up * 100f, Quaternion.identity).transform;
         this.colliderPlayer.myTF.position = this.flyV3;
         this.colliderPlayer.myRigidbody.velocity = Vector3.zero;
         this.colliderPlayer.curIsDisControl = true;
@@ -191,7 +191,7 @@ public class CoinGainChapter : MonoBehaviour
         Data.self.curGameMode = GameMode.Run;
         UiMgr.self.gamePanel.SetChangeGamePanel(GameMode.RunAttack);
         this.colliderPlayer.curIsDisControl = false;
-        this.colliderPlayer.curMoveSpeed = this.playerMoveSpeedBase + this.addPlayerMoveSpeedWithLevel * (float)Data.self.curEnemyLevelI;
+        this.colliderPlayer.curMoveSpeed = this.playerMoveSpeedBase + this.addPlayerMoveSpeedWithLevel * Data.self.curEnemyLevelI;
         UiMgr.self.gamePanel.StartAttack();
         yield return new WaitForSeconds(2f);
         this.isCanSpawnEnemy = true;
@@ -230,8 +230,7 @@ public class CoinGainChapter : MonoBehaviour
 
     private Vector3 GetSpawnPosition(EnemyWaveData.Wave.PositionType positionType)
     {
-        EnemyWaveData.Wave.PositionType positionType2 = positionType;
-        switch (positionType2)
+        switch (positionType)
         {
             case EnemyWaveData.Wave.PositionType.RightUp:
                 return new Vector3(this.flyV3.x, this.cameraTF.position.y, this.cameraTF.position.z + 10f);

@@ -15,7 +15,7 @@ public class PlayerRunProgress : MonoBehaviour {
 	public GameObject AttackRoom;
 
 	public List<Transform> MapAttackPointTFs=new List<Transform>();//the place Map AttackRoom
-	private List<GameObject> attackRoomTF=new List<GameObject>();//the UI AttackRoom
+	private List<GameObject> attackRoomObjs=new List<GameObject>();//the UI AttackRoom
 
 	public RectTransform PlayerSelf;
 	public Transform AttackRoomParent;
@@ -50,7 +50,7 @@ public class PlayerRunProgress : MonoBehaviour {
 		MapStartPointTF=GameObject.Find("StartPoint").transform;
 		MapAttackPointTFs.Clear();
 
-		attackRoomTF.Clear();
+		attackRoomObjs.Clear();
 		//MapAttackPoint
 		GameObject AttackModesObj=GameObject.Find("AttackModes");
 		if(AttackModesObj!=null){
@@ -82,9 +82,9 @@ public class PlayerRunProgress : MonoBehaviour {
 				// which is a quarter of UIDistance from the UI start.
 				distance=Mathf.Abs(MapAttackPointTFs[i0].position.z-MapStartPointTF.position.z)/MapDistance;
 				posXTemp=UIStartPoint.localPosition.x+distance*UIDistance;
-				GameObject temp=(GameObject)Instantiate(AttackRoom,new Vector3(posXTemp,0,0),
+				GameObject temp=Instantiate(AttackRoom,new Vector3(posXTemp,0,0),
 				                                        Quaternion.identity);
-				attackRoomTF.Add(temp);
+				attackRoomObjs.Add(temp);
 
 				temp.transform.SetParent(AttackRoomParent,false);
 				// Taking the player's sibling index puts each marker just before the player icon,
@@ -107,8 +107,7 @@ public class PlayerRunProgress : MonoBehaviour {
 			// Past the end distance the icon stays where it was instead of running off the bar.
 			if(Mathf.Abs(Player.self.myTF.position.z-MapStartPointTF.position.z)>MapDistance)return;
 
-			Vector3 posTemp=Player.self.transform.position;
-			float disPlayerMove=Mathf.Abs(posTemp.z-MapStartPointTF.position.z);
+			float disPlayerMove=Mathf.Abs(Player.self.transform.position.z-MapStartPointTF.position.z);
 			float distance=disPlayerMove/MapDistance;
 
 			PlayerSelf.localPosition=new Vector3(UIStartPoint.localPosition.x+distance*UIDistance,
@@ -117,8 +116,8 @@ public class PlayerRunProgress : MonoBehaviour {
 	}
 
 	void OnDisable(){
-		for(int i=0;i<attackRoomTF.Count;i++){
-			Destroy(attackRoomTF[i]);
+		for(int i=0;i<attackRoomObjs.Count;i++){
+			Destroy(attackRoomObjs[i]);
 		}
 	}
 
