@@ -64,7 +64,7 @@ public class RecommdItem : MonoBehaviour {
 			Destroy(ItemTF.gameObject);
 		}
 
-		ItemTF=((GameObject)Instantiate(UiMgr.self.petPrefs[i])).transform;
+		ItemTF=Instantiate(UiMgr.self.petPrefs[i]).transform;
 		ItemTF.SetParent(ItemFa,false);
 		ItemTF.localScale=Vector3.one*1.5f;
 

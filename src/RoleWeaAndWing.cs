@@ -36,7 +36,7 @@ public class RoleWeaAndWing : MonoBehaviour
         }
         for(int i=0;i< loopI; i++)
         {
-            WeaponTFs[i] = UnityEngine.Object.Instantiate(UiMgr.self.WeaponsPre[RoleId].Weapons[id]) as Transform;
+            WeaponTFs[i] = UnityEngine.Object.Instantiate(UiMgr.self.WeaponsPre[RoleId].Weapons[id]);
             WeaponTFs[i].SetParent(transform.GetComponent<FindPos>().WeaponPos[i], false);
             BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(this.gameObject, WeaponTFs[i].gameObject);
             BlackTF[i+1] = WeaponTFs[i].GetComponent<FindWeapon>().WeaponBlack;
@@ -58,7 +58,7 @@ public class RoleWeaAndWing : MonoBehaviour
         if (wingIndexId != -1)
         {
             int id = UiMgr.self.GetWingPre(roleId, wingIndexId);
-            WingTF = UnityEngine.Object.Instantiate(UiMgr.self.WingsPre[id]) as Transform;
+            WingTF = UnityEngine.Object.Instantiate(UiMgr.self.WingsPre[id]);
             WingTF.SetParent(transform.GetComponent<FindPos>().WingPos, false);
             WingTF.localScale = Vector3.one * 0.85f;
             BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(this.gameObject, WingTF.gameObject);

@@ -77,7 +77,7 @@ namespace RoleUpgrade{
         }
 
         void CreateEff(object sender,System.EventArgs e) {
-            growEff = (GameObject)Instantiate(GrowEffect, RoleTF.transform.localPosition, Quaternion.identity);
+            growEff = Instantiate(GrowEffect, RoleTF.transform.localPosition, Quaternion.identity);
             BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(this.gameObject,growEff.gameObject);
             // Parented with worldPositionStays false, so the effect's local transform is kept
             // relative to the role.

@@ -126,7 +126,7 @@ namespace SelectRolePanel
 				{
 					Destroy(RolesClones[nowI].gameObject);
 				}
-				RolesClones[nowI] = Instantiate(UiMgr.self.RolesPre[i]) as Transform;
+				RolesClones[nowI] = Instantiate(UiMgr.self.RolesPre[i]);
 				RolesClones[nowI].SetParent(UIPlayer[nowI], false);
 				UIDepthMgr.self.SetRendersDepth (gameObject, RolesClones[nowI].gameObject);
 			}

@@ -55,7 +55,7 @@ namespace WeaponUpPanel
                 }
                 // Slot 1 shows the next weapon. Index 5 is clamped to 4, so the last weapon
                 // appears in both slots.
-                WeaponsClone[i] = Instantiate(weaponPrefab.Prefabs[selectRoleNum].WeaponPrefabs[selectWeaponNum + i != 5 ? selectWeaponNum + i : 4]) as Transform;
+                WeaponsClone[i] = Instantiate(weaponPrefab.Prefabs[selectRoleNum].WeaponPrefabs[selectWeaponNum + i != 5 ? selectWeaponNum + i : 4]);
                 WeaponsClone[i].SetParent(WeaponPos[i], false);
                 // The clone's render depth is matched to this panel so that the model draws at the
                 // panel's UI depth.

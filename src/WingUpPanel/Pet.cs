@@ -76,7 +76,7 @@ namespace WingUpPanel
 			}
 			// A negative savePetI shows the last prefab in petPrefs.
 			int pet = Data.self.savePetI>=0?Data.self.savePetI:UiMgr.self.petPrefs.Length - 1;
-			petTF = ((GameObject)Instantiate (UiMgr.self.petPrefs[pet])).transform;
+			petTF = Instantiate (UiMgr.self.petPrefs[pet]).transform;
 			petTF.SetParent (PetPos, false);
 			UIDepthMgr.self.SetRendersDepth (gameObject, petTF.gameObject);
 			showPetUpIma ();
