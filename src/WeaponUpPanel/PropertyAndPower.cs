@@ -153,7 +153,7 @@ namespace WeaponUpPanel
                     nextArp = curArp + arpAddWithLevel;
                 }
             }
-            this.curArp.text = ((int)(curArp)).ToString();
+            this.curArp.text = curArp.ToString();
             this.nextArp.text = nextArp.ToString();
 
             // Fighting power is read from UiMgr's stored data, not derived from the stats above.

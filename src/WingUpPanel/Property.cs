@@ -102,7 +102,7 @@ namespace WingUpPanel
 			int attacker = 0;
 			// Weapon level wraps in blocks of 5: weaponsLevel 1 to 5 give 0 to 4, and 6 gives 0
 			// again. weaponsLevel 0 gives -1, because C# remainder keeps the sign.
-			int weaponLevel = (int)(Data.self.savePlayers[RoleI].weaponsLevel - 1)%5;
+			int weaponLevel = (Data.self.savePlayers[RoleI].weaponsLevel - 1)%5;
 			attacker += Data.self.players[RoleI].weapons[Data.self.savePlayers[RoleI].weaponI].attackBase + weaponLevel * Data.self.players[RoleI].weapons[Data.self.savePlayers[RoleI].weaponI].attackAddWithLevel;
 			if(Data.self.savePetI>=0)
 			{
