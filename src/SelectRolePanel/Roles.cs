@@ -285,10 +285,9 @@ namespace SelectRolePanel
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				int index = i;
 				// Every role except Num is drawn as a black silhouette.
-				RoleWeaAndWing RolenowIIndex = UIPlayer[i].GetChild(1).GetComponent<RoleWeaAndWing>();
-				RolenowIIndex.ShowBlack(index != Num, IsCloneWeapon, IsCloneWing);
+				RoleWeaAndWing roleWeaAndWing = UIPlayer[i].GetChild(1).GetComponent<RoleWeaAndWing>();
+				roleWeaAndWing.ShowBlack(i != Num, IsCloneWeapon, IsCloneWing);
 			}
 		}
 
