@@ -207,23 +207,23 @@ namespace PetPanel
         Buff[] wb = Data.self.normalWings[index]._stages[(int)Data.self.saveNormalWings[index].stageI]._buffs;
         mHp += (int)Data.self.GetBuffTotalNum(wb, Buff.Type.MaxHp, (int)Data.self.saveNormalWings[index].stageLevel);
       }
-      int myHp = 0;
+      int nextHp = 0;
       if (petLevel > 0)
       {
         Buff[] b = Data.self.pets[tempSelectNum].buffs;
         mHp += (int)Data.self.GetBuffTotalNum(b, Buff.Type.MaxHp, petLevel);
         // At max level, the next-level value equals the current value, so no increase is shown.
-        myHp = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? mHp : mHp + (int)Data.self.GetBuffNumAddWithLevel(b, Buff.Type.MaxHp);
+        nextHp = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? mHp : mHp + (int)Data.self.GetBuffNumAddWithLevel(b, Buff.Type.MaxHp);
       }
       else
       {
-        Buff[] y = Data.self.pets[tempSelectNum].buffs;
+        Buff[] b = Data.self.pets[tempSelectNum].buffs;
         // For a pet that is not owned, the current value leaves out all pet buffs, and the next
         // value previews the buffs at level 1.
-        myHp += mHp + (int)Data.self.GetBuffTotalNum(y, Buff.Type.MaxHp, petLevel + 1);
+        nextHp += mHp + (int)Data.self.GetBuffTotalNum(b, Buff.Type.MaxHp, petLevel + 1);
       }
       hpText.text = mHp.ToString();
-      nhpText.text = myHp.ToString();
+      nhpText.text = nextHp.ToString();
       //攻击力
       int attack = 0;
       // The weapon level offset cycles 0 to 4. For example, level 1 gives 0, level 5 gives 4, and
@@ -235,20 +235,20 @@ namespace PetPanel
         Buff[] wb = Data.self.normalWings[index]._stages[(int)Data.self.saveNormalWings[index].stageI]._buffs;
         attack += (int)Data.self.GetBuffTotalNum(wb, Buff.Type.Attack, (int)Data.self.saveNormalWings[index].stageLevel);
       }
-      int myAttack = 0;
+      int nextAttack = 0;
       if (petLevel > 0)
       {
         Buff[] b = Data.self.pets[tempSelectNum].buffs;
         attack += (int)Data.self.GetBuffTotalNum(b, Buff.Type.Attack, petLevel);
-        myAttack = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? attack : attack + (int)Data.self.GetBuffNumAddWithLevel(b, Buff.Type.Attack);
+        nextAttack = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? attack : attack + (int)Data.self.GetBuffNumAddWithLevel(b, Buff.Type.Attack);
       }
       else
       {
-        Buff[] y = Data.self.pets[tempSelectNum].buffs;
-        myAttack += attack + (int)Data.self.GetBuffTotalNum(y, Buff.Type.Attack, petLevel + 1);
+        Buff[] b = Data.self.pets[tempSelectNum].buffs;
+        nextAttack += attack + (int)Data.self.GetBuffTotalNum(b, Buff.Type.Attack, petLevel + 1);
       }
       damageText.text = attack.ToString();
-      ndamageText.text = myAttack.ToString();
+      ndamageText.text = nextAttack.ToString();
       //暴击率
       float critical = 0;
       critical += Data.self.players[curPlayerI].weapons[(int)Data.self.savePlayers[curPlayerI].weaponI].critRateBase + damageOffset * Data.self.players[curPlayerI].weapons[(int)Data.self.savePlayers[curPlayerI].weaponI].critRateAddWithLevel;
@@ -257,22 +257,22 @@ namespace PetPanel
         Buff[] wb = Data.self.normalWings[index]._stages[(int)Data.self.saveNormalWings[index].stageI]._buffs;
         critical += Data.self.GetBuffTotalNum(wb, Buff.Type.Critical, (int)Data.self.saveNormalWings[index].stageLevel);
       }
-      float myCritical = 0f;
+      float nextCritical = 0f;
       if (petLevel > 0)
       {
         Buff[] b = Data.self.pets[tempSelectNum].buffs;
         critical += Data.self.GetBuffTotalNum(b, Buff.Type.Critical, petLevel);
-        myCritical = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? critical : critical + Data.self.GetBuffNumAddWithLevel(b, Buff.Type.Critical);
+        nextCritical = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? critical : critical + Data.self.GetBuffNumAddWithLevel(b, Buff.Type.Critical);
       }
       else
       {
-        Buff[] y = Data.self.pets[tempSelectNum].buffs;
-        myCritical += critical + Data.self.GetBuffTotalNum(y, Buff.Type.Critical, petLevel + 1);
+        Buff[] b = Data.self.pets[tempSelectNum].buffs;
+        nextCritical += critical + Data.self.GetBuffTotalNum(b, Buff.Type.Critical, petLevel + 1);
       }
       // Crit is stored as a fraction and shown multiplied by 1000 and cut down to a whole number.
       // For example, 0.0456 is shown as 45.
       criticalText.text = ((int)(critical * 1000)).ToString();
-      ncriticalText.text = ((int)(myCritical * 1000)).ToString();
+      ncriticalText.text = ((int)(nextCritical * 1000)).ToString();
       //防御
       int defense = 0;
       defense += (int)(UiMgr.self.PlayerProperty[curPlayerI].maxDefenseBase + UiMgr.self.PlayerProperty[curPlayerI].DefenseAddWithLevel * (int)Data.self.savePlayers[curPlayerI].level);
@@ -281,20 +281,20 @@ namespace PetPanel
         Buff[] wb = Data.self.normalWings[index]._stages[(int)Data.self.saveNormalWings[index].stageI]._buffs;
         defense += (int)Data.self.GetBuffTotalNum(wb, Buff.Type.Defense, (int)Data.self.saveNormalWings[index].stageLevel);
       }
-      int myDefense = 0;
+      int nextDefense = 0;
       if (petLevel > 0)
       {
         Buff[] b = Data.self.pets[tempSelectNum].buffs;
         defense += (int)Data.self.GetBuffTotalNum(b, Buff.Type.Defense, petLevel);
-        myDefense = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? defense : defense + (int)Data.self.GetBuffNumAddWithLevel(b, Buff.Type.Defense);
+        nextDefense = petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel ? defense : defense + (int)Data.self.GetBuffNumAddWithLevel(b, Buff.Type.Defense);
       }
       else
       {
-        Buff[] y = Data.self.pets[tempSelectNum].buffs;
-        myDefense += defense + (int)Data.self.GetBuffTotalNum(y, Buff.Type.Defense, petLevel + 1);
+        Buff[] b = Data.self.pets[tempSelectNum].buffs;
+        nextDefense += defense + (int)Data.self.GetBuffTotalNum(b, Buff.Type.Defense, petLevel + 1);
       }
       defenseText.text = defense.ToString();
-      ndefenseText.text = myDefense.ToString();
+      ndefenseText.text = nextDefense.ToString();
     }
 
     /// <summary>
