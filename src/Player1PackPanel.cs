@@ -124,7 +124,7 @@ public class Player1PackPanel : MonoBehaviour
         _pageLog.remark = "";
         Logment.self.setPageGoto(_pageLog);
         //点击买时的界面位置
-        int x = (int)UiMgr.self.UiPos[UiMgr.self.UiPos.Count - 1];
+        int buyUiPos = (int)UiMgr.self.UiPos[UiMgr.self.UiPos.Count - 1];
         Payment.self.SetBuy(LavaBagId, () =>
         {
 
@@ -144,7 +144,7 @@ public class Player1PackPanel : MonoBehaviour
             _pageLog1.remark = "拿瓦礼包";
             Logment.self.setPageGoto(_pageLog1);
             //点击买时的界面位置是选关界面(地图界面)时，购买完成直接隐藏价位按钮
-            if (x == (int)LogUiPos.SelectCapter)
+            if (buyUiPos == (int)LogUiPos.SelectCapter)
                 UiMgr.self.capterPanel.LavaBagBtn.gameObject.SetActive(false);
             // Deactivating runs OnDisable, which unpauses and pops UiPos and PanelAction.
             gameObject.SetActive(false);
