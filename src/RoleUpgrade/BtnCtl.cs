@@ -240,11 +240,11 @@ namespace RoleUpgrade{
 				Data.self.SetSaveData();
 				int consumeType=2;
 				int amount=upCostCoin;
-				int level=4;
+				int consumeWay=4;
 				
 				int roleId=UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
 				int roleLevel=Data.self.savePlayers[Data.self.curPlayerI].level;
-				ConsumeLog CL=new ConsumeLog(consumeType,amount,level,roleId,roleLevel);
+				ConsumeLog CL=new ConsumeLog(consumeType,amount,consumeWay,roleId,roleLevel);
 				Logment.self.setConsumeLog(CL);
 
 
@@ -276,11 +276,11 @@ namespace RoleUpgrade{
 				Data.self.SetSaveData();
 				int consumeType=1;
 				int amount=upCostDiamond;
-				int level=4;
+				int consumeWay=4;
 				
 				int roleId=UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
 				int roleLevel=Data.self.savePlayers[curPlayerI].level;
-				ConsumeLog CL=new ConsumeLog(consumeType,amount,level,roleId,roleLevel);
+				ConsumeLog CL=new ConsumeLog(consumeType,amount,consumeWay,roleId,roleLevel);
 				Logment.self.setConsumeLog(CL);
 
 
