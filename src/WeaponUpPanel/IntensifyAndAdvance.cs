@@ -162,13 +162,13 @@ namespace WeaponUpPanel
 
                 Data.self.SetSaveData();
 
-            // Logged after the save, so sublm records the new level.
+            // Logged after the save, so weaponLevel records the new level.
             int consumeType = 1;
             int cnsumePrice = upCostDiamond;
             int trigger = 3;
             int bIType = 1;
-            int sublm = Data.self.savePlayers[selectRoleNum].weaponsLevel;
-            ConsumeLog cLog = new ConsumeLog(consumeType, cnsumePrice, trigger, bIType, sublm);
+            int weaponLevel = Data.self.savePlayers[selectRoleNum].weaponsLevel;
+            ConsumeLog cLog = new ConsumeLog(consumeType, cnsumePrice, trigger, bIType, weaponLevel);
             Logment.self.setConsumeLog(cLog);
 
                 showSuccess(true);
@@ -209,8 +209,8 @@ namespace WeaponUpPanel
             int cnsumePrice = upGradeCoinCost;
             int trigger = 3;
             int bIType = 2;
-            int sublm = Data.self.savePlayers[selectRoleNum].weaponsLevel;
-            ConsumeLog cLog = new ConsumeLog(consumeType, cnsumePrice, trigger, bIType, sublm);
+            int weaponLevel = Data.self.savePlayers[selectRoleNum].weaponsLevel;
+            ConsumeLog cLog = new ConsumeLog(consumeType, cnsumePrice, trigger, bIType, weaponLevel);
             Logment.self.setConsumeLog(cLog);
 
                 showSuccess(false);
