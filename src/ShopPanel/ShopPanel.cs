@@ -119,9 +119,9 @@ namespace ShopPanel
         public void SetDrag(BaseEventData baseEventData){
             Transform drag = baseEventData.selectedObject.transform.GetChild (0);
 
-			float f;
-			f = Input.mousePosition.x - LastMousePositionX;
-			drag.eulerAngles += new Vector3 (0, -f, 0) * 0.2f;
+			float deltaX;
+			deltaX = Input.mousePosition.x - LastMousePositionX;
+			drag.eulerAngles += new Vector3 (0, -deltaX, 0) * 0.2f;
             LastMousePositionX = Input.mousePosition.x;
            
         }
