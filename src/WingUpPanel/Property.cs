@@ -78,20 +78,20 @@ namespace WingUpPanel
 			{
 				// Buffs come from the wing's stageI stage, while the max level is always read from
 				// stage 0.
-				Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-				AttributeMaxn += AttributeMax + (int)Data.self.GetBuffTotalNum(winguffs, Buff.Type.MaxHp, RoleWingLevel+1);
+				Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+				AttributeMaxn += AttributeMax + (int)Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.MaxHp, RoleWingLevel+1);
 			}
 			else
 			{
-				Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-				AttributeMax += (int)Data.self.GetBuffTotalNum(winguffs, Buff.Type.MaxHp, RoleWingLevel);
+				Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+				AttributeMax += (int)Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.MaxHp, RoleWingLevel);
 				if(RoleWingLevel >= Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages [0].maxLevel)
 				{
 					AttributeMaxn = AttributeMax;
 				}
 				else
 				{
-					AttributeMaxn = AttributeMax + (int)Data.self.GetBuffNumAddWithLevel(winguffs, Buff.Type.MaxHp);
+					AttributeMaxn = AttributeMax + (int)Data.self.GetBuffNumAddWithLevel(wingBuffs, Buff.Type.MaxHp);
 
 				}
 
@@ -113,20 +113,20 @@ namespace WingUpPanel
 			int attackern = 0;
 			if (RoleWingLevel <= 0)
 			{
-				Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-				attackern += attacker + (int)Data.self.GetBuffTotalNum(winguffs, Buff.Type.Attack, RoleWingLevel+1);
+				Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+				attackern += attacker + (int)Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.Attack, RoleWingLevel+1);
 			}
 			else
 			{
-				Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-				attacker += (int)Data.self.GetBuffTotalNum(winguffs, Buff.Type.Attack, RoleWingLevel);
+				Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+				attacker += (int)Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.Attack, RoleWingLevel);
 				if(RoleWingLevel >= Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages [0].maxLevel)
 				{
 					attackern = attacker;
 				}
 				else
 				{
-					attackern = attacker + (int)Data.self.GetBuffNumAddWithLevel(winguffs, Buff.Type.Attack);
+					attackern = attacker + (int)Data.self.GetBuffNumAddWithLevel(wingBuffs, Buff.Type.Attack);
 					
 				}
 			}
@@ -146,20 +146,20 @@ namespace WingUpPanel
 			float CriticalRationn = 0;
 			if (RoleWingLevel <= 0)
 			{
-				Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-				CriticalRationn += CriticalRatio + Data.self.GetBuffTotalNum(winguffs, Buff.Type.Critical, RoleWingLevel+1);
+				Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+				CriticalRationn += CriticalRatio + Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.Critical, RoleWingLevel+1);
 			}
 			else
 			{
-				Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-				CriticalRatio += Data.self.GetBuffTotalNum(winguffs, Buff.Type.Critical, RoleWingLevel);
+				Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+				CriticalRatio += Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.Critical, RoleWingLevel);
 				if(RoleWingLevel >= Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages [0].maxLevel)
 				{
 					CriticalRationn = CriticalRatio;
 				}
 				else
 				{
-					CriticalRationn = CriticalRatio + Data.self.GetBuffNumAddWithLevel(winguffs, Buff.Type.Critical);
+					CriticalRationn = CriticalRatio + Data.self.GetBuffNumAddWithLevel(wingBuffs, Buff.Type.Critical);
 					
 				}
 			}
@@ -179,20 +179,20 @@ namespace WingUpPanel
             int defn = 0;
             if (RoleWingLevel <= 0)
             {
-                Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-                defn += def + (int)Data.self.GetBuffTotalNum(winguffs, Buff.Type.Defense, RoleWingLevel + 1);
+                Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+                defn += def + (int)Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.Defense, RoleWingLevel + 1);
             }
             else
             {
-                Buff[] winguffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
-                def += (int)Data.self.GetBuffTotalNum(winguffs, Buff.Type.Defense, RoleWingLevel);
+                Buff[] wingBuffs = Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[Data.self.saveNormalWings[Data.self.savePlayers[RoleI].normalWingI].stageI]._buffs;
+                def += (int)Data.self.GetBuffTotalNum(wingBuffs, Buff.Type.Defense, RoleWingLevel);
                 if (RoleWingLevel >= Data.self.normalWings[Data.self.savePlayers[RoleI].normalWingI]._stages[0].maxLevel)
                 {
                     defn = def;
                 }
                 else
                 {
-                    defn = def + (int)Data.self.GetBuffNumAddWithLevel(winguffs, Buff.Type.Defense);
+                    defn = def + (int)Data.self.GetBuffNumAddWithLevel(wingBuffs, Buff.Type.Defense);
 
                 }
             }
