@@ -26,12 +26,12 @@ namespace WingUpgrade
         private void SetWinglevel(object sender, EventArgs e)
         {
             int cPlayerI = Data.self.curPlayerI;
-            int cKingI = UiMgr.self.wingUpgrade.curWingI;
+            int cWingI = UiMgr.self.wingUpgrade.curWingI;
             
             // WingNames is indexed by wing index, so it needs an entry for every wing that can be
             // curWingI.
-            WingName.text = WingNames[cKingI];
-            WingLevel.text = "等级：" + Data.self.saveNormalWings[cKingI].stageLevel;
+            WingName.text = WingNames[cWingI];
+            WingLevel.text = "等级：" + Data.self.saveNormalWings[cWingI].stageLevel;
             RolePower.text = "战斗力：" + UiMgr.self.uselessData[cPlayerI].FightingPower;
         }
     }
