@@ -70,10 +70,10 @@ namespace WingUpgrade
 
             int nowAttack = 0;
             // For weaponsLevel 7 this is 1, and for 5 it is 4; C# keeps the sign, so 0 gives -1.
-            int equileveli = (Data.self.savePlayers[playerI].weaponsLevel- 1)  % 5;
+            int weaponLevel = (Data.self.savePlayers[playerI].weaponsLevel- 1)  % 5;
 
-            // Attack and crit both scale by equileveli, not by weaponsLevel directly.
-            nowAttack += Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].attackBase + equileveli * Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].attackAddWithLevel;
+            // Attack and crit both scale by weaponLevel, not by weaponsLevel directly.
+            nowAttack += Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].attackBase + weaponLevel * Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].attackAddWithLevel;
             if (Data.self.savePetI >= 0)
             {
                 var buffs = Data.self.pets[Data.self.savePetI].buffs;
@@ -98,7 +98,7 @@ namespace WingUpgrade
 
             // Kept as float; the integer stats instead truncate every term separately.
             float nowCriticalHurt = 0;
-            nowCriticalHurt += Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].critRateBase + equileveli * Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].critRateAddWithLevel;
+            nowCriticalHurt += Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].critRateBase + weaponLevel * Data.self.players[playerI].weapons[Data.self.savePlayers[playerI].weaponI].critRateAddWithLevel;
             if (Data.self.savePetI >= 0)
             {
                 var buffs = Data.self.pets[Data.self.savePetI].buffs;
