@@ -129,12 +129,12 @@ namespace WingUpPanel
         }
 
         /// <summary>
-        /// A negative num, or a click (b true) on the wing already chosen, clears the choice to -1;
+        /// A negative num, or a click (isClick true) on the wing already chosen, clears the choice to -1;
         /// otherwise num becomes the choice and is saved at once.
         /// </summary>
-        public void ShowAll(int num, bool b = false)
+        public void ShowAll(int num, bool isClick = false)
         {
-            if (num < 0 || (Data.self.savePlayers[selectRoleNum].normalWingI == num && b != false  ))
+            if (num < 0 || (Data.self.savePlayers[selectRoleNum].normalWingI == num && isClick != false  ))
             {
                 selectIma.gameObject.SetActive(false);//选中其他翅膀面板，
                 if (SelectNone != null)
@@ -157,7 +157,7 @@ namespace WingUpPanel
                     SelectWing(null, EventArgs.Empty);
                 }
 				
-				if(b){
+				if(isClick){
 					UiMgr.self.teachPanel.SetCheckAndNextTeach(TeachPanel.TeachEnum.SecondCapter);
 				}
             }

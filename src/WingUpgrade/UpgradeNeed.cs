@@ -625,7 +625,7 @@ namespace WingUpgrade
             UiMgr.self.setFightingPower();
             if (UiMgr.self.wingUpPanel.gameObject.activeSelf)
             {
-                // b defaults to false, so this keeps the wing selected even if it already was,
+                // isClick defaults to false, so this keeps the wing selected even if it already was,
                 // never clearing it.
                 UiMgr.self.wingUpPanel.wingselect.ShowAll(curWingI);
             }
