@@ -82,12 +82,12 @@ public class Skill4BuyItem : MonoBehaviour {
 		if(UiMgr.self.isShowSecondMoney){
 			// The confirm text has the price 12 written into it and must be kept in step with
 			// product 36.
-			UiMgr.self.tipMessage.showTips("确认花费12元购买觉醒技能?",()=>upMaxLevel(SdkId));
+			UiMgr.self.tipMessage.showTips("确认花费12元购买觉醒技能?",()=>paySkill4(SdkId));
 		}else{
-			upMaxLevel(SdkId);
+			paySkill4(SdkId);
 		}
 	}
-	void upMaxLevel(int SdkId){
+	void paySkill4(int SdkId){
 		PageLog PL=new PageLog();
 		PL.type=1;
 		PL.OriPage="选人界面";
@@ -113,12 +113,12 @@ public class Skill4BuyItem : MonoBehaviour {
 			PL2.remark=string.Empty;
 			Logment.self.setPageGoto(PL2);
 			
-			buyPetBack();
+			buySkill4Back();
 			ChargeLog CL=new ChargeLog(SdkId);
 			Logment.self.setCharge(CL);
 		});
 	}
-	void buyPetBack(){
+	void buySkill4Back(){
 		// Only indexes 0 to 2 set a flag; any other index still saves and shows the achievement.
 		if(Data.self.curPlayerI==0){
 				Data.self.isPlayer0Skill4Buyed=true;
