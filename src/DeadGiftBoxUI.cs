@@ -71,7 +71,7 @@ public class DeadGiftBoxUI : MonoBehaviour {
           );
     }
 
-    void greenBagCallBack()
+    void deadGiftCallBack()
     {
         if (UiMgr.self.selectRolePanel.gameObject.activeSelf)
         {//如果已经切到开始界面了,现在的战士和选择的一样
@@ -91,7 +91,7 @@ public class DeadGiftBoxUI : MonoBehaviour {
         gameObject.SetActive(false);
         Player.self.SetRevive();
         Data.self.isGiftAlreadyBuy = true;
-        greenBagCallBack();
+        deadGiftCallBack();
     }
 
     public void ReviveFail()
