@@ -133,9 +133,8 @@ public class BeStrong : MonoBehaviour
 
         //切换场景
         UiMgr.self.loadPanel.gameObject.SetActive(true);
-        Coroutine LoadCoroutine = StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
         // Waits until the scene load has completed.
-        yield return LoadCoroutine;
+        yield return StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
 
         this.gameObject.SetActive(false);
         UiMgr.self.GameWinPanelTF.gameObject.SetActive(false);

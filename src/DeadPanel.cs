@@ -197,8 +197,7 @@ public class DeadPanel : MonoBehaviour {
         Data.self.uiPool.SetHideAll();
         Data.self.SetDeathLog();
         UiMgr.self.loadPanel.gameObject.SetActive(true);
-        Coroutine LoadCoroutine = StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
         UiMgr.self.selectRolePanel.gameObject.SetActive(true);
         UiMgr.self.selectRolePanel.roles.SetRandomRole();
         Data.self.SetPlayBgAC(UiMgr.self.uiBgAudioClip);

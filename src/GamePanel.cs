@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using LitJson;
 using System.Collections;
@@ -1648,9 +1647,8 @@ public class GamePanel : MonoBehaviour
         Data.self.objectPool.SetHideAll();
         Data.self.uiPool.SetHideAll();
         UiMgr.self.loadPanel.gameObject.SetActive(true);
-        Coroutine LoadCoroutine = StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
         // The role selection panel is shown only after the "Clear" scene has finished loading.
-        yield return LoadCoroutine;
+        yield return StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
         this.gameObject.SetActive(false);
         UiMgr.self.selectRolePanel.gameObject.SetActive(true);
         UiMgr.self.selectRolePanel.roles.SetRandomRole();

@@ -229,8 +229,7 @@ namespace WinPanel
             Data.self.objectPool.SetHideAll();
             Data.self.uiPool.SetHideAll();
             // Waits for the "Clear" scene load before this panel is swapped for role select.
-            Coroutine LoadCoroutine = StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
-            yield return LoadCoroutine;
+            yield return StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
             gameObject.SetActive(false);
             UiMgr.self.selectRolePanel.gameObject.SetActive(true);
             UiMgr.self.selectRolePanel.roles.SetRandomRole();
@@ -259,8 +258,7 @@ namespace WinPanel
             UiMgr.self.loadPanel.gameObject.SetActive(true);
             Data.self.objectPool.SetHideAll();
             Data.self.uiPool.SetHideAll();
-            Coroutine LoadCoroutine = StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
-            yield return LoadCoroutine;
+            yield return StartCoroutine(UiMgr.self.loadPanel.StartLoadScene("Clear"));
             gameObject.SetActive(false);
         }
 
