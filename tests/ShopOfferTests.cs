@@ -147,10 +147,7 @@ namespace Tests
 		[Fact]
 		public void OnXiaoMiThePlayer2PackShowsItsPriceEachTimeItOpens()
 		{
-			JsonNode scenes = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
-			scenes["scenes"]["Start"][0]["children"].AsArray().First(c => (string)c["name"] == "Data")["components"]["Data"]["channelType"] = "XiaoMi";
-			string file = Path.Combine(Path.GetTempPath(), "scenes-xiaomi-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(file, scenes.ToJsonString());
+			string file = TestGame.ScenesWithChannel("XiaoMi");
 			Environment.SetEnvironmentVariable("UNITY_SCENES", file);
 			try
 			{

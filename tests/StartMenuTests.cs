@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -114,16 +113,7 @@ namespace Tests
 		[Fact]
 		public void On360TheLoginSavesTheSecondLogin()
 		{
-			JsonNode scenes = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
-			foreach (JsonNode child in scenes["scenes"]["Start"][0]["children"].AsArray())
-			{
-				if ((string)child["name"] == "Data")
-				{
-					child["components"]["Data"]["channelType"] = "_360";
-				}
-			}
-			string file = Path.Combine(Path.GetTempPath(), "scenes-360-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(file, scenes.ToJsonString());
+			string file = TestGame.ScenesWithChannel("_360");
 			StartWith("UNITY_SCENES", file);
 			File.Delete(file);
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -57,6 +59,18 @@ namespace Tests
 				System.Threading.Thread.Sleep(5);
 			}
 			return condition();
+		}
+
+		/// <summary>
+		/// Writes a copy of the scene data whose Data has that channelType, for UNITY_SCENES; the caller deletes it.
+		/// </summary>
+		public static string ScenesWithChannel(string channelType)
+		{
+			JsonNode scenes = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
+			scenes["scenes"]["Start"][0]["children"].AsArray().First(c => (string)c["name"] == "Data")["components"]["Data"]["channelType"] = channelType;
+			string file = Path.Combine(Path.GetTempPath(), "scenes-" + channelType + "-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(file, scenes.ToJsonString());
+			return file;
 		}
 
 		public static string PathOf(Transform t)
