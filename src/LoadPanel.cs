@@ -43,8 +43,7 @@ public class LoadPanel : MonoBehaviour
 
         // Waits for the frame end so the reset bar and tip render before loading begins.
         yield return new WaitForEndOfFrame();
-        AsyncOperation SceneAsyncOperation = new AsyncOperation();
-        SceneAsyncOperation = Application.LoadLevelAsync(sceneI);
+        AsyncOperation SceneAsyncOperation = Application.LoadLevelAsync(sceneI);
         while (!SceneAsyncOperation.isDone)
         {
             ToProgress = SceneAsyncOperation.progress;
@@ -94,8 +93,7 @@ public class LoadPanel : MonoBehaviour
         float ToProgress = 0f;
 
         yield return new WaitForEndOfFrame();
-        AsyncOperation SceneAsyncOperation = new AsyncOperation();
-        SceneAsyncOperation = Application.LoadLevelAsync(sceneStr);
+        AsyncOperation SceneAsyncOperation = Application.LoadLevelAsync(sceneStr);
         while (!SceneAsyncOperation.isDone)
         {
             ToProgress = SceneAsyncOperation.progress;
